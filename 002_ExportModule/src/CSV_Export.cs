@@ -1,0 +1,113 @@
+using System;
+using System.Configuration;
+using System.Windows.Forms;
+using log4net;
+
+namespace ExportModule.Classes
+{
+    public class Common
+    {
+        public static string COMPANY = "PrinoVex";
+        public static string ProductName = "";
+        public static string INITIAL_ACTION = "";
+        public static string APPTITLE = "";
+        public static string AboutUS = "";
+        public static string APPVERSION = "";
+        public static string ExportReportClose = "Are you sure you want to close the export report window?";
+        public static string SaveExportReport = "Export report saved at: ";
+    }
+}
+
+namespace ExportModule.Classes
+{
+    public static class Settings
+    {
+        public static System.Configuration.KeyValueConfigurationCollection m_keyValueCollection =null;
+        static Settings()
+        {
+            m_keyValueCollection = new System.Configuration.KeyValueConfigurationCollection();
+            encryptConfigSection("appSettings");
+            decryptConfigSection("appSettings");
+        }
+        public static string GetSettingValue(string keyName)
+        {
+            string KeyValue = null;
+            Configuration configuration = null;
+            ConfigurationSection configurationSection = null;
+            try
+            {
+                configuration = ConfigurationManager.OpenExeConfiguration(Application.ExecutablePath);
+                configurationSection = configuration.GetSection("appSettings");
+                if (m_keyValueCollection.Count != 0)
+                {
+                    if (configurationSection.SectionInformation.IsProtected)
+                        configurationSection.SectionInformation.UnprotectSection();
+
+                    KeyValue = m_keyValueCollection[keyName].Value;
+                }
+            }
+            catch (Exception )
+            {
+            }
+            return KeyValue;
+        }
+
+        public static bool encryptConfigSection(string p_strSectName) // Encryption function
+        {
+            Configuration configuration = null;
+            try
+            {
+                configuration = System.Configuration.ConfigurationManager.OpenExeConfiguration(Application.ExecutablePath);
+                ConfigurationSection configSection = configuration.GetSection(p_strSectName);
+                if (configSection.SectionInformation.IsProtected == false)
+                {
+                    configSection.SectionInformation.ProtectSection("DataProtectionConfigurationProvider");
+                    configSection.SectionInformation.ForceSave = true;
+
+                    configuration.Save();
+                }
+            }
+            catch (Exception )
+            {
+                return false;
+            }
+            return true;
+        }
+
+        public static bool decryptConfigSection(string p_strSectName) // Decryption function
+        {
+            Configuration configuration = null;
+            try
+            {
+                configuration = ConfigurationManager.OpenExeConfiguration(Application.ExecutablePath);
+                System.Configuration.ConfigurationSection configOptionsSection = configuration.GetSection(p_strSectName);
+                if (configOptionsSection.SectionInformation.IsProtected)
+                    configOptionsSection.SectionInformation.UnprotectSection();
+                m_keyValueCollection = configuration.AppSettings.Settings;
+            }
+            catch (Exception )
+            {
+                return false;
+            }
+            return true;
+        }
+
+        public static bool decryptConfigSection(string p_strSectName, string p_strExecutablePath) // Decryption function
+        {
+            Configuration configuration = null;
+            try
+            {
+                configuration = ConfigurationManager.OpenExeConfiguration(p_strExecutablePath);
+                System.Configuration.ConfigurationSection configOptionsSection = configuration.GetSection(p_strSectName);
+                if (configOptionsSection.SectionInformation.IsProtected)
+                    configOptionsSection.SectionInformation.UnprotectSection();
+                m_keyValueCollection = configuration.AppSettings.Settings;
+            }
+            catch (Exception )
+            {
+                return false;
+            }
+            return true;
+        }
+    }
+}

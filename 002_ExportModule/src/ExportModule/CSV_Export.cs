@@ -1,0 +1,75 @@
+using System;
+using System.Data;
+using System.IO;
+using log4net;
+using System.Windows.Forms;
+
+namespace ExportModule
+{
+    class ExportInCsv
+    {
+        string m_strClassName = "ExportInCsv";
+
+        static ILog m_objLogFile = null;
+
+        public void CreateCSVfile(DataTable dtable, string strFilePath, bool append)
+        {
+            string strFunctionName = "CreateCSVfile";
+            try
+            {
+
+                m_objLogFile = LogManager.GetLogger("ExportInCsv");
+
+                int nextFile = 0;
+                string data = null;
+                string newFilePath = Path.GetDirectoryName(strFilePath);
+                string fileName = Path.GetFileName(strFilePath);
+                while (File.Exists(newFilePath + Path.DirectorySeparatorChar + fileName))
+                {
+                    fileName = Path.GetFileNameWithoutExtension(strFilePath);
+                    string ext = Path.GetExtension(strFilePath);
+                    fileName = fileName + "(" + nextFile + ")" + ext;
+                    nextFile++;
+                }
+
+                newFilePath = newFilePath + Path.DirectorySeparatorChar + fileName;
+
+                StreamWriter wrt = new StreamWriter(newFilePath, append);
+                int iColCount = dtable.Columns.Count;
+                int iRowCount = 0;
+                for (iRowCount = 0; iRowCount < iColCount; iRowCount++)
+                {
+                    wrt.Write(dtable.Columns[iRowCount]);
+                    if (iRowCount < iColCount - 1)
+                    {
+                        wrt.Write(",");
+                    }
+                }
+                wrt.Write(wrt.NewLine);
+                foreach (DataRow rec in dtable.Rows)
+                {
+                    for (iRowCount = 0; iRowCount < iColCount; iRowCount++)
+                    {
+                        if (!Convert.IsDBNull(rec[iRowCount]))
+                        {
+                            data = rec[iRowCount].ToString();
+                            data = data.Replace(",", "_");
+                            wrt.Write(data);
+                        }
+                        if (iRowCount < iColCount - 1)
+                        {
+                            wrt.Write(",");
+                        }
+                    }
+                    wrt.Write(wrt.NewLine);
+                }
+
+                wrt.Close();
+            }
+            catch (Exception exp)
+            {
+                m_objLogFile.Error("Class Name:" + m_strClassName + "Function Name:" + strFunctionName + exp);
+            }
+        }
+    }
+}

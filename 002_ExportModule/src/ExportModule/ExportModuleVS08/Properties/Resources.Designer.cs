@@ -1,0 +1,88 @@
+using System.Runtime.CompilerServices;
+
+namespace ExportModule.Properties
+{
+    /// <summary>
+    /// A strongly-typed resource class, for looking up localized strings, etc.
+    /// </summary>
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "4.0.0.0")]
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+    internal class Resources
+    {
+        private static global::System.Resources.ResourceManager resourceMan;
+
+        private static global::System.Globalization.CultureInfo resourceCulture;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal Resources()
+        {
+        }
+
+        /// <summary>
+        /// Returns the cached ResourceManager instance used by this class.
+        /// </summary>
+        [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
+        internal static global::System.Resources.ResourceManager ResourceManager
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                if (object.ReferenceEquals(resourceMan, null))
+                {
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("ExportModule.Properties.Resources", typeof(Resources).Assembly);
+                    resourceMan = temp;
+                }
+                return resourceMan;
+            }
+        }
+
+        /// <summary>
+        /// Overrides the current thread's CurrentUICulture property for all
+        /// resource lookups using this strongly typed resource class.
+        /// </summary>
+        [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
+        internal static global::System.Globalization.CultureInfo Culture
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return resourceCulture;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+                resourceCulture = value;
+            }
+        }
+
+        internal static global::System.Drawing.Bitmap back3
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                object obj = ResourceManager.GetObject("back3", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+
+        internal static global::System.Drawing.Bitmap prinovex
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                object obj = ResourceManager.GetObject("prinovex", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+
+        internal static global::System.Drawing.Bitmap TitleBack
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                object obj = ResourceManager.GetObject("TitleBack", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace MapControl.Classes
+{
+    class MessageClass
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using System.Collections.Concurrent;
+
+namespace TORTEZA.DDReader
+{
+    class Common
+    {
+        public Common()
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using System.Security.Cryptography;
+using TORTEZA;
+
+namespace TORTEZA.E01Reader
+{
+	class Common
+	{
+	}
+}

@@ -1,0 +1,9 @@
+namespace SysFramework.Widgets.BriroNex.TabControls.Presenter
+{
+    class SysContactPreviewTabControlPresenter : SysPreviewTabControlPresenter
+    {
+        public SysContactPreviewTabControlPresenter()
+        {
+        }
+    }
+}
