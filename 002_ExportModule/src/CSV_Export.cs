@@ -26,7 +26,9 @@ namespace ExportModule.Classes
         static Settings()
         {
             m_keyValueCollection = new System.Configuration.KeyValueConfigurationCollection();
-            encryptConfigSection("appSettings");
+            // DPAPI protection exists on Windows only; elsewhere saving it empties the config file
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                encryptConfigSection("appSettings");
             decryptConfigSection("appSettings");
         }
         public static string GetSettingValue(string keyName)

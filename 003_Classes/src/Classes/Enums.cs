@@ -36,5 +36,26 @@ namespace MapControl.Classes
         ImagePlacemark
     }
 
+    public enum SysMapProvider
+    {
+        OpenStreetMap,
+        GoogleMap,
+        BingMap
+    }
+
+    public enum SysAccessMode
+    {
+        ServerOnly,
+        ServerAndCache,
+        CacheOnly
+    }
+
+    public enum SysMarkerTooltipMode
+    {
+        OnMouseOver,
+        Never,
+        Always
+    }
+
     #endregion -------- New Enum Declartion ----------------------------
 }

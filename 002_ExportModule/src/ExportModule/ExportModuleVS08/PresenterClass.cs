@@ -7,9 +7,7 @@ using System.Drawing;
 using System.IO;
 using log4net;
 using SysFramework.Tools;
-using SysFramework.Tools.File;
 using ExportModule.Classes;
-using SysFramework.Tools.Exception;
 using System.Runtime.CompilerServices;
 
 namespace ExportModule

@@ -95,8 +95,12 @@ namespace ExportModule
             {
                 DataGridViewLinkColumn l_linkCol = null;
 
+                if (p_dataGrid.Columns.Contains(p_ColName))
+                    return;
                 l_linkCol = new DataGridViewLinkColumn();
+                l_linkCol.Name = p_ColName;
                 l_linkCol.HeaderText = p_ColName;
+                p_dataGrid.Columns.Add(l_linkCol);
                 l_linkCol.UseColumnTextForLinkValue = true;
 
                 l_linkCol.Text = p_ColName;
@@ -105,9 +109,6 @@ namespace ExportModule
                 l_linkCol.LinkColor = System.Drawing.Color.Blue;
                 l_linkCol.TrackVisitedState = true;
                 l_linkCol.VisitedLinkColor = System.Drawing.Color.YellowGreen;
-
-                if (!p_dataGrid.Columns.Contains(p_ColName))
-                    p_dataGrid.Columns.Add(l_linkCol);
             }
             catch (Exception)
             {
