@@ -55,6 +55,7 @@ namespace ExportModule
 
                  m_count = 1;
                  m_failReportCount = 1;
+                 m_rowCount = 0;
 
                 m_rowCount = 0;
             }
@@ -136,20 +137,23 @@ namespace ExportModule
                 //To validate which gridview is filled
                 if (m_objExportReport.sysDataGridViewReport.Visible == true)
                 {
-                    LoadCSVSaveFolderPath();
-                    strFilePath = m_strFolderPath + "\\" + System.DateTime.Now.Day.ToString() + "_" + System.DateTime.Now.Month.ToString() + "_" + System.DateTime.Now.Year + "_Report.csv";
+                    if (!LoadCSVSaveFolderPath())
+                        return;
+                    strFilePath = Path.Combine(m_strFolderPath, System.DateTime.Now.Day.ToString() + "_" + System.DateTime.Now.Month.ToString() + "_" + System.DateTime.Now.Year + "_Report.csv");
                     objCsv.CreateCSVfile(m_ReportDataTable, strFilePath, true);
                 }
                 else if (m_objExportReport.sysDataGridViewSuccessPath.Visible == true)
                 {
-                    LoadCSVSaveFolderPath();
-                    strFilePath = m_strFolderPath + "\\" + System.DateTime.Now.Day.ToString() + "_" + System.DateTime.Now.Month.ToString() + "_" + System.DateTime.Now.Year + "_SuccessReport.csv";
+                    if (!LoadCSVSaveFolderPath())
+                        return;
+                    strFilePath = Path.Combine(m_strFolderPath, System.DateTime.Now.Day.ToString() + "_" + System.DateTime.Now.Month.ToString() + "_" + System.DateTime.Now.Year + "_SuccessReport.csv");
                     objCsv.CreateCSVfile(m_SuccessDataTable, strFilePath, true);
                 }
                 else
                 {
-                    LoadCSVSaveFolderPath();
-                    strFilePath = m_strFolderPath + "\\" + System.DateTime.Now.Day.ToString() + "_" + System.DateTime.Now.Month.ToString() + "_" + System.DateTime.Now.Year + "_FailReport.csv";
+                    if (!LoadCSVSaveFolderPath())
+                        return;
+                    strFilePath = Path.Combine(m_strFolderPath, System.DateTime.Now.Day.ToString() + "_" + System.DateTime.Now.Month.ToString() + "_" + System.DateTime.Now.Year + "_FailReport.csv");
                     objCsv.CreateCSVfile(m_FailDataTable, strFilePath, true);
                 }
             }
@@ -162,9 +166,10 @@ namespace ExportModule
         /// <summary>
         /// Load the Folder Path for CSV Export
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]private void LoadCSVSaveFolderPath()
+        [MethodImpl(MethodImplOptions.NoInlining)]private bool LoadCSVSaveFolderPath()
         {
             string strFnName = "LoadCSVSaveFolderPath";
+            bool blnChosen = false;
 
             try
             {
@@ -174,6 +179,7 @@ namespace ExportModule
                 if (objResult == DialogResult.OK)
                 {
                     m_strFolderPath = objDialog.SelectedPath;
+                    blnChosen = true;
 
                     if (SysUtil.ShowAlert(Common.COMPANY + " " + Common.ProductName, Common.SaveExportReport + m_strFolderPath + @".", Choice.OK, IconType.Asterisk) == DialogResult.OK)
                     {
@@ -185,6 +191,7 @@ namespace ExportModule
             {
                 m_objLogFile.Error("Class Name:" + m_strClassName + "Function Name:" + strFnName + p_error);
             }
+            return blnChosen;
         }
 
 
@@ -287,8 +294,6 @@ namespace ExportModule
 
             try
             {
-                m_ReportDataTable.Rows.Clear();
-
                 DataRow newRow = m_ReportDataTable.NewRow();
 
                 newRow[0] = p_sourcePath;
@@ -299,7 +304,7 @@ namespace ExportModule
 
                 if (m_ReportDataTable.Rows.Count > 0)
                 {
-                    foreach (DataRow currentRow in m_ReportDataTable.Rows)
+                    DataRow currentRow = newRow;
                     {
                         DataGridViewRow row = new DataGridViewRow();
                         DataGridViewCell cell = new DataGridViewTextBoxCell();
@@ -379,7 +384,8 @@ namespace ExportModule
 
                 for (int i = 0; i < (m_objDataTable.Rows.Count); i++)
                 {
-                    m_SuccessDataTable.Rows.Clear();
+                    if ((int)m_objDataTable.Rows[i]["Row Index"] != p_rowIndex)
+                        continue;
 
                     DataRow newRow = m_SuccessDataTable.NewRow();
 
@@ -391,7 +397,7 @@ namespace ExportModule
 
                     if (m_SuccessDataTable.Rows.Count > 0)
                     {
-                        foreach (DataRow currentRow in m_SuccessDataTable.Rows)
+                        DataRow currentRow = newRow;
                         {
                             DataGridViewRow row = new DataGridViewRow();
                             DataGridViewCell cell = new DataGridViewTextBoxCell();
