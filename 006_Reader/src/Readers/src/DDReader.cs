@@ -169,6 +169,8 @@ namespace TORTEZA.DDReader
             long lngCurrOffset = 0;
             long lngOffset = 0;
 
+            if (null == FileSystemReader && null != LstPartitions)
+                return LstPartitions.ToArray();
             lngCurrOffset = m_objReader.BaseStream.Position;
             m_objReader.BaseStream.Seek(0, SeekOrigin.Begin);
             bootSectorBlock = GetBootSectorBlock(m_objReader);
@@ -1029,6 +1031,9 @@ namespace TORTEZA.DDReader
         {
             if (null != this.FileSystemReader)
                 this.FileSystemReader.StopScan();
+            else if (null != LstFileSystRedr)
+                foreach (IFileSystemReader objFSReader in LstFileSystRedr)
+                    objFSReader.StopScan();
         }
 
         #region Event Raise
@@ -1054,14 +1059,12 @@ namespace TORTEZA.DDReader
             this.FilePath = p_objFSReaderParams.DriveFilePath;
             this.ReaderID = Guid.NewGuid().ToString();
             p_objFSReaderParams.ReaderID = this.ReaderID;
-            filesCount = Directory.GetFiles(System.IO.Path.GetDirectoryName(this.m_strFilePath)).Length;
-            if (filesCount == 1)
-                m_arrFileStream = new FileStream[1];
-            else
-                m_arrFileStream = new FileStream[filesCount - 1];
+            string[] arrSegmentFiles = TORTEZA.DDStreamReader.DDStreamReader.GetSegmentFiles(this.m_strFilePath);
+            filesCount = arrSegmentFiles.Length;
+            m_arrFileStream = new FileStream[filesCount];
             int indx = 0;
 
-            foreach (string file in Directory.GetFiles(System.IO.Path.GetDirectoryName(this.m_strFilePath)))
+            foreach (string file in arrSegmentFiles)
             {
                 if (!file.EndsWith(".txt"))
                 {
@@ -1250,11 +1253,13 @@ namespace TORTEZA.DDReader
                         bytesRead = objStreamReader.Read(out btPartSec, lngOffBytes, 512);
                         if (bytesRead > 0)
                         {
-                            pInfo.PartitionLabel = "Device" + m_shrtDeviceCountr++;
-                            LstPartitions.Add(pInfo);
                             p_objFSReaderParams.PartitionInfo = pInfo;
                             p_objFSReaderParams.BootSectorBlock = (byte[])btPartSec.Clone();
                             fsReader = p_objFSReaderManager.GetFileSystemReader(p_objFSReaderParams);
+                            if (null == fsReader)
+                                continue;
+                            pInfo.PartitionLabel = "Device" + m_shrtDeviceCountr++;
+                            LstPartitions.Add(pInfo);
                             ReaderCollection objRdrCollcn = new ReaderCollection();
                             m_objReaderCollMap.Add(fsReader.ReaderID, objRdrCollcn);
                             LstFileSystRedr.Add(fsReader);

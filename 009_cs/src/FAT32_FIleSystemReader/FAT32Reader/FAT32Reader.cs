@@ -566,7 +566,7 @@ namespace TORTEZA.FAT32Reader
 
             TORTEZA.FileSystemItems.SysFile objFile = null;
 
-            if (this.FolderToSubObjectsMap.TryGetValue(8176, out lstObjFolder))
+            if (this.FolderToSubObjectsMap.TryGetValue(this.RootDirOffset / this.BytesPerSector, out lstObjFolder))
             {
                 foreach (object objSubNode in lstObjFolder)
                 {
@@ -1058,7 +1058,10 @@ namespace TORTEZA.FAT32Reader
                                         }
 
 
-                                        objFileStream.Write(byteBuffer, 0, byteBuffer.Length);
+                                        int intWrite = (int)Math.Min(bytesRead, objSaveFileParam.m_objFile.ActualSize - objFileStream.Length);
+                                        if (intWrite <= 0)
+                                            break;
+                                        objFileStream.Write(byteBuffer, 0, intWrite);
 
                                         objFileStream.Flush();
 
@@ -1199,92 +1202,33 @@ namespace TORTEZA.FAT32Reader
                     }
 
 
-                    if (p_lngOffset >= this.BytesPerCluster)
+                    // the file's bytes [offset, offset + size), cut at its size, cluster by cluster along the FAT chain;
+                    // a deleted file's chain is freed, so its clusters are taken as contiguous
+                    objMemStream.Position = 28;
+                    long lngFileSize = objBinReader.ReadUInt32();
+                    p_intSize = (int)Math.Max(0, Math.Min(p_intSize, lngFileSize - p_lngOffset));
+                    p_btBuffer = new byte[p_intSize];
+
+                    uiClusterNumber = uiStartClusterNo;
+                    for (long lngSkip = p_lngOffset / this.BytesPerCluster; lngSkip > 0; lngSkip--)
                     {
-                        uiNumberOfBytesRead = (uint)this.BytesPerCluster;
-
-                        while (uiNumberOfBytesRead <= p_lngOffset)
-                        {
-                            if (0 == uiClusterNumber)
-
-                                uiClusterNumber = CalculateNextClusterNumberFromFAT(ref uiStartClusterNo);
-
-                            else
-
-                                uiClusterNumber = this.CalculateNextClusterNumberFromFAT(ref uiClusterNumber);
-
-                            lngCurrentOffset = this.RootDirOffset + ((uiClusterNumber - 2) * this.BytesPerCluster);
-
-                            uiNumberOfBytesRead += (uint)this.BytesPerCluster;
-                        }
-
-                        if (null != this.eGetBufferEvent)
-                            intReadBytes = this.eGetBufferEvent(out p_btBuffer, lngCurrentOffset + (p_lngOffset % this.BytesPerCluster) + this.PartitionOffset, p_intSize);
-
-                        intBytesRead = intReadBytes;
+                        uint uiNextCluster = this.CalculateNextClusterNumberFromFAT(ref uiClusterNumber);
+                        uiClusterNumber = 0 != uiNextCluster ? uiNextCluster : uiClusterNumber + 1;
                     }
 
-                    else
+                    long lngInCluster = p_lngOffset % this.BytesPerCluster;
+                    while (intBytesRead < p_intSize && null != this.eGetBufferEvent)
                     {
-                        if (p_intSize <= this.BytesPerCluster)
-                        {
-                            if (null != this.eGetBufferEvent)
-                                intReadBytes = this.eGetBufferEvent(out p_btBuffer, lngClusterStartOffset + p_lngOffset + this.PartitionOffset, p_intSize);
-
-                            intBytesRead = intReadBytes;
-                        }
-
-                        else
-                        {
-                            intNewBuffer = this.BytesPerCluster;
-
-                            while (intBytesRead != p_intSize)
-                            {
-                                if (p_intSize - intBytesRead < this.BytesPerCluster)
-
-                                    intNewBuffer = p_intSize - intBytesRead;
-
-                                if (0 != intBytesRead)
-                                {
-                                    if (0 == uiClusterNumber)
-
-                                        uiClusterNumber = CalculateNextClusterNumberFromFAT(ref uiStartClusterNo);
-
-                                    else
-
-                                        uiClusterNumber = CalculateNextClusterNumberFromFAT(ref uiClusterNumber);
-
-                                    if (0 == uiClusterNumber)
-                                    {
-                                        break;
-                                    }
-
-                                    lngClusterStartOffset = this.RootDirOffset + ((uiClusterNumber - 2) * this.BytesPerCluster);
-                                }
-
-                                if (null != this.eGetBufferEvent)
-
-                                    intReadBytes = this.eGetBufferEvent(out btTmpBuffer, lngClusterStartOffset + this.PartitionOffset, intNewBuffer);
-
-                                if (null == p_btBuffer)
-                                {
-                                    p_btBuffer = new byte[btTmpBuffer.Length];
-
-                                    btTmpBuffer.CopyTo(p_btBuffer, 0);
-                                }
-
-                                else
-                                {
-                                    System.Array.Resize(ref p_btBuffer, p_btBuffer.Length + btTmpBuffer.Length);
-
-                                    btTmpBuffer.CopyTo(p_btBuffer, p_btBuffer.Length - btTmpBuffer.Length);
-                                }
-
-                                intBytesRead = intBytesRead + intReadBytes;
-
-                                p_lngOffset += this.BytesPerCluster;
-                            }
-                        }
+                        intNewBuffer = (int)Math.Min(p_intSize - intBytesRead, this.BytesPerCluster - lngInCluster);
+                        lngCurrentOffset = this.RootDirOffset + (((long)uiClusterNumber - 2) * this.BytesPerCluster) + lngInCluster;
+                        intReadBytes = this.eGetBufferEvent(out btTmpBuffer, lngCurrentOffset + this.PartitionOffset, intNewBuffer);
+                        if (intReadBytes <= 0)
+                            break;
+                        System.Array.Copy(btTmpBuffer, 0, p_btBuffer, intBytesRead, intReadBytes);
+                        intBytesRead += intReadBytes;
+                        lngInCluster = 0;
+                        uint uiNextCluster = this.CalculateNextClusterNumberFromFAT(ref uiClusterNumber);
+                        uiClusterNumber = 0 != uiNextCluster ? uiNextCluster : uiClusterNumber + 1;
                     }
                 }
             }
@@ -1724,11 +1668,6 @@ namespace TORTEZA.FAT32Reader
                     return blStatus;
                 }
 
-                if (btClusterBuffer[11] != 0x01 && btClusterBuffer[11] != 0x02 && btClusterBuffer[11] != 0x04
-                   && btClusterBuffer[11] != 0x08 && btClusterBuffer[11] != 0x10 && btClusterBuffer[11] != 0x20 &&
-                  btClusterBuffer[11] != 0x40 && btClusterBuffer[11] != 0x80 && btClusterBuffer[11] != 0x0F && btClusterBuffer[11] != 0x12)
-
-                    return blStatus;
 
                 while (intPosition < intBytesRead) 
                 {
@@ -2064,7 +2003,7 @@ namespace TORTEZA.FAT32Reader
 
                         if (intPosition >= this.BytesPerCluster)
                         {
-                            uint uiTmpClusterNo = Convert.ToUInt32(intClusterNo);
+                            uint uiTmpClusterNo = 0 != intClusterNo ? Convert.ToUInt32(intClusterNo) : p_uintStartClusterNumber;
 
                             uint uiClusterNo = this.CalculateNextClusterNumberFromFAT(ref uiTmpClusterNo);
 
@@ -2174,11 +2113,6 @@ namespace TORTEZA.FAT32Reader
                     return blStatus;
                 }
 
-                if (btClusterBuffer[11] != 0x01 && btClusterBuffer[11] != 0x02 && btClusterBuffer[11] != 0x04
-                   && btClusterBuffer[11] != 0x08 && btClusterBuffer[11] != 0x10 && btClusterBuffer[11] != 0x20 &&
-                  btClusterBuffer[11] != 0x40 && btClusterBuffer[11] != 0x80 && btClusterBuffer[11] != 0x0F)
-
-                    return blStatus;
 
                 while (intPosition < intBytesRead) //Internal Read Loop
                 {
@@ -2661,11 +2595,6 @@ namespace TORTEZA.FAT32Reader
                     return blStatus;
                 }
 
-                if (btClusterBuffer[11] != 0x01 && btClusterBuffer[11] != 0x02 && btClusterBuffer[11] != 0x04
-                   && btClusterBuffer[11] != 0x08 && btClusterBuffer[11] != 0x10 && btClusterBuffer[11] != 0x20 &&
-                  btClusterBuffer[11] != 0x40 && btClusterBuffer[11] != 0x80 && btClusterBuffer[11] != 0x0F)
-
-                    return blStatus;
 
                 while (intPosition < intBytesRead) //Internal Read Loop
                 {
@@ -3100,11 +3029,6 @@ namespace TORTEZA.FAT32Reader
                     return blStatus;
                 }
 
-                if (btClusterBuffer[11] != 0x01 && btClusterBuffer[11] != 0x02 && btClusterBuffer[11] != 0x04
-                   && btClusterBuffer[11] != 0x08 && btClusterBuffer[11] != 0x10 && btClusterBuffer[11] != 0x20 &&
-                  btClusterBuffer[11] != 0x40 && btClusterBuffer[11] != 0x80 && btClusterBuffer[11] != 0x0F)
-
-                    return blStatus;
 
                 while (intPosition < intBytesRead) //Internal Read Loop
                 {
@@ -3930,7 +3854,7 @@ namespace TORTEZA.FAT32Reader
 
                 p_objFile.Name = p_strFileName;
 
-                p_objFile.LastAccess = GetDateTime(p_objShrotFileEntry.LastAccessDate, p_objShrotFileEntry.LastAccessDate);
+                p_objFile.LastAccess = GetDateTime(p_objShrotFileEntry.LastAccessDate, 0);
 
                 p_objFile.Modified = GetDateTime(p_objShrotFileEntry.ModifyDate, p_objShrotFileEntry.ModifyTime);
 
@@ -4158,7 +4082,7 @@ namespace TORTEZA.FAT32Reader
 
                 p_objFile.Name = p_strFileName;
 
-                p_objFile.LastAccess = GetDateTime(p_objShrotFileEntry.LastAccessDate, p_objShrotFileEntry.LastAccessDate);
+                p_objFile.LastAccess = GetDateTime(p_objShrotFileEntry.LastAccessDate, 0);
 
                 p_objFile.Modified = GetDateTime(p_objShrotFileEntry.ModifyDate, p_objShrotFileEntry.ModifyTime);
 
@@ -4679,7 +4603,7 @@ namespace TORTEZA.FAT32Reader
             {
                 if (p_strPath.Equals(@".\."))
 
-                    p_strPath = this.PartitionName + Path.DirectorySeparatorChar;
+                    p_strPath = this.PartitionName + @"\";
 
                 else
                 {
@@ -4687,7 +4611,7 @@ namespace TORTEZA.FAT32Reader
 
                         p_strPath = p_strPath.Remove(0, p_strPath.IndexOf(@"\") + 1);
 
-                    p_strPath = this.PartitionName + Path.DirectorySeparatorChar + p_strPath;
+                    p_strPath = this.PartitionName + @"\" + p_strPath;
                 }
             }
 
@@ -4717,7 +4641,7 @@ namespace TORTEZA.FAT32Reader
 
                     if (null != objDir)
 
-                        p_strName = objDir.Name + Path.DirectorySeparatorChar + p_strName;
+                        p_strName = objDir.Name + @"\" + p_strName;
 
                     if ((int)objDir.ParentFolderID != p_intParentID)
 

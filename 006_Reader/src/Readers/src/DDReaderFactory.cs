@@ -1,0 +1,18 @@
+namespace TORTEZA.DDReader
+{
+    using TORTEZA.FileSystemItems;
+    using TORTEZA.Storage;
+
+    internal class DDReaderFactory : IStorageFactory
+    {
+        public override IStorageReader CreateInstance(StorageParams p_objStorageParams)
+        {
+            IStorageReader reader = null;
+            if (((p_objStorageParams != null) && (p_objStorageParams.FileSystemReaderParams != null)) && !string.IsNullOrEmpty(p_objStorageParams.FileSystemReaderParams.DriveFilePath))
+            {
+                reader = new DDReader(p_objStorageParams.FileSystemReaderParams);
+            }
+            return reader;
+        }
+    }
+}

@@ -1,0 +1,113 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Windows.Forms;
+using TORTEZA.FileSystemItems;
+using TORTEZA.Storage;
+
+namespace ExtractImage
+{
+    /// <summary>
+    /// The host's part for a disk image: ExtractImage &lt;image&gt; &lt;out-folder&gt; scans the image, prints its partitions,
+    /// folders and files, saves every file into the out-folder through the reader and shows the Export Report.
+    /// </summary>
+    internal static class Program
+    {
+        [STAThread]
+        private static int Main(string[] args)
+        {
+            if (args.Length != 2)
+            {
+                Console.Error.WriteLine("usage: ExtractImage <image> <out-folder>");
+                return 2;
+            }
+            string strImage = Path.GetFullPath(args[0]);
+            string strOutFolder = Path.GetFullPath(args[1]);
+            IStorageFactory objFactory = PickFactory(strImage);
+            if (objFactory == null)
+            {
+                Console.Error.WriteLine("not a supported image: " + strImage);
+                return 2;
+            }
+
+            FileSystemReaderParams objParams = new FileSystemReaderParams { DriveFilePath = strImage };
+            IStorageReader objReader = objFactory.CreateInstance(new StorageParams { FileSystemReaderParams = objParams });
+            List<SysFile> lstFiles = new List<SysFile>();
+            objReader.ePartitionFound += p => Console.WriteLine("partition " + p.PartitionLabel);
+            objReader.eFolderFound += f => Console.WriteLine("folder    " + f.FolderPath);
+            objReader.eFileFound += f =>
+            {
+                lstFiles.Add(f);
+                Console.WriteLine("file      " + InImagePath(f) + " (" + f.ActualSize + " bytes" + (f.Deleted ? ", deleted" : "") + ")");
+            };
+            string strTmp = Path.Combine(Path.GetTempPath(), "ExtractImage-" + Guid.NewGuid().ToString("N"));
+            bool blnScanned = objReader.Scan(new FSReaderScanParams { ScanFilter = new SCAN_FILTER { ALL = true }, TmpStoragePath = strTmp });
+            Console.WriteLine("scan " + (blnScanned ? "done" : "failed") + ": " + lstFiles.Count + " files");
+
+            List<SysFile> lstFailed = new List<SysFile>();
+            foreach (SysFile objFile in lstFiles)
+            {
+                string strTarget = Path.Combine(strOutFolder, InImagePath(objFile).TrimStart('\\').Replace('\\', Path.DirectorySeparatorChar));
+                if (!Save(objReader, objFile, strTarget))
+                    lstFailed.Add(objFile);
+            }
+            Console.WriteLine("saved " + (lstFiles.Count - lstFailed.Count) + ", failed " + lstFailed.Count + " into " + strOutFolder);
+
+            ExportModule.ExportReport objReport = new ExportModule.ExportReport();
+            objReport.GetData(strImage, lstFiles.Count - lstFailed.Count, lstFailed.Count, strOutFolder);
+            foreach (SysFile objFile in lstFailed)
+                objReport.FailReport(InImagePath(objFile), Path.Combine(strOutFolder, objFile.Name));
+            Application.Run(objReport);
+            return lstFailed.Count == 0 ? 0 : 1;
+        }
+
+        private static IStorageFactory PickFactory(string p_strImage)
+        {
+            switch (Path.GetExtension(p_strImage).ToLowerInvariant())
+            {
+                case ".dd":
+                case ".img":
+                case ".raw":
+                case ".001":
+                    return new TORTEZA.DDReader.DDReaderFactory();
+                default:
+                    return null;
+            }
+        }
+
+        /// <summary>the file's path inside the image, folders joined with '\'</summary>
+        private static string InImagePath(SysFile p_objFile)
+        {
+            return p_objFile.FilePath != null && p_objFile.FilePath.Count > 0 ? p_objFile.FilePath[0] : p_objFile.Name;
+        }
+
+        /// <summary>copies the file's bytes out through the reader; a file of another name may already stand there</summary>
+        private static bool Save(IStorageReader p_objReader, SysFile p_objFile, string p_strTarget)
+        {
+            try
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(p_strTarget));
+                using (FileStream objOut = new FileStream(p_strTarget, FileMode.Create))
+                {
+                    long lngOffset = 0;
+                    while (lngOffset < p_objFile.ActualSize)
+                    {
+                        byte[] btBuffer;
+                        int intWant = (int)Math.Min(1 << 20, p_objFile.ActualSize - lngOffset);
+                        int intRead = p_objReader.Read(p_objFile.FileID, out btBuffer, lngOffset, intWant);
+                        if (intRead <= 0)
+                            return false;
+                        objOut.Write(btBuffer, 0, intRead);
+                        lngOffset += intRead;
+                    }
+                }
+                return true;
+            }
+            catch (Exception ex)
+            {
+                Console.Error.WriteLine("cannot save " + InImagePath(p_objFile) + ": " + ex.Message);
+                return false;
+            }
+        }
+    }
+}
