@@ -1,0 +1,219 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using TORTEZA.DDReader;
+using TORTEZA.FAT32Reader;
+using TORTEZA.FileSystemItems;
+using TORTEZA.Storage;
+using Xunit;
+
+namespace MailExaminer.Tests
+{
+    public class Fat32Images
+    {
+        public readonly string Source;
+        public readonly string Volume;
+        public readonly string Disk;
+
+        public Fat32Images()
+        {
+            Volume = Path.Combine(TestFolder.Create(), "fat32.img");
+            Source = DiskImages.MakeFat32Volume(Volume);
+            Disk = Path.Combine(TestFolder.Create(), "disk.dd");
+            DiskImages.MakeMbrDisk(Disk, 48L << 20, Tuple.Create(Volume, "c"));
+        }
+    }
+
+    /// <summary>what a host sees of one scan</summary>
+    internal class ScanResult
+    {
+        internal IStorageReader Reader;
+        internal bool Scanned;
+        internal List<PartitionInfo> Partitions = new List<PartitionInfo>();
+        internal List<SysFolder> Folders = new List<SysFolder>();
+        internal List<SysFile> Files = new List<SysFile>();
+
+        internal SysFile File(string p_strName)
+        {
+            return Files.Single(f => f.Name == p_strName);
+        }
+
+        internal SysFolder Folder(string p_strName)
+        {
+            return Folders.Single(f => f.Name == p_strName);
+        }
+
+        /// <summary>opens an image through the factory the host uses, and scans it with every file let through</summary>
+        internal static ScanResult Scan(IStorageFactory p_objFactory, string p_strImage, SCAN_MODE p_enmMode = SCAN_MODE.NORMAL, Action<ScanResult> p_onFolder = null)
+        {
+            ScanResult objResult = new ScanResult();
+            objResult.Reader = p_objFactory.CreateInstance(new StorageParams { FileSystemReaderParams = new FileSystemReaderParams { DriveFilePath = p_strImage } });
+            objResult.Reader.ePartitionFound += p => objResult.Partitions.Add(p);
+            objResult.Reader.eFolderFound += f => { objResult.Folders.Add(f); if (p_onFolder != null) p_onFolder(objResult); };
+            objResult.Reader.eFileFound += f => objResult.Files.Add(f);
+            objResult.Scanned = objResult.Reader.Scan(new FSReaderScanParams { ScanFilter = new SCAN_FILTER { ALL = true }, ScanMode = p_enmMode, TmpStoragePath = TestFolder.Create() });
+            return objResult;
+        }
+
+        /// <summary>the whole content of a file, read through the reader in pieces of p_intPiece bytes</summary>
+        internal byte[] ReadAll(SysFile p_objFile, int p_intPiece)
+        {
+            List<byte> lstBytes = new List<byte>();
+            for (long lngOffset = 0; lngOffset < p_objFile.ActualSize; lngOffset += p_intPiece)
+            {
+                byte[] arrBuffer;
+                int intRead = Reader.Read(p_objFile.FileID, out arrBuffer, lngOffset, p_intPiece);
+                lstBytes.AddRange(arrBuffer.Take(intRead));
+            }
+            return lstBytes.ToArray();
+        }
+    }
+
+    public class DDReaderTests : IClassFixture<Fat32Images>
+    {
+        private readonly Fat32Images m_objImages;
+
+        public DDReaderTests(Fat32Images p_objImages)
+        {
+            m_objImages = p_objImages;
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void Scan_ReportsThePartitionFoldersAndFilesWithInImagePaths(bool p_blnMbrDisk)
+        {
+            ScanResult objScan = ScanResult.Scan(new DDReaderFactory(), p_blnMbrDisk ? m_objImages.Disk : m_objImages.Volume);
+
+            Assert.True(objScan.Scanned);
+            Assert.Equal(new[] { "Device0" }, objScan.Partitions.Select(p => p.PartitionLabel));
+            string strImage = p_blnMbrDisk ? "disk.dd" : "fat32.img";
+            Assert.Contains(@"\" + strImage + @"\Device0\Root-Folder0\Mail\Inner Folder", objScan.Folders.Select(f => f.FolderPath));
+            Assert.Equal(new[] { "?ONE.MSG", "B.BIN", "DEEP.TXT", "Long File Name.eml", "Outlook Archive.pst" },
+                objScan.Files.Where(f => f.Name != "?.BIN").Select(f => f.Name).OrderBy(n => n, StringComparer.Ordinal));
+            Assert.True(objScan.File("?ONE.MSG").Deleted);
+            Assert.Equal(@"\Root-Folder0\Mail\Inner Folder\DEEP.TXT", objScan.File("DEEP.TXT").FilePath[0]);
+            Assert.Equal(20000, objScan.File("Outlook Archive.pst").ActualSize);
+            Assert.True(objScan.File("Outlook Archive.pst").Offsets.Count > 1, "the .pst should be fragmented");
+            Assert.Equal(DateTime.Today, objScan.File("B.BIN").LastAccess.Date);
+            Assert.Equal(File.ReadAllBytes(Path.Combine(m_objImages.Source, "Outlook Archive.pst")), objScan.ReadAll(objScan.File("Outlook Archive.pst"), 4096));
+        }
+
+        [Fact]
+        public void Read_AtAnyOffset_FollowsTheFragmentsAndStopsAtTheEnd()
+        {
+            ScanResult objScan = ScanResult.Scan(new DDReaderFactory(), m_objImages.Disk);
+            SysFile objPst = objScan.File("Outlook Archive.pst");
+            byte[] arrSource = File.ReadAllBytes(Path.Combine(m_objImages.Source, "Outlook Archive.pst"));
+
+            Assert.Equal(arrSource, objScan.ReadAll(objPst, 700));
+            byte[] arrBuffer;
+            Assert.Equal(1000, objScan.Reader.Read(objPst.FileID, out arrBuffer, 2900, 1000));
+            Assert.Equal(arrSource.Skip(2900).Take(1000), arrBuffer);
+            Assert.Equal(100, objScan.Reader.Read(objPst.FileID, out arrBuffer, 19900, 1000));
+            Assert.Equal(arrSource.Skip(19900), arrBuffer.Take(100));
+
+            objScan.Reader.FileToPreview = objScan.File("DEEP.TXT");
+            objScan.Reader.Read(out arrBuffer, 5, 4);
+            Assert.Equal("text", System.Text.Encoding.ASCII.GetString(arrBuffer));
+        }
+
+        [Fact]
+        public void ScanWithSaving_WritesEachFileWholeAndSetsItsFolderPath()
+        {
+            ScanResult objScan = ScanResult.Scan(new DDReaderFactory(), m_objImages.Disk, SCAN_MODE.SCAN_GET_PROPERTIES_STREAM);
+
+            SysFile objPst = objScan.File("Outlook Archive.pst");
+            Assert.Equal(File.ReadAllBytes(Path.Combine(m_objImages.Source, "Outlook Archive.pst")), File.ReadAllBytes(objPst.SavedFilePath));
+            Assert.Equal(File.ReadAllBytes(Path.Combine(m_objImages.Source, "Mail", "Inner Folder", "deep.txt")), File.ReadAllBytes(objScan.File("DEEP.TXT").SavedFilePath));
+            Assert.Equal(@"\disk.dd\Device0\Root-Folder0\Mail", objScan.File("Long File Name.eml").FolderPath);
+        }
+
+        [Fact]
+        public void GetFolderFiles_GetFiles_AndRootFiles_ReturnWhatTheScanFound()
+        {
+            ScanResult objScan = ScanResult.Scan(new DDReaderFactory(), m_objImages.Volume);
+            List<SysFile> lstRaised = new List<SysFile>();
+            objScan.Reader.eFileFound += f => lstRaised.Add(f);
+
+            Assert.True(objScan.Reader.GetFolderFiles(objScan.Folder("Mail").FolderID));
+            Assert.Equal(new[] { "Long File Name.eml" }, lstRaised.Select(f => f.Name));
+
+            SysFile[] arrFiles = objScan.Reader.GetFiles(new[] { objScan.File("DEEP.TXT").FileID, objScan.File("B.BIN").FileID });
+            Assert.Equal(new[] { "DEEP.TXT", "B.BIN" }, arrFiles.Select(f => f.Name));
+
+            lstRaised.Clear();
+            objScan.Reader.GetRootDirectoryFiles();
+            Assert.Contains("Outlook Archive.pst", lstRaised.Select(f => f.Name));
+            Assert.DoesNotContain("DEEP.TXT", lstRaised.Select(f => f.Name));
+        }
+
+        [Fact]
+        public void Search_ByNameAndByDate_RaisesTheMatchingFiles()
+        {
+            ScanResult objScan = ScanResult.Scan(new DDReaderFactory(), m_objImages.Volume);
+            List<SysFile> lstRaised = new List<SysFile>();
+            objScan.Reader.eFileFound += f => lstRaised.Add(f);
+            List<object> lstFolders = objScan.Folders.Cast<object>().ToList();
+
+            objScan.Reader.Search(new SearchReaderParams { FoldersToSearch = lstFolders, TextToSearch = "file name", FilterType = SearchFilterType.None });
+            Assert.Equal(new[] { "Long File Name.eml" }, lstRaised.Select(f => f.Name));
+
+            lstRaised.Clear();
+            objScan.Reader.Search(new SearchReaderParams { FoldersToSearch = lstFolders, TextToSearch = "", FilterType = SearchFilterType.Modified, From = DateTime.Now.AddDays(-1), To = DateTime.Now.AddDays(1) });
+            Assert.Contains("DEEP.TXT", lstRaised.Select(f => f.Name));
+            lstRaised.Clear();
+            objScan.Reader.Search(new SearchReaderParams { FoldersToSearch = lstFolders, TextToSearch = "", FilterType = SearchFilterType.Created, From = new DateTime(2000, 1, 1), To = new DateTime(2001, 1, 1) });
+            Assert.Empty(lstRaised);
+        }
+
+        [Fact]
+        public void GetPartitions_OfAnMbrDisk_ListsItsPartition()
+        {
+            ScanResult objScan = ScanResult.Scan(new DDReaderFactory(), m_objImages.Disk);
+
+            PartitionInfo objPartition = objScan.Reader.GetPartitions().Single();
+            Assert.Equal(1048576, objPartition.Offset);
+            Assert.Equal(FileSystemType.FAT32X, objPartition.FileSystemType);
+            Assert.Equal(new FileInfo(m_objImages.Volume).Length, objPartition.TotalSpace);
+        }
+
+        [Fact]
+        public void StopScan_OnAnMbrDisk_EndsTheScanAtTheFirstFolder()
+        {
+            ScanResult objScan = ScanResult.Scan(new DDReaderFactory(), m_objImages.Disk, SCAN_MODE.NORMAL, r => r.Reader.StopScan());
+
+            Assert.True(objScan.Files.Count < 5);
+        }
+
+        [Fact]
+        public void Open_TakesOnlyTheImagesOwnSegments()
+        {
+            string strFolder = TestFolder.Create();
+            string strImage = Path.Combine(strFolder, "evidence.001");
+            File.Copy(m_objImages.Volume, strImage);
+            File.WriteAllText(Path.Combine(strFolder, "notes.md"), "acquired by hand");
+            File.WriteAllText(Path.Combine(strFolder, "evidence.001.txt"), "imager log");
+
+            ScanResult objScan = ScanResult.Scan(new DDReaderFactory(), strImage);
+
+            Assert.Contains("DEEP.TXT", objScan.Files.Select(f => f.Name));
+        }
+
+        [Fact]
+        public void Fat32ScanState_SurvivesSerializeAndDeSerialize()
+        {
+            ScanResult objScan = ScanResult.Scan(new DDReaderFactory(), m_objImages.Volume);
+            string strState = Path.Combine(TestFolder.Create(), "fat32.state");
+            Assert.True(((DDReader)objScan.Reader).LstFileSystRedr[0].Serialize(strState));
+
+            FAT32Reader objRestored = new FAT32Reader();
+            Assert.True(objRestored.DeSerialize(strState));
+
+            object[] arrObjects = objRestored.GetFolderObjects(objScan.Folder("Mail").FolderID);
+            Assert.Contains("Long File Name.eml", arrObjects.OfType<SysFile>().Select(f => f.Name));
+            Assert.Contains("Inner Folder", arrObjects.OfType<SysFolder>().Select(f => f.Name));
+        }
+    }
+}

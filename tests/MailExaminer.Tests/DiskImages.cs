@@ -1,0 +1,90 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Text;
+
+namespace MailExaminer.Tests
+{
+    /// <summary>
+    /// Builds the disk images the reader tests read, from files it writes, with Debian's dosfstools, mtools and sfdisk.
+    /// </summary>
+    internal static class DiskImages
+    {
+        /// <summary>runs a shell command line; throws with its output when it fails</summary>
+        internal static string Shell(string p_strCommand)
+        {
+            ProcessStartInfo objInfo = new ProcessStartInfo("bash", "-c \"" + p_strCommand.Replace("\"", "\\\"") + "\"")
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true
+            };
+            objInfo.EnvironmentVariables["MTOOLS_SKIP_CHECK"] = "1";
+            objInfo.EnvironmentVariables["PATH"] = "/usr/sbin:/sbin:" + Environment.GetEnvironmentVariable("PATH");
+            using (Process objProcess = Process.Start(objInfo))
+            {
+                string strError = objProcess.StandardError.ReadToEndAsync().Result;
+                string strOutput = objProcess.StandardOutput.ReadToEnd();
+                objProcess.WaitForExit();
+                if (objProcess.ExitCode != 0)
+                    throw new InvalidOperationException(p_strCommand + " failed: " + strOutput + strError);
+                return strOutput;
+            }
+        }
+
+        /// <summary>random bytes of a given length, the same for the same seed</summary>
+        internal static byte[] Bytes(int p_intLength, int p_intSeed)
+        {
+            byte[] arrBytes = new byte[p_intLength];
+            new Random(p_intSeed).NextBytes(arrBytes);
+            return arrBytes;
+        }
+
+        /// <summary>
+        /// A FAT32 volume (512-byte clusters) with, in its root, B.BIN, "Outlook Archive.pst" (fragmented around B.BIN) and a
+        /// deleted GONE.MSG; in Mail\ "Long File Name.eml"; in "Mail\Inner Folder\" deep.txt. Returns the source folder of
+        /// those files (named as in the volume) and writes the volume to p_strImage.
+        /// </summary>
+        internal static string MakeFat32Volume(string p_strImage)
+        {
+            string strSource = TestFolder.Create();
+            Directory.CreateDirectory(Path.Combine(strSource, "Mail", "Inner Folder"));
+            File.WriteAllBytes(Path.Combine(strSource, "A.BIN"), Bytes(3000, 1));
+            File.WriteAllBytes(Path.Combine(strSource, "B.BIN"), Bytes(5000, 2));
+            File.WriteAllBytes(Path.Combine(strSource, "GONE.MSG"), Bytes(700, 3));
+            File.WriteAllBytes(Path.Combine(strSource, "Outlook Archive.pst"), Bytes(20000, 4));
+            File.WriteAllText(Path.Combine(strSource, "Mail", "Long File Name.eml"), "Subject: hello\r\n\r\nbody\r\n");
+            File.WriteAllText(Path.Combine(strSource, "Mail", "Inner Folder", "deep.txt"), "deep text\n");
+            string i = "-i '" + p_strImage + "' ";
+            Shell("cd '" + strSource + "' && truncate -s 40M '" + p_strImage + "' && mkfs.vfat -F 32 -S 512 -s 1 -n TESTVOL '" + p_strImage + "'"
+                + " && mcopy " + i + "A.BIN B.BIN GONE.MSG ::/ && mdel " + i + "::/A.BIN"
+                // FSInfo's next-free hint set to unknown, so that the .pst fills A.BIN's hole first and goes on after B.BIN
+                + " && printf '\\xff\\xff\\xff\\xff' | dd of='" + p_strImage + "' bs=1 seek=1004 conv=notrunc status=none"
+                + " && mcopy " + i + "'Outlook Archive.pst' ::/"
+                + " && mmd " + i + "::/Mail '::/Mail/Inner Folder' && mcopy " + i + "'Mail/Long File Name.eml' ::/Mail/"
+                + " && mcopy " + i + "'Mail/Inner Folder/deep.txt' '::/Mail/Inner Folder/' && mdel " + i + "::/GONE.MSG");
+            File.Delete(Path.Combine(strSource, "A.BIN"));
+            return strSource;
+        }
+
+        /// <summary>
+        /// An MBR disk image holding p_strVolume as its first partition at 1 MiB, of the given MBR type, with the boot-code
+        /// text of a Windows MBR.
+        /// </summary>
+        internal static void MakeMbrDisk(string p_strDisk, long p_lngSize, params Tuple<string, string>[] p_arrVolumesAndTypes)
+        {
+            StringBuilder objTable = new StringBuilder();
+            StringBuilder objCopy = new StringBuilder();
+            long lngStart = 2048;
+            foreach (Tuple<string, string> objVolume in p_arrVolumesAndTypes)
+            {
+                long lngSectors = new FileInfo(objVolume.Item1).Length / 512;
+                objTable.Append("start=" + lngStart + ",size=" + lngSectors + ",type=" + objVolume.Item2 + "\\n");
+                objCopy.Append(" && dd if='" + objVolume.Item1 + "' of='" + p_strDisk + "' bs=512 seek=" + lngStart + " conv=notrunc status=none");
+                lngStart += lngSectors;
+            }
+            Shell("truncate -s " + p_lngSize + " '" + p_strDisk + "' && printf '" + objTable + "' | sfdisk -q '" + p_strDisk + "'" + objCopy
+                + " && printf 'Missing operating system' | dd of='" + p_strDisk + "' bs=1 seek=256 conv=notrunc status=none");
+        }
+    }
+}
