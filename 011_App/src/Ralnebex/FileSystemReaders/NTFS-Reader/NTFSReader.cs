@@ -293,7 +293,7 @@ namespace TORTEZA.NTFSReader
                     if (null != eFolderFoundEvent)
                         eFolderFoundEvent(objOrphanFolder);
                     UpdateSequenceBytes(ref btBuffer);
-                    ReadFileNode(btBuffer, uiStartingOffset);
+                    ReadFileNode(btBuffer, uiStartingOffset + PartitionOffset);
 
                     if (null != m_objAppVar.m_objMFTFile)
                     {
@@ -366,6 +366,7 @@ namespace TORTEZA.NTFSReader
                                     intIndex++;
                                 }
                             }
+                            break;
                         }
                     }
                     else if (0 < TotalMFTEntries)
@@ -389,7 +390,7 @@ namespace TORTEZA.NTFSReader
                             {
                                 //This is a file node. 
                                 UpdateSequenceBytes(ref btBuffer);
-                                if (ReadFileNode(btBuffer, uiStartingOffset))
+                                if (ReadFileNode(btBuffer, uiStartingOffset + PartitionOffset))
                                 {
                                     int iPercentComp = 0;
                                     iParentFolderID++;
@@ -536,7 +537,7 @@ namespace TORTEZA.NTFSReader
                             objFolder = FolderIDToFolderObjMap[iFolderID];
 
                             if (null != objFolder)
-                                strPath = objFolder.Name + Path.DirectorySeparatorChar + strPath;
+                                strPath = objFolder.Name + "\\" + strPath;
 
                             if ((Int32)objFolder.ParentFolderID != iFolderID)
                                 iFolderID = (Int32)objFolder.ParentFolderID;
@@ -646,8 +647,6 @@ namespace TORTEZA.NTFSReader
                                             strFinalSaveFilePath = objSaveFileParam.m_strTmpStoragePath + Path.DirectorySeparatorChar + filename + (count++).ToString() + fileExtension;
                                         }
                                         while (File.Exists(strFinalSaveFilePath));
-
-                                        strFinalSaveFilePath = objSaveFileParam.m_strTmpStoragePath + Path.DirectorySeparatorChar + filename + count.ToString() + fileExtension;
                                     }
                                     FilenameExt = true;
 
@@ -676,8 +675,6 @@ namespace TORTEZA.NTFSReader
                                         }
                                         while (File.Exists(strFinalSaveFilePath));
 
-                                        strFinalSaveFilePath = objSaveFileParam.m_strTmpStoragePath + Path.DirectorySeparatorChar + filename + count.ToString() + fileExtension;
-
                                     }
                                     FilenameExt = true;
                                     break;
@@ -702,8 +699,6 @@ namespace TORTEZA.NTFSReader
                                             strFinalSaveFilePath = temppart + Path.DirectorySeparatorChar + filename + (count++).ToString() + fileExtension;
                                         }
                                         while (File.Exists(strFinalSaveFilePath));
-
-                                        strFinalSaveFilePath = temppart + Path.DirectorySeparatorChar + filename + count.ToString() + fileExtension;
 
 
                                     }
@@ -765,8 +760,6 @@ namespace TORTEZA.NTFSReader
                                 strFinalSaveFilePath = objSaveFileParam.m_strTmpStoragePath + Path.DirectorySeparatorChar + filename + (count++).ToString() + fileExtension;
                             }
                             while (File.Exists(strFinalSaveFilePath));
-
-                            strFinalSaveFilePath = objSaveFileParam.m_strTmpStoragePath + Path.DirectorySeparatorChar + filename + count.ToString() + fileExtension;
                         }
                     }
                     else
@@ -873,166 +866,44 @@ namespace TORTEZA.NTFSReader
                 if (null != FileIDToFileObjMap && FileIDToFileObjMap.ContainsKey(p_objFileID.FileNodeNumber.ToString()))
                     FileIDToFileObjMap.TryGetValue(p_objFileID.FileNodeNumber.ToString(), out objReadObject);
 
-                if (typeof(SysFile) == objReadObject.GetType())
+                // a SysFile or an EDBFile: the bytes [offset, offset + size), cut at the file's size
+                objFile = objReadObject as SysFile;
+                objEDBFile = objReadObject as EDBFile;
+                if (null != objFile && null != objFile.Offsets && null != objFile.Sizes &&
+                    (null == objEDBFile || p_lngOffset + p_intSize <= objEDBFile.SizeOnDisk))
                 {
-                    objFile = (SysFile)objReadObject;
-                    if (null != objFile && null != objFile.Offsets &&
-                        null != objFile.Sizes)
+                    int intSize = (int)Math.Max(0, Math.Min(p_intSize, objFile.ActualSize - p_lngOffset));
+                    p_btBuffer = new byte[intSize];
+                    if (objFile.IsDataResident && 1 == objFile.Offsets.Count)
                     {
-                        if (objFile.IsDataResident && 1 == objFile.Offsets.Count)
+                        // the value lies in the file's 1 KiB MFT record; Offsets[0] is its place in the image
+                        long lngInRecord = (objFile.Offsets[0] - PartitionOffset) % 1024;
+                        if (null != eGetBufferEvent)
+                            eGetBufferEvent(out btBuffer, objFile.Offsets[0] - lngInRecord, 1024);
+
+                        UpdateSequenceBytes(ref btBuffer);
+                        Array.Copy(btBuffer, lngInRecord + p_lngOffset, p_btBuffer, 0, intSize);
+                        iBytesRead = intSize;
+                    }
+                    else
+                    {
+                        for (int intIndex = 0; intIndex < objFile.Offsets.Count && iBytesRead < intSize && null != eGetBufferEvent; intIndex++)
                         {
-                            if (null != eGetBufferEvent)
-                                intRetVal = eGetBufferEvent(out btBuffer, (objFile.Offsets[0] - (objFile.Offsets[0] % 1024)) + PartitionOffset,
-                                                          1024);
+                            if (objFile.Sizes[intIndex] < 0) continue;
+                            long lngRunStart = lCurrentReadBytes;
+                            lCurrentReadBytes += objFile.Sizes[intIndex];
+                            long lngPosition = p_lngOffset + iBytesRead;
+                            if (lngPosition >= lCurrentReadBytes) continue;
 
-                            UpdateSequenceBytes(ref btBuffer);
-                            p_btBuffer = new byte[p_intSize];
-                            Array.Copy(btBuffer, (objFile.Offsets[0] % 1024), p_btBuffer, 0, p_intSize);
-                        }
-                        else
-                        {
-                            for (int intIndex = 0; intIndex < objFile.Offsets.Count; intIndex++)
-                            {
-                                try
-                                {                                    
-                                    if (objFile.Sizes[intIndex] < 0) continue;
-                                    lCurrentReadBytes += objFile.Sizes[intIndex];
-                                    if (p_lngOffset < lCurrentReadBytes)
-                                    {
-                                        if (p_lngOffset < objFile.Sizes[0])
-                                            lngDataOffset = objFile.Offsets[intIndex] +
-                                                                  p_lngOffset;
-                                        else
-                                            lngDataOffset = objFile.Offsets[intIndex] +
-                                                                  (p_lngOffset -
-                                                                   objFile.Sizes[intIndex - 1]);
-
-                                        if (p_intSize <= objFile.Sizes[intIndex] &&
-                                             null == btBuffer)
-                                        {
-                                            if (null != eGetBufferEvent)
-                                                intRetVal = eGetBufferEvent(out p_btBuffer, lngDataOffset,
-                                                                          p_intSize);
-                                        }
-                                        else
-                                        {
-                                            if (null == p_btBuffer)
-                                                p_btBuffer = new byte[p_intSize];
-                                            if ((p_intSize - iBytesRead) >= objFile.Sizes[intIndex])
-                                            {
-                                                if (null != eGetBufferEvent)
-                                                    intRetVal = eGetBufferEvent(out btBuffer,
-                                                                              lngDataOffset,
-                                                                              objFile.Sizes[intIndex]);
-                                            }
-                                            else
-                                            {
-                                                if (null != eGetBufferEvent)
-                                                    intRetVal = eGetBufferEvent(out btBuffer,
-                                                                             lngDataOffset,
-                                                                             p_intSize - iBytesRead);
-                                            }
-                                            Array.Copy(btBuffer, 0, p_btBuffer, iBytesRead,
-                                                        btBuffer.Length);
-                                        }
-
-                                        iBytesRead += intRetVal;
-                                    }
-                                    else if (0 != intIndex)
-                                        lCurrentReadBytes += objFile.Sizes[intIndex];
-
-                                    if (p_intSize == iBytesRead)
-                                        return iBytesRead;
-                                }
-                                catch (Exception e)
-                                {
-                                    LogFile.Error("In loop... Count : " + intIndex);
-                                    LogFile.Error(e.Message);
-                                    LogFile.Error(e.StackTrace);
-                                }
-                            }
+                            intRetVal = eGetBufferEvent(out btBuffer, objFile.Offsets[intIndex] + (lngPosition - lngRunStart),
+                                                        Math.Min(intSize - iBytesRead, lCurrentReadBytes - lngPosition));
+                            if (intRetVal <= 0)
+                                break;
+                            Array.Copy(btBuffer, 0, p_btBuffer, iBytesRead, intRetVal);
+                            iBytesRead += intRetVal;
                         }
                     }
-                }
-                else if (typeof(EDBFile) == objReadObject.GetType())
-                {
-                    objEDBFile = (EDBFile)objReadObject;
-                    if (null != objEDBFile && null != objEDBFile.Offsets &&
-                        null != objEDBFile.Sizes && p_lngOffset + p_intSize <= objEDBFile.SizeOnDisk)
-                    {
-                        if (objEDBFile.IsDataResident && 1 == objEDBFile.Offsets.Count)
-                        {
-                            if (null != eGetBufferEvent)
-                                intRetVal = eGetBufferEvent(out btBuffer, (objEDBFile.Offsets[0] - (objEDBFile.Offsets[0] % 1024)) + PartitionOffset,
-                                                          1024);
-
-                            UpdateSequenceBytes(ref btBuffer);
-                            p_btBuffer = new byte[p_intSize];
-                            Array.Copy(btBuffer, (objEDBFile.Offsets[0] % 1024), p_btBuffer, 0, p_intSize);
-                        }
-                        else
-                        {
-                            for (int intIndex = 0; intIndex < objEDBFile.Offsets.Count; intIndex++)
-                            {
-                                try 
-                                {
-                                if (objEDBFile.Sizes[intIndex] < 0) continue;
-                                lCurrentReadBytes += objEDBFile.Sizes[intIndex];
-                                if (p_lngOffset < lCurrentReadBytes)
-                                {
-                                    if ( p_lngOffset < objEDBFile.Sizes[0])
-                                        lngDataOffset = objEDBFile.Offsets[intIndex] +
-                                                              p_lngOffset;
-                                    else
-                                        lngDataOffset = objEDBFile.Offsets[intIndex] +
-                                                              (p_lngOffset -
-                                                               objEDBFile.Sizes[intIndex]);
-
-                                    if (p_intSize <= objEDBFile.Sizes[intIndex] &&
-                                         null == btBuffer)
-                                    {
-                                        if (null != eGetBufferEvent)
-                                            intRetVal = eGetBufferEvent(out p_btBuffer, lngDataOffset,
-                                                                      p_intSize);
-                                    }
-                                    else
-                                    {
-                                        if (null == p_btBuffer)
-                                            p_btBuffer = new byte[p_intSize];
-                                        if ((p_intSize - iBytesRead) >= objEDBFile.Sizes[intIndex])
-                                        {
-                                            if (null != eGetBufferEvent)
-                                                intRetVal = eGetBufferEvent(out btBuffer,
-                                                                          lngDataOffset,
-                                                                          objEDBFile.Sizes[intIndex]);
-                                        }
-                                        else
-                                        {
-                                            if (null != eGetBufferEvent)
-                                                intRetVal = eGetBufferEvent(out btBuffer,
-                                                                         lngDataOffset,
-                                                                         p_intSize - iBytesRead);
-                                        }
-                                        Array.Copy(btBuffer, 0, p_btBuffer, iBytesRead,
-                                                    btBuffer.Length);
-                                    }
-
-                                    iBytesRead += intRetVal;
-                                }
-                                else
-                                    lCurrentReadBytes += objEDBFile.Sizes[intIndex];
-
-                                if (p_intSize == iBytesRead)
-                                    return iBytesRead;}
-                                catch (Exception e)
-                                {
-                                    LogFile.Error("In loop... Count : " + intIndex);
-                                    LogFile.Error(e.Message);
-                                    LogFile.Error(e.StackTrace);
-                                }
-                            }
-                        }
-                    }
+                    intRetVal = iBytesRead;
                 }
             }
             catch (Exception exp)
@@ -1098,7 +969,7 @@ namespace TORTEZA.NTFSReader
 
                     if (null != objFile)
                     {
-                        strFileExtn = objFile.Name.Substring(objFile.Name.LastIndexOf("."));
+                        strFileExtn = Path.GetExtension(objFile.Name);
 
                         if (!string.IsNullOrEmpty(strFileExtn))
                         {
@@ -1190,7 +1061,7 @@ namespace TORTEZA.NTFSReader
                     return p_objType.Assembly == typeof(object).Assembly ||
                            p_objType.Assembly == typeof(LinkedList<>).Assembly;
                 return p_objType.Assembly == typeof(object).Assembly &&
-                       (p_objType.IsPrimitive || p_objType.IsEnum || p_objType == typeof(string) ||
+                       (p_objType.IsPrimitive || p_objType.IsEnum || p_objType == typeof(string) || p_objType == typeof(object) ||
                         p_objType == typeof(decimal) || p_objType == typeof(DateTime) ||
                         p_objType == typeof(TimeSpan) || p_objType == typeof(Guid) ||
                         p_objType == typeof(Nullable<>));
@@ -1765,7 +1636,7 @@ namespace TORTEZA.NTFSReader
                     lngCurPosition = p_objReader.BaseStream.Position;
                     p_objReader.BaseStream.Seek(0x16, SeekOrigin.Begin);
                     iFileFlags = p_objReader.ReadInt16();
-                    if (Convert.ToBoolean(iFileFlags & 0x03))
+                    if (Convert.ToBoolean(iFileFlags & 0x01))
                         objFolder.Deleted = false;
                     else
                         objFolder.Deleted = true;
@@ -1915,7 +1786,7 @@ namespace TORTEZA.NTFSReader
                     lngCurPosition = p_objReader.BaseStream.Position;
                     p_objReader.BaseStream.Seek(0x16, SeekOrigin.Begin);
                     iFileFlags = p_objReader.ReadInt16();
-                    if (Convert.ToBoolean(iFileFlags & 0x03))
+                    if (Convert.ToBoolean(iFileFlags & 0x01))
                         objFolder.Deleted = false;
                     else
                         objFolder.Deleted = true;
@@ -2318,7 +2189,7 @@ namespace TORTEZA.NTFSReader
                         p_objFile.Sizes.Add(intAtrListLength);
                         p_objFile.ActualSize = intAtrListLength;
                         p_objFile.SizeOnDisk = BytesPerCluster;
-                        p_objFile.Offsets.Add(p_lngCurrentFileOffset + p_objReader.BaseStream.Position + 4 + PartitionOffset);
+                        p_objFile.Offsets.Add(p_lngCurrentFileOffset + p_objReader.BaseStream.Position + 4);
                     }
 
 
@@ -2439,7 +2310,7 @@ namespace TORTEZA.NTFSReader
                     }
 
                     if (!FolderToSubObjectsMap.ContainsKey(objFolder.FolderID.FolderNodeNumber))
-                        FolderToSubObjectsMap.Add(objFolder.FolderID.FolderNodeNumber, lstObject);
+                        FolderToSubObjectsMap.Add(objFolder.FolderID.FolderNodeNumber, new List<Object>());
                 }
                 else
                 {
@@ -2542,7 +2413,6 @@ namespace TORTEZA.NTFSReader
                     if (typeof(SysFile) == p_objGeneric.GetType())
                     {
                         objFile = (SysFile)p_objGeneric;
-                        strPath = objFile.Name;
 
                         if (null == objFile.FilePath)
                             objFile.FilePath = new List<String>();
@@ -2550,6 +2420,7 @@ namespace TORTEZA.NTFSReader
                         {
                             for (int iCount = 0; iCount < objFile.ParentFolderIDs.Count; iCount++)
                             {
+                                strPath = objFile.Name;
                                 GetParentName((int)objFile.ParentFolderIDs[iCount].FolderNodeNumber, ref strPath);
                                 strPath = GetCorrectPath(strPath);
 
@@ -2606,14 +2477,14 @@ namespace TORTEZA.NTFSReader
             if (null != p_strPath)
             {
                 if (p_strPath.Equals(".\\."))
-                    p_strPath = this.PartitionName + Path.DirectorySeparatorChar;
+                    p_strPath = this.PartitionName + "\\";
                 else
                 {
 
                     if (p_strPath.StartsWith("."))
                         p_strPath = p_strPath.Remove(0, p_strPath.IndexOf("\\") + 1);
 
-                    p_strPath = this.PartitionName + Path.DirectorySeparatorChar + p_strPath;
+                    p_strPath = this.PartitionName + "\\" + p_strPath;
                 }
             }
             return p_strPath;
@@ -2716,7 +2587,7 @@ namespace TORTEZA.NTFSReader
                                             bytNameLen *= 2;
                                             strFileName = objEncoding.GetString(binReader.ReadBytes(bytNameLen));
 
-                                            p_strName = strFileName + Path.DirectorySeparatorChar + p_strName;
+                                            p_strName = strFileName + "\\" + p_strName;
                                             blRetVal = true;
                                             if (".".Equals(strFileName))
                                                 return blRetVal;
