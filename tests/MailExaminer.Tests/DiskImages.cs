@@ -86,5 +86,38 @@ namespace MailExaminer.Tests
             Shell("truncate -s " + p_lngSize + " '" + p_strDisk + "' && printf '" + objTable + "' | sfdisk -q '" + p_strDisk + "'" + objCopy
                 + " && printf 'Missing operating system' | dd of='" + p_strDisk + "' bs=1 seek=256 conv=notrunc status=none");
         }
+
+        /// <summary>
+        /// An NTFS volume (mkntfs, filled through an ntfs-3g mount): in its root b.bin, noext, Outlook.pst, a deleted gone.eml
+        /// and a deleted folder OldDir; in Mail\ a fragmented big.pst, a resident small.eml, Outlook.pst and link.eml, a
+        /// hard link of "Sub Folder\deep.msg"; in "Mail\Sub Folder\" deep.msg and Outlook.pst. Returns the source folder
+        /// of those files (named as in the volume) and writes the volume to p_strImage.
+        /// </summary>
+        internal static string MakeNtfsVolume(string p_strImage)
+        {
+            string strSource = TestFolder.Create();
+            string strMount = TestFolder.Create();
+            Directory.CreateDirectory(Path.Combine(strSource, "Mail", "Sub Folder"));
+            File.WriteAllBytes(Path.Combine(strSource, "b.bin"), Bytes(20000, 12));
+            File.WriteAllBytes(Path.Combine(strSource, "noext"), Bytes(3000, 13));
+            File.WriteAllBytes(Path.Combine(strSource, "Outlook.pst"), Bytes(9000, 14));
+            File.WriteAllBytes(Path.Combine(strSource, "gone.eml"), Bytes(5000, 15));
+            File.WriteAllBytes(Path.Combine(strSource, "Mail", "big.pst"), Bytes(300000, 16));
+            File.WriteAllText(Path.Combine(strSource, "Mail", "small.eml"), "small resident mail\n");
+            File.WriteAllBytes(Path.Combine(strSource, "Mail", "Outlook.pst"), Bytes(7000, 17));
+            File.WriteAllText(Path.Combine(strSource, "Mail", "Sub Folder", "deep.msg"), "deep message\n");
+            File.WriteAllBytes(Path.Combine(strSource, "Mail", "Sub Folder", "Outlook.pst"), Bytes(8000, 18));
+            File.Copy(Path.Combine(strSource, "Mail", "Sub Folder", "deep.msg"), Path.Combine(strSource, "Mail", "link.eml"));
+            Shell("cd '" + strSource + "' && truncate -s 20M '" + p_strImage + "' && mkntfs -F -q -Q '" + p_strImage + "' 2>/dev/null"
+                + " && ntfs-3g '" + p_strImage + "' '" + strMount + "' && cd '" + strMount + "' && mkdir -p 'Mail/Sub Folder' OldDir"
+                // big.pst and b.bin written a piece of each in turn, so that both come out fragmented
+                + " && for i in 0 1 2 3 4 5 6 7 8 9; do dd if='" + strSource + "/Mail/big.pst' of=Mail/big.pst bs=30000 skip=$i count=1 oflag=append conv=notrunc status=none && sync"
+                + " && dd if='" + strSource + "/b.bin' of=b.bin bs=2000 skip=$i count=1 oflag=append conv=notrunc status=none && sync; done"
+                + " && cp '" + strSource + "/noext' '" + strSource + "/Outlook.pst' '" + strSource + "/gone.eml' ."
+                + " && cp '" + strSource + "/Mail/small.eml' '" + strSource + "/Mail/Outlook.pst' Mail/"
+                + " && cp '" + strSource + "/Mail/Sub Folder/deep.msg' '" + strSource + "/Mail/Sub Folder/Outlook.pst' 'Mail/Sub Folder/'"
+                + " && ln 'Mail/Sub Folder/deep.msg' Mail/link.eml && rm gone.eml && rmdir OldDir && cd / && umount '" + strMount + "'");
+            return strSource;
+        }
     }
 }
