@@ -70,6 +70,8 @@ namespace ExtractImage
                 case ".raw":
                 case ".001":
                     return new TORTEZA.DDReader.DDReaderFactory();
+                case ".e01":
+                    return new TORTEZA.E01Reader.E01ReaderFactory();
                 default:
                     return null;
             }

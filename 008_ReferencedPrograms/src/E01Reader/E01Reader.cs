@@ -123,11 +123,13 @@ namespace TORTEZA.E01Reader
                 this.FileSystemReader = o.GetFileSystemReader(p_objFSReaderParams);
 
                 m_objReaderCollMap = new Dictionary<string, ReaderCollection>();
-                ReaderCollection objReaderColl = new ReaderCollection();
-                m_objReaderCollMap.Add(this.FileSystemReader.ReaderID, objReaderColl);
-
                 LstFileSystRedr = new List<IFileSystemReader>();
-                LstFileSystRedr.Add(this.FileSystemReader);
+                if (null != this.FileSystemReader)
+                {
+                    ReaderCollection objReaderColl = new ReaderCollection();
+                    m_objReaderCollMap.Add(this.FileSystemReader.ReaderID, objReaderColl);
+                    LstFileSystRedr.Add(this.FileSystemReader);
+                }
             }
             m_lstRaisedIds = new List<long>();
             m_lstWaiting = new List<SysFolder>();
@@ -254,8 +256,6 @@ namespace TORTEZA.E01Reader
                 {
                     ImageStream.Seek(lngPartationOffset, SeekOrigin.Begin);
                     ImageStream.Read(btArrPartitionBlk, 0, 512);
-                    objParti.PartitionLabel = "Device" + m_shrtDeviceCountr++;
-                    LstPartitions.Add(objParti);
 
                     p_objFSReaderParams.PartitionInfo = objParti;
                     p_objFSReaderParams.BootSectorBlock = (byte[])btArrPartitionBlk.Clone();
@@ -264,6 +264,8 @@ namespace TORTEZA.E01Reader
                     ReaderCollection objReaderColl = new ReaderCollection();
                     if (null != objPartitionReader)
                     {
+                        objParti.PartitionLabel = "Device" + m_shrtDeviceCountr++;
+                        LstPartitions.Add(objParti);
                         m_objReaderCollMap.Add(objPartitionReader.ReaderID, objReaderColl);
                         LstFileSystRedr.Add(objPartitionReader);
                     }
@@ -1317,6 +1319,9 @@ public void StopScan()
 {
 if(null != this.FileSystemReader)
 this.FileSystemReader.StopScan();
+else if (null != LstFileSystRedr)
+foreach (IFileSystemReader objFSReader in LstFileSystRedr)
+objFSReader.StopScan();
 }
 
     }
