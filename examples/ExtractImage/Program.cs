@@ -21,6 +21,7 @@ namespace ExtractImage
                 Console.Error.WriteLine("usage: ExtractImage <image> <out-folder>");
                 return 2;
             }
+            log4net.Config.XmlConfigurator.Configure();
             string strImage = Path.GetFullPath(args[0]);
             string strOutFolder = Path.GetFullPath(args[1]);
             IStorageFactory objFactory = PickFactory(strImage);
@@ -41,7 +42,8 @@ namespace ExtractImage
                 Console.WriteLine("file      " + InImagePath(f) + " (" + f.ActualSize + " bytes" + (f.Deleted ? ", deleted" : "") + ")");
             };
             string strTmp = Path.Combine(Path.GetTempPath(), "ExtractImage-" + Guid.NewGuid().ToString("N"));
-            bool blnScanned = objReader.Scan(new FSReaderScanParams { ScanFilter = new SCAN_FILTER { ALL = true }, TmpStoragePath = strTmp });
+            // the readers save each file into the temporary folder as they scan (SavedFilePath)
+            bool blnScanned = objReader.Scan(new FSReaderScanParams { ScanFilter = new SCAN_FILTER { ALL = true }, ScanMode = SCAN_MODE.DUMP, TmpStoragePath = strTmp });
             Console.WriteLine("scan " + (blnScanned ? "done" : "failed") + ": " + lstFiles.Count + " files");
 
             List<SysFile> lstFailed = new List<SysFile>();
@@ -72,6 +74,8 @@ namespace ExtractImage
                     return new TORTEZA.DDReader.DDReaderFactory();
                 case ".e01":
                     return new TORTEZA.E01Reader.E01ReaderFactory();
+                case ".dmg":
+                    return new DMGReader.DMGReaderFactory();
                 default:
                     return null;
             }
@@ -83,12 +87,17 @@ namespace ExtractImage
             return p_objFile.FilePath != null && p_objFile.FilePath.Count > 0 ? p_objFile.FilePath[0] : p_objFile.Name;
         }
 
-        /// <summary>copies the file's bytes out through the reader; a file of another name may already stand there</summary>
+        /// <summary>copies the file the reader saved while scanning, or else reads its bytes through the reader</summary>
         private static bool Save(IStorageReader p_objReader, SysFile p_objFile, string p_strTarget)
         {
             try
             {
                 Directory.CreateDirectory(Path.GetDirectoryName(p_strTarget));
+                if (!string.IsNullOrEmpty(p_objFile.SavedFilePath) && File.Exists(p_objFile.SavedFilePath))
+                {
+                    File.Copy(p_objFile.SavedFilePath, p_strTarget, true);
+                    return true;
+                }
                 using (FileStream objOut = new FileStream(p_strTarget, FileMode.Create))
                 {
                     long lngOffset = 0;

@@ -30,6 +30,7 @@ namespace MailExaminer.Tests
     {
         internal IStorageReader Reader;
         internal bool Scanned;
+        internal string TmpStoragePath;
         internal List<PartitionInfo> Partitions = new List<PartitionInfo>();
         internal List<SysFolder> Folders = new List<SysFolder>();
         internal List<SysFile> Files = new List<SysFile>();

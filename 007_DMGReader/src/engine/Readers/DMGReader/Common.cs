@@ -1,10 +1,9 @@
 using System;
-using FileSystemReaderManager;
+using TORTEZA.FileSystemReaderManager;
 using TORTEZA.FileSystemItems;
 using System.IO;
 using System.Collections.Generic;
 using System.Reflection;
-using MailExaminerCommon;
 
 namespace DMGReader
 {
@@ -14,7 +13,7 @@ namespace DMGReader
         internal static string TAG_NAME = "Extension";
 
         // Search Extension from the folder provided 
-        internal static string XML_File_PATH = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + @"\XML\" + XML_File_NAME;
+        internal static string XML_File_PATH = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "XML", XML_File_NAME);
     }
 
     internal class ReaderCollection

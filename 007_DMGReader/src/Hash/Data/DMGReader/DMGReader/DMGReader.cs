@@ -235,7 +235,7 @@ namespace DMGReader
                     {
                         objParentFolder = (SysFolder)IDToObjMap[p_intParentID];
                         if (null != objParentFolder)
-                            p_strName = objParentFolder.Name + Path.DirectorySeparatorChar + p_strName;
+                            p_strName = objParentFolder.Name + "\\" + p_strName;
 
                         if (p_intParentID == (int)objParentFolder.ParentFolderID)
                             break;
@@ -437,60 +437,23 @@ namespace DMGReader
                         p_btBuffer = new byte[p_intSize];
                     if (null != objFile && null != objFile.Offsets && 0 < objFile.Offsets.Count)
                     {
-                        if (1 == objFile.Offsets.Count)
+                        // the bytes [offset, offset + size) of the file, cut at its size, extent by extent
+                        p_intSize = (int)Math.Max(0, Math.Min(p_intSize, objFile.ActualSize - p_lngOffset));
+                        p_btBuffer = new byte[p_intSize];
+                        for (int intIndex = 0; intIndex < objFile.Offsets.Count && intReadCounter < p_intSize; intIndex++)
                         {
-                            objReader.Seek(objFile.Offsets[0] + p_lngOffset, SeekOrigin.Begin);
-                            intBytesRead = objReader.Read(p_btBuffer, 0, p_intSize);
-                        }
-                        else
-                        {
-                            for (int intIndex = 0; intIndex < objFile.Offsets.Count; intIndex++)
+                            long lngPosition = p_lngOffset + intReadCounter;
+                            if (lngPosition < lngOffset + objFile.Sizes[intIndex])
                             {
-                                if (p_lngOffset < objFile.Sizes[intIndex])
-                                {
-                                    if (0 == lngOffset)
-                                        OffsetToSeek = objFile.Offsets[intIndex] + p_lngOffset;
-                                    else
-                                        OffsetToSeek = objFile.Offsets[intIndex] + (p_lngOffset - lngOffset);
-
-                                    if (p_intSize <= objFile.Sizes[intIndex] && null == btSizeToRead)
-                                    {
-                                        objReader.Seek(OffsetToSeek, SeekOrigin.Begin);
-                                        intChunkBytesRead = objReader.Read(p_btBuffer, 0, p_intSize);
-                                    }
-                                    else
-                                    {
-                                        if ((p_intSize - intReadCounter) >= objFile.Sizes[intIndex])
-                                        {
-                                            btSizeToRead = new byte[objFile.Sizes[intIndex]];
-                                            objReader.Seek(OffsetToSeek, SeekOrigin.Begin);
-                                            intChunkBytesRead = objReader.Read(btSizeToRead, 0, (int)objFile.Sizes[intIndex]);
-                                        }
-                                        else
-                                        {
-                                            btSizeToRead = new byte[(p_intSize - intReadCounter)];
-                                            objReader.Seek(OffsetToSeek, SeekOrigin.Begin);
-                                            intChunkBytesRead = objReader.Read(btSizeToRead, 0, (p_intSize - intReadCounter));
-                                        }
-                                        Array.Copy(btSizeToRead, 0, p_btBuffer, intReadCounter, btSizeToRead.Length);
-                                    }
-                                }
-                                else
-                                {
-                                    if (p_lngOffset < lngOffset + objFile.Sizes[intIndex])
-                                    {
-                                        objReader.Seek(objFile.Offsets[intIndex] + (p_lngOffset - lngOffset), SeekOrigin.Begin);
-                                        intChunkBytesRead = objReader.Read(p_btBuffer, 0, p_intSize);
-                                    }
-                                    else
-                                        lngOffset += objFile.Sizes[intIndex];
-                                }
-                                intReadCounter += intChunkBytesRead;
-                                intBytesRead = intReadCounter;
-                                if (p_intSize == intReadCounter)
+                                objReader.Seek(objFile.Offsets[intIndex] + (lngPosition - lngOffset), SeekOrigin.Begin);
+                                intChunkBytesRead = objReader.Read(p_btBuffer, intReadCounter, (int)Math.Min(p_intSize - intReadCounter, lngOffset + objFile.Sizes[intIndex] - lngPosition));
+                                if (intChunkBytesRead <= 0)
                                     break;
+                                intReadCounter += intChunkBytesRead;
                             }
+                            lngOffset += objFile.Sizes[intIndex];
                         }
+                        intBytesRead = intReadCounter;
                     }
                     objReader.Close();
                     objReader = null;
@@ -607,7 +570,7 @@ namespace DMGReader
                 if (string.IsNullOrEmpty(p_objScanParams.TmpStoragePath))
                 {
                     string assemblyFolderName = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
-                    assemblyFolderName = assemblyFolderName + Path.DirectorySeparatorChar + "Tmp\\" + RemoveInvalidCharsFromFileName(Path.GetFileName(FilePath));
+                    assemblyFolderName = assemblyFolderName + Path.DirectorySeparatorChar + "Tmp" + Path.DirectorySeparatorChar + RemoveInvalidCharsFromFileName(Path.GetFileName(FilePath));
                     if (!Directory.Exists(assemblyFolderName))
                         Directory.CreateDirectory(assemblyFolderName);
                     m_objScanParams.TmpStoragePath = assemblyFolderName;
@@ -835,7 +798,7 @@ namespace DMGReader
 
                 string filePath = null;
                 if (string.IsNullOrEmpty(p_objSaveFileParam.m_objFileInfo.DuplicateFilePath))
-                    filePath = TmpStorage + Path.DirectorySeparatorChar + "OlKIdentity" + Path.DirectorySeparatorChar + p_objSaveFileParam.m_objFileInfo.FileName;
+                    filePath = TmpStorage + Path.DirectorySeparatorChar + "OlKIdentity" + Path.DirectorySeparatorChar + (p_objSaveFileParam.m_objFileInfo.FileName ?? string.Empty).Replace('\\', Path.DirectorySeparatorChar);
                 else
                     filePath = p_objSaveFileParam.m_objFileInfo.DuplicateFilePath;
 
@@ -1079,7 +1042,7 @@ namespace DMGReader
                             //Adding Display Name
                             string strFilePath = "\\" + Path.GetFileName(FilePath);
                             objTmpFolder.FolderID.PartitionID = LstPartitions[0].PartitionID;
-                            objTmpFolder.FolderPath = strFilePath + "\\" + m_strPartitionLevel + "\\Root-Folder" + m_shrtDeviceCountr + Path.DirectorySeparatorChar + objTmpFolder.FolderPath;
+                            objTmpFolder.FolderPath = strFilePath + "\\" + m_strPartitionLevel + "\\Root-Folder" + m_shrtDeviceCountr + "\\" + objTmpFolder.FolderPath;
                             m_lstRaisedIds.Add((int)objTmpFolder.FolderID.FolderNodeNumber);
                             if (null != eFolderFound)
                                 eFolderFound(objTmpFolder);
@@ -1542,7 +1505,7 @@ namespace DMGReader
             string strDrctName = string.Empty;
             try
             {
-                foreach (var intId in m_lstWaitingIds)
+                foreach (var intId in m_lstWaitingIds.ToArray())
                 {
                     objFile = null;
                     if (IDToObjMap.ContainsKey(intId))
@@ -1558,6 +1521,9 @@ namespace DMGReader
                             string strVal = p_objFile.FilePath[0];
                             p_objFile.FilePath[0] = strDrctName + strVal.TrimStart('\\');
 
+                            // no longer waiting: ApplyFilter adds it to the maps itself
+                            IDToObjMap.Remove(intId);
+                            m_lstWaitingIds.Remove(intId);
                             ApplyFilter(p_objFile);
                         }
                     }
@@ -1605,7 +1571,7 @@ namespace DMGReader
                                         SaveFile(objParam);
 
                                         string strFolderPath = "\\" + Path.GetFileName(FilePath);
-                                        strFolderPath = strFolderPath + "\\" + m_strPartitionLevel + "\\Root-Folder" + m_shrtDeviceCountr + Path.DirectorySeparatorChar + p_objFile.FilePath[0];
+                                        strFolderPath = strFolderPath + "\\" + m_strPartitionLevel + "\\Root-Folder" + m_shrtDeviceCountr + "\\" + p_objFile.FilePath[0];
                                         strFolderPath = strFolderPath.Remove(strFolderPath.LastIndexOf("\\"), strFolderPath.Length - strFolderPath.LastIndexOf("\\"));
                                         p_objFile.FolderPath = strFolderPath;
                                         p_objFile.SavedFilePath = objParam.m_strSavedFilePath;
@@ -1648,7 +1614,7 @@ namespace DMGReader
                             SaveFile(objParam);
 
                             string strFolderPath = "\\" + Path.GetFileName(FilePath);
-                            strFolderPath = strFolderPath + "\\" + m_strPartitionLevel + "\\Root-Folder" + m_shrtDeviceCountr + Path.DirectorySeparatorChar + p_objFile.FilePath[0];
+                            strFolderPath = strFolderPath + "\\" + m_strPartitionLevel + "\\Root-Folder" + m_shrtDeviceCountr + "\\" + p_objFile.FilePath[0];
                             strFolderPath = strFolderPath.Remove(strFolderPath.LastIndexOf("\\"), strFolderPath.Length - strFolderPath.LastIndexOf("\\"));
                             p_objFile.FolderPath = strFolderPath;
                             p_objFile.SavedFilePath = objParam.m_strSavedFilePath;
@@ -1667,7 +1633,7 @@ namespace DMGReader
                             objParam.m_strSavedFilePath = string.Empty;
                             SaveFile(objParam);
                             string strFolderPath = "\\" + Path.GetFileName(FilePath);
-                            strFolderPath = strFolderPath + "\\" + m_strPartitionLevel + "\\Root-Folder" + m_shrtDeviceCountr + Path.DirectorySeparatorChar + p_objFile.FilePath[0];
+                            strFolderPath = strFolderPath + "\\" + m_strPartitionLevel + "\\Root-Folder" + m_shrtDeviceCountr + "\\" + p_objFile.FilePath[0];
                             strFolderPath = strFolderPath.Remove(strFolderPath.LastIndexOf("\\"), strFolderPath.Length - strFolderPath.LastIndexOf("\\"));
                             p_objFile.FolderPath = strFolderPath;
                             p_objFile.SavedFilePath = objParam.m_strSavedFilePath;
@@ -1721,7 +1687,7 @@ namespace DMGReader
                                         objParam.m_objDone.WaitOne();
 
                                         string strFolderPath = "\\" + Path.GetFileName(FilePath);
-                                        strFolderPath = strFolderPath + "\\" + m_strPartitionLevel + "\\Root-Folder" + m_shrtDeviceCountr + Path.DirectorySeparatorChar + p_objFile.Name;
+                                        strFolderPath = strFolderPath + "\\" + m_strPartitionLevel + "\\Root-Folder" + m_shrtDeviceCountr + "\\" + p_objFile.FilePath[0];
                                         strFolderPath = strFolderPath.Remove(strFolderPath.LastIndexOf("\\"), strFolderPath.Length - strFolderPath.LastIndexOf("\\"));
                                         p_objFile.FolderPath = strFolderPath;
                                         p_objFile.SavedFilePath = objParam.m_strSavedFilePath;
@@ -1754,7 +1720,7 @@ namespace DMGReader
                         objParam.m_objFileInfo = p_objFileInfo;
                         SaveFile(objParam);
                         string strFolderPath = "\\" + Path.GetFileName(FilePath);
-                        strFolderPath = strFolderPath + "\\" + m_strPartitionLevel + "\\Root-Folder" + m_shrtDeviceCountr + Path.DirectorySeparatorChar + p_objFile.FilePath[0];
+                        strFolderPath = strFolderPath + "\\" + m_strPartitionLevel + "\\Root-Folder" + m_shrtDeviceCountr + "\\" + p_objFile.FilePath[0];
                         strFolderPath = strFolderPath.Remove(strFolderPath.LastIndexOf("\\"), strFolderPath.Length - strFolderPath.LastIndexOf("\\"));
                         p_objFile.FolderPath = strFolderPath;
                         p_objFile.SavedFilePath = objParam.m_strSavedFilePath;
@@ -1965,13 +1931,13 @@ namespace DMGReader
                         if(0 == intCntPartition)
                             objFolder.ParentFolderID = 123456789;
                         objFolder.FolderID.PartitionID = LstPartitions[0].PartitionID;
-                        objFolder.FolderPath = strFilePath + "\\" + m_strPartitionLevel + "\\Root-Folder" + m_shrtDeviceCountr + Path.DirectorySeparatorChar + objFolder.FolderPath;
+                        objFolder.FolderPath = strFilePath + "\\" + m_strPartitionLevel + "\\Root-Folder" + m_shrtDeviceCountr + "\\" + objFolder.FolderPath;
                         intCntPartition++;
                     }
                     else
                     {
                         objFolder.FolderID.PartitionID = LstPartitions[0].PartitionID;
-                        objFolder.FolderPath = strFilePath + "\\" + m_strPartitionLevel + "\\Root-Folder" + m_shrtDeviceCountr + Path.DirectorySeparatorChar + objFolder.FolderPath;
+                        objFolder.FolderPath = strFilePath + "\\" + m_strPartitionLevel + "\\Root-Folder" + m_shrtDeviceCountr + "\\" + objFolder.FolderPath;
                     }
 
                     if ((objFolder.FolderID.FolderNodeNumber != 2 && !IDToObjMap.ContainsKey(2)) || (objFolder.FolderID.FolderNodeNumber != 2 && (null != objFolder && !string.IsNullOrEmpty(objFolder.Name) && objFolder.Name.Equals(objFolder.FolderPath))))
@@ -2027,7 +1993,7 @@ namespace DMGReader
             hexNumber = hexNumber.Replace("x", string.Empty);
             long num = 0;
             Int64.TryParse(hexNumber, System.Globalization.NumberStyles.HexNumber, null, out num);
-            num -= 2082801600;
+            num -= 2082844800;
             return num;
         }
         internal DateTime FromUnixTime(long unixTime)
@@ -2328,7 +2294,7 @@ namespace DMGReader
                             return;
                         }
                         lstExtractedFiles.Add(strExtractedFile);
-                        if (string.IsNullOrEmpty(HFSFilePath) && strExtractedFile.EndsWith("hfs", StringComparison.OrdinalIgnoreCase))
+                        if (string.IsNullOrEmpty(HFSFilePath) && (strExtractedFile.EndsWith("hfs", StringComparison.OrdinalIgnoreCase) || strExtractedFile.EndsWith("hfsx", StringComparison.OrdinalIgnoreCase)))
                         {
                             HFSFilePath = strExtractedFile;
                         }
@@ -2486,7 +2452,7 @@ namespace DMGReader
                 objFile.Name = RemoveInvalidCharsFromFileName(objFile.Name);
 
                 if (!string.IsNullOrEmpty(p_objFileInfo.FileName) && p_objFileInfo.FileName.Contains("\\"))
-                    strParentPath = p_objFileInfo.FileName.Substring(0, p_objFileInfo.FileName.LastIndexOf(Path.DirectorySeparatorChar));
+                    strParentPath = p_objFileInfo.FileName.Substring(0, p_objFileInfo.FileName.LastIndexOf('\\'));
                 else
                     strParentPath = p_objFileInfo.FileName;
 
@@ -2531,7 +2497,7 @@ namespace DMGReader
                 objFolder.Modified = p_objFileInfo.LastWriteTime;
 
                 if (p_objFileInfo.FileName.Contains("\\"))
-                    strParentPath = p_objFileInfo.FileName.Substring(0, p_objFileInfo.FileName.LastIndexOf(Path.DirectorySeparatorChar));
+                    strParentPath = p_objFileInfo.FileName.Substring(0, p_objFileInfo.FileName.LastIndexOf('\\'));
                 else
                     strParentPath = p_objFileInfo.FileName;
 
@@ -2581,13 +2547,13 @@ namespace DMGReader
                     if (0 == intCntPartition)
                         objFolder.ParentFolderID = 123456789;
                     objFolder.FolderID.PartitionID = LstPartitions[0].PartitionID;
-                    objFolder.FolderPath = strFilePath + "\\" + m_strPartitionLevel + "\\Root-Folder" + m_shrtDeviceCountr + Path.DirectorySeparatorChar + objFolder.FolderPath;
+                    objFolder.FolderPath = strFilePath + "\\" + m_strPartitionLevel + "\\Root-Folder" + m_shrtDeviceCountr + "\\" + objFolder.FolderPath;
                     intCntPartition++;
                 }
                 else
                 {
                     objFolder.FolderID.PartitionID = LstPartitions[0].PartitionID;
-                    objFolder.FolderPath = strFilePath + "\\" + m_strPartitionLevel + "\\Root-Folder" + m_shrtDeviceCountr + Path.DirectorySeparatorChar + objFolder.FolderPath;
+                    objFolder.FolderPath = strFilePath + "\\" + m_strPartitionLevel + "\\Root-Folder" + m_shrtDeviceCountr + "\\" + objFolder.FolderPath;
                 }
 
                 if (null != eFolderFound)
