@@ -44,6 +44,10 @@ namespace ExtractImage
             string strTmp = Path.Combine(Path.GetTempPath(), "ExtractImage-" + Guid.NewGuid().ToString("N"));
             // the readers save each file into the temporary folder as they scan (SavedFilePath)
             bool blnScanned = objReader.Scan(new FSReaderScanParams { ScanFilter = new SCAN_FILTER { ALL = true }, ScanMode = SCAN_MODE.DUMP, TmpStoragePath = strTmp });
+            // a logical evidence set hands its files out on request: all of them, written into the temporary folder
+            IStorageReader2 objReader2 = objReader as IStorageReader2;
+            if (objReader2 != null)
+                objReader2.GetAllFiles(new StorageParams2 { Extraction_Path = strTmp, ScanMode = SCAN_MODE.IMAGE });
             Console.WriteLine("scan " + (blnScanned ? "done" : "failed") + ": " + lstFiles.Count + " files");
 
             List<SysFile> lstFailed = new List<SysFile>();
@@ -76,6 +80,9 @@ namespace ExtractImage
                     return new TORTEZA.E01Reader.E01ReaderFactory();
                 case ".dmg":
                     return new DMGReader.DMGReaderFactory();
+                case ".l01":
+                case ".lx01":
+                    return new PrinoVex.Reader.ForensicImage.LEF.LEFReaderFactory();
                 default:
                     return null;
             }

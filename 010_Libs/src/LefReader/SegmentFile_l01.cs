@@ -288,7 +288,7 @@ namespace PrinoVex.Reader.ForensicImage.LEF
                                                     if (folders.Count == 0)
                                                     {
                                                         parent.ParentFolderID = partition.PartitionID.PartitionIdOrOffset;
-                                                        parent.FolderPath = first_segment_path.Substring(first_segment_path.LastIndexOf('\\') + 1) + "\\" + partition.PartitionLabel + @"\" + parent.Name;
+                                                        parent.FolderPath = Path.GetFileName(first_segment_path) + "\\" + partition.PartitionLabel + @"\" + parent.Name;
                                                     }
                                                     if (this.eFolderFound != null)
                                                         this.eFolderFound(parent);

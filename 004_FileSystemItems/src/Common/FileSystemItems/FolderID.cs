@@ -28,5 +28,11 @@ namespace TORTEZA.FileSystemItems
 
         public FolderID()
         { }
+
+        public FolderID(string p_strReaderId, string p_strPartitionId, string p_strFolderNodeNumber)
+        {
+            m_objPartitionId = new PartitionId(p_strReaderId, p_strPartitionId);
+            m_lngFolderNodeNumber = long.Parse(p_strFolderNodeNumber);
+        }
     }
 }

@@ -57,4 +57,37 @@ namespace TORTEZA.Storage
     {
         public abstract IStorageReader CreateInstance(StorageParams p_objStorageParams);
     }
+
+    /// <summary>
+    /// A reader of logical evidence (L01, Lx01) that extracts files as the host asks for them.
+    /// </summary>
+    public interface IStorageReader2 : IStorageReader
+    {
+        void GetAllFiles(StorageParams2 p_objStorageParams2);
+        SysFile[] GetFiles(FileID[] p_objFileIDs, StorageParams2 p_objStorageParams2);
+        bool GetFolderFiles(FolderID p_objFolderID, StorageParams2 p_objStorageParams2);
+        List<SysFolder> GetSubFolders(FolderID p_objFolderID, StorageParams2 p_objStorageParams2);
+    }
+
+    /// <summary>
+    /// Where and whether a logical evidence reader writes the files it is asked for.
+    /// </summary>
+    public class StorageParams2 : StorageParams
+    {
+        private string m_strExtractionPath;
+        private SCAN_MODE m_enmScanMode;
+
+        /// <summary>the folder the files are written into</summary>
+        public string Extraction_Path
+        {
+            get { return m_strExtractionPath; }
+            set { m_strExtractionPath = value; }
+        }
+        /// <summary>files are written in SCAN_MODE.IMAGE only</summary>
+        public SCAN_MODE ScanMode
+        {
+            get { return m_enmScanMode; }
+            set { m_enmScanMode = value; }
+        }
+    }
 }

@@ -671,7 +671,11 @@ namespace PrinoVex.Reader.ForensicImage.LEF
                 if (seekOffset > currentOffset)
                 {
                     while (seekOffset > currentOffset && !bStopScan)
+                    {
                         data = ReadNextChunk(ref currentOffset, ref file, ref segmentFileCounter, arrSegmentFiles);
+                        if (data == null)
+                            break;
+                    }
                 }
                 else if (seekOffset < currentOffset)
                 {

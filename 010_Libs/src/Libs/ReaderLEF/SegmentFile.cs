@@ -271,7 +271,7 @@ namespace PrinoVex.Reader.ForensicImage.LEF
                                                         if (parentFolders.Count == 0)
                                                         {
                                                             currentParent.ParentFolderID = partition.PartitionID.PartitionIdOrOffset;
-                                                            currentParent.FolderPath = segmentFilePath.Substring(segmentFilePath.LastIndexOf('\\') + 1) + "\\" + partition.PartitionLabel + "\\" + currentParent.Name;
+                                                            currentParent.FolderPath = Path.GetFileName(segmentFilePath) + "\\" + partition.PartitionLabel + "\\" + currentParent.Name;
                                                         }
 
                                                         if (eFolderFound != null)
@@ -332,6 +332,24 @@ namespace PrinoVex.Reader.ForensicImage.LEF
             }
             catch (Exception ex) { throw ex; }
             return sectionDescriptor;
+        }
+
+        /// <summary>the descriptors of every section of a type, in file order</summary>
+        private List<SectionDescriptor> SearchSections(string filePath, SECTION_TYPE pType)
+        {
+            List<SectionDescriptor> lstDescriptors = new List<SectionDescriptor>();
+            using (BinaryReader binReader = new BinaryReader(new FileStream(filePath,
+                FileMode.Open, FileAccess.Read, FileShare.Read)))
+            {
+                for (SectionDescriptor current = this.ReadSection(binReader, binReader.BaseStream.Length - 64);
+                    current.PreviousSectionOffset != 0; )
+                {
+                    current = ReadSection(binReader, current.PreviousSectionOffset);
+                    if (current.SectionType == pType)
+                        lstDescriptors.Insert(0, current);
+                }
+            }
+            return lstDescriptors;
         }
 
         private SectionDescriptor ReadSection(BinaryReader binReader, long offset)
@@ -498,10 +516,8 @@ namespace PrinoVex.Reader.ForensicImage.LEF
                 using (BinaryReader binReader = new BinaryReader(new FileStream(segmentFilePath, 
                     FileMode.Open, FileAccess.Read, FileShare.Read)))
                 {
-                    //search section
-                    SectionDescriptor sectionDescriptor = this.SearchSection(segmentFilePath, SECTION_TYPE.SECTOR_TABLE);
-
-                    if (sectionDescriptor != null)
+                    //every sector table of the segment, in file order
+                    foreach (SectionDescriptor sectionDescriptor in this.SearchSections(segmentFilePath, SECTION_TYPE.SECTOR_TABLE))
                     {
                         //seek to table location
                         binReader.BaseStream.Position = sectionDescriptor.Offset - sectionDescriptor.DataSize;
@@ -539,7 +555,7 @@ namespace PrinoVex.Reader.ForensicImage.LEF
                             if (retEntries == null)
                                 retEntries = new Dictionary<int, SectorTableEntry>();
 
-                            retEntries.Add(i, entry);
+                            retEntries.Add(retEntries.Count, entry);
 
                             enteryDataSize -= 16;
                         }

@@ -100,10 +100,8 @@ namespace PrinoVex.Reader.ForensicImage.LEF
                     LefFile objLefFile = null;
                     m_objPoolOfFiles.TryGetValue(lngFileOffset, out objLefFile);
                     if (objLefFile != null)
-                    {
                         arrSysFiles[intCounter] = GetSingleFileItem(objLefFile, arrSegmentFiles, p_objStorageParams2, m_objVolumeTableEntry);
-                        intCounter++;
-                    }
+                    intCounter++;
                 }
             }
             catch (Exception ex)
@@ -238,7 +236,7 @@ namespace PrinoVex.Reader.ForensicImage.LEF
                             readerLEFCases.m_objVolumeTableEntry = m_objVolumeTableEntry;
                         }
 
-                        if (p_objStorageParams2.ScanMode == TORTEZA.FileSystemItems.SCAN_MODE.NORMAL &&
+                        if (p_objStorageParams2.ScanMode == TORTEZA.FileSystemItems.SCAN_MODE.IMAGE &&
                             !string.IsNullOrEmpty(strSavePath))
                         {
                             BinaryWriter writer = new BinaryWriter(File.Open(strSavePath, System.IO.FileMode.Create));
@@ -414,7 +412,7 @@ namespace PrinoVex.Reader.ForensicImage.LEF
 
                         if (string.IsNullOrEmpty(objFile.FolderPath))
                         {
-                            objFile.FolderPath = Path.GetDirectoryName(objFile.FilePath[0]);
+                            objFile.FolderPath = objFile.FilePath[0].Substring(0, Math.Max(0, objFile.FilePath[0].LastIndexOf('\\')));
                         }
 
                         if (readerLEFCases != null) //Close the current segment
@@ -486,7 +484,7 @@ namespace PrinoVex.Reader.ForensicImage.LEF
                             readerLEFCases.m_objVolumeTableEntry = m_objVolumeTableEntry;
                         }
 
-                        if (p_objStorageParams2.ScanMode == TORTEZA.FileSystemItems.SCAN_MODE.NORMAL && !string.IsNullOrEmpty(strSavePath))
+                        if (p_objStorageParams2.ScanMode == TORTEZA.FileSystemItems.SCAN_MODE.IMAGE && !string.IsNullOrEmpty(strSavePath))
                         {
                             BinaryWriter writer = new BinaryWriter(File.Open(strSavePath, System.IO.FileMode.Create));
                             try
@@ -606,7 +604,7 @@ namespace PrinoVex.Reader.ForensicImage.LEF
                             readerLEFCases.m_objVolumeTableEntry = m_objVolumeTableEntry;
                         }
 
-                        if (!string.IsNullOrEmpty(strSavePath) && p_objStorageParams2.ScanMode == TORTEZA.FileSystemItems.SCAN_MODE.NORMAL)
+                        if (!string.IsNullOrEmpty(strSavePath) && p_objStorageParams2.ScanMode == TORTEZA.FileSystemItems.SCAN_MODE.IMAGE)
                         {
                             BinaryWriter writer = new BinaryWriter(File.Open(strSavePath, System.IO.FileMode.Create));
                             try
@@ -694,7 +692,11 @@ namespace PrinoVex.Reader.ForensicImage.LEF
                 if (seekOffset > currentOffset)
                 {
                     while (seekOffset > currentOffset && !this.bStopScan)
+                    {
                         btBlockFirst = ReadNextChunk(ref currentOffset, ref file, ref segmentFileCounter, arrSegmentFiles);
+                        if (btBlockFirst == null)
+                            break;
+                    }
                 }
                 // If required offset is lesser than the current offset, move one block back (sector back) and 
                 // Adjust the current Offset accordingly
