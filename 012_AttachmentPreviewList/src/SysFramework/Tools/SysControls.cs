@@ -42,6 +42,20 @@ namespace SysFramework.Tools.SysPanel
     }
 }
 
+namespace SysFramework.Tools
+{
+    /// <summary>
+    /// split container that paints double-buffered, so that its panels do not flicker while they are resized
+    /// </summary>
+    public class NonFlickerSplitContainer : SplitContainer
+    {
+        public NonFlickerSplitContainer()
+        {
+            SetStyle(ControlStyles.OptimizedDoubleBuffer | ControlStyles.AllPaintingInWmPaint, true);
+        }
+    }
+}
+
 namespace SysFramework.Tools.SysTableLayout
 {
     public class SysTableLayoutPanel : TableLayoutPanel

@@ -411,7 +411,7 @@ namespace SysFramework.Widgets.BriroNex.TabControls
 
                 Dock = DockStyle.Fill;
                 
-                m_objTabControlPresenter = new SysPreviewTabControlPresenter();
+                ObjTabControlPresenter = new SysPreviewTabControlPresenter();
 
                 m_mailPropertiesView.ObjViewPresenter = new MailPropertyViewPresenter();
 
@@ -1026,6 +1026,8 @@ namespace SysFramework.Widgets.BriroNex.TabControls
                         {
                             tabPageInfo.IsVisible = false;
                         }
+                        if (m_tabControl.TabPages.ContainsKey(tabPageInfo.TabPageKey))
+                            m_tabControl.TabPages.RemoveByKey(tabPageInfo.TabPageKey);
                     }
                 }
             }
