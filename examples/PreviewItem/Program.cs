@@ -27,7 +27,7 @@ namespace PreviewItem
             Application.EnableVisualStyles();
 
             string strComments = string.Empty;
-            SysPreviewTabControl objControl = new SysPreviewTabControl();
+            SysMailPreviewTabControl objControl = new SysMailPreviewTabControl();
             objControl.OnGetComments += () => strComments;
             objControl.OnSubmitComments += c => strComments = c;
             object objItem = ReadMail(strFile);

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Text;
 using System.Text.RegularExpressions;
 using TORTEZA.DalvoNix;
-using TORTEZA.SysFramework.Widgets.BriroNex;
 using SysFramework.Widgets.BriroNex.TabPages;
 using System.Windows.Forms;
 
@@ -476,7 +475,7 @@ namespace SysFramework.Widgets.BriroNex.TabPages.Presenter
                                         {
                                             if (string.IsNullOrEmpty(DestinationDomainName))
                                             {
-                                                DestinationDomainName = IPMatches[0].Value.Replace(BY, "");
+                                                DestinationDomainName = IPMatches[0].Groups[1].Value;
                                             }
                                         }
                                         else
@@ -643,7 +642,7 @@ namespace SysFramework.Widgets.BriroNex.TabPages.Presenter
             System.Text.RegularExpressions.MatchCollection matches = null;
             try
             {
-                System.Text.RegularExpressions.Regex objRegEx = new System.Text.RegularExpressions.Regex("\\b[A-Za-z]{3}\\,\\s\\d{2}\\s[a-z,A-Z]{3}\\s\\d{4}\\s\\d{2}\\:\\d{2}\\:\\d{2}\\b [\\-\\+]{1}\\d{4}\\b");
+                System.Text.RegularExpressions.Regex objRegEx = new System.Text.RegularExpressions.Regex("\\b[A-Za-z]{3}\\,\\s+\\d{1,2}\\s[a-z,A-Z]{3}\\s\\d{4}\\s\\d{2}\\:\\d{2}\\:\\d{2}\\b [\\-\\+]{1}\\d{4}\\b");
                 matches = objRegEx.Matches(data);
             }
             catch (Exception exception)
@@ -664,7 +663,7 @@ namespace SysFramework.Widgets.BriroNex.TabPages.Presenter
             System.Text.RegularExpressions.MatchCollection matches = null;
             try
             {
-                System.Text.RegularExpressions.Regex objRegEx = new System.Text.RegularExpressions.Regex("\\b[bB]{1}[yY]{1}\\s[A-Za-z]+\\.[A-Za-z]{2,6}\\b");
+                System.Text.RegularExpressions.Regex objRegEx = new System.Text.RegularExpressions.Regex("\\b[bB][yY]\\s+([A-Za-z0-9-]+(?:\\.[A-Za-z0-9-]+)+)");
                 matches = objRegEx.Matches(data);
             }
             catch (Exception exception)

@@ -1,6 +1,5 @@
 using System;
 using TORTEZA.DalvoNix;
-using TORTEZA.SysFramework.Widgets.BriroNex;
 
 namespace SysFramework.Widgets.BriroNex.TabPages.Presenter
 {

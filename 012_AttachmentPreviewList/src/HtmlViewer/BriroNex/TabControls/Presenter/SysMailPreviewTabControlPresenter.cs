@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 
-using CG.Utility.SysLocal;
 
 namespace SysFramework.Widgets.BriroNex.TabControls.Presenter
 {

@@ -1,14 +1,8 @@
 using System;
 using System.Windows.Forms;
-using SysFramework.Widgets.BriroNex.Presenter;
-using SysFramework.Widgets.BriroNex.TabPages.Model;
 using SysFramework.Widgets.BriroNex.TabPages.Presenter;
 using SysFramework.Tools.SysDataGridView;
 using SysFramework.Tools;
-using SysFramework.Tools.SysPictureBoxes;
-using SysFramework.Tools.SysRichTextBox;
-using SysHexEditor;
-using TORTEZA.SysPreviewControls.Common;
 using UIGadgets;
 using TORTEZA.DalvoNix;
 using System.Linq;
@@ -103,6 +97,7 @@ namespace SysFramework.Widgets.BriroNex.TabPages.View
 
                 }
 
+                m_objAttachGridView.CellClick -= m_objAttachGridView_CellClick;
                 m_objAttachGridView.CellClick += m_objAttachGridView_CellClick;
                 m_nonFlickerSplitContainer.Panel1.Controls.Clear();
                 m_nonFlickerSplitContainer.Panel1.Controls.Add(m_objAttachGridView);                
@@ -111,7 +106,9 @@ namespace SysFramework.Widgets.BriroNex.TabPages.View
                 GetAttachmentObjForPrev(null, new DataGridViewCellEventArgs(0, 0));               
                 Enabled = true;
                 m_objAttachGridView.ShowCellToolTips = true;
+                m_objAttachGridView.CellToolTipTextNeeded -= m_objAttachGridView_CellToolTipTextNeeded;
                 m_objAttachGridView.CellToolTipTextNeeded += m_objAttachGridView_CellToolTipTextNeeded;
+                m_objAttachGridView.KeyDown -= m_objAttachGridView_KeyDown;
                 m_objAttachGridView.KeyDown += m_objAttachGridView_KeyDown;
                 m_objAttachGridView.AllowUserToAddRows = false;           
             }
