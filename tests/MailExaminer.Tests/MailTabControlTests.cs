@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.ComponentModel;
 using System.Data;
 using System.Drawing;
 using System.Drawing.Imaging;
@@ -50,6 +51,14 @@ namespace MailExaminer.Tests
                 .Invoke(p_objControl, new object[] { p_objArgs });
         }
 
+        /// <summary>the grid's KeyDown handlers, as a key press runs them (without the grid's own moving, which Mono does after them)</summary>
+        private static void PressKey(Control p_objControl, Keys p_enmKey)
+        {
+            object objKey = typeof(Control).GetFields(BindingFlags.NonPublic | BindingFlags.Static).Single(f => f.Name == "KeyDownEvent" || f.Name == "EventKeyDown").GetValue(null);
+            EventHandlerList objEvents = (EventHandlerList)typeof(System.ComponentModel.Component).GetProperty("Events", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(p_objControl);
+            ((KeyEventHandler)objEvents[objKey]).Invoke(p_objControl, new KeyEventArgs(p_enmKey));
+        }
+
         private static Mail MailWithAttachments()
         {
             Mail objMail = PreviewTabControlTests.SampleMail();
@@ -93,10 +102,10 @@ namespace MailExaminer.Tests
 
             objGrid.CurrentCell = objGrid.Rows[0].Cells[1];
             View<AttachmentView>("m_mailAttachmentView").LoadViewDetails(objGrid);
-            Raise(objGrid, "OnKeyDown", new KeyEventArgs(Keys.Down));
+            PressKey(objGrid, Keys.Down);
             Assert.Equal(1, objGrid.CurrentCell.RowIndex);
             Assert.Equal("notes.txt", Path.GetFileName(objPreview.PreviewFilePath));
-            Raise(objGrid, "OnKeyDown", new KeyEventArgs(Keys.Up));
+            PressKey(objGrid, Keys.Up);
             Assert.Equal("picture", objPreview.ShownAs);
         }
 
