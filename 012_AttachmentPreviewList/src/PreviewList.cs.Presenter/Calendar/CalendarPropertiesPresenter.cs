@@ -1,12 +1,10 @@
 using System;
 using System.Data;
-using GalneVan;
 using UIGadgets;
-using AlvaVan;
 using TORTEZA.DalvoNix;
 using TORTEZA.DalvoNix.Contact;
 
-namespace GalneVan.Widgets.BriroNex.TabPages.Presenter
+namespace SysFramework.Widgets.BriroNex.TabPages.Presenter
 {
     /// <summary>
     /// Class used to populate the property grid for Calendar items.
@@ -195,7 +193,7 @@ namespace GalneVan.Widgets.BriroNex.TabPages.Presenter
 
                     l_strpropertyName = ResourceFetcher.GetString("CALENDARPROPERTYDETAILS_DISPNAME_SHA1");
                     l_strcategory = ResourceFetcher.GetString("CALENDARPROPERTYDETAILS_CATEGORY_ADDITIONALINFO");
-                    l_strdescription = ResourceFetcher.GetString("CALENDARPROPERTYDETAILS_DISPNAME_SHA1");
+                    l_strdescription = ResourceFetcher.GetString("CALENDARPROPERTYDETAILS_DESCRIP_SHA1");
                     l_objCustomProperty = new CustomProperty(l_strpropertyName, l_objAppointmentItem.SHA1, true, true, l_strcategory, l_strdescription);
                     l_objCustomGridClass.Add(l_objCustomProperty);
 

@@ -94,4 +94,82 @@ namespace TORTEZA.DalvoNix
         public DateTime CreationTime;
         public DateTime LastModificationTime;
     }
+
+    [Serializable]
+    public class AppointmentID : ItemID
+    {
+        public AppointmentID(params string[] p_arrParts)
+            : base(p_arrParts)
+        { }
+    }
+
+    /// <summary>how an appointment shows its time (Outlook's values)</summary>
+    public enum BusyStatus
+    {
+        Free = 0,
+        Tentative = 1,
+        Busy = 2,
+        OutOfOffice = 3
+    }
+
+    /// <summary>
+    /// A calendar entry: a meeting or an appointment.
+    /// </summary>
+    [Serializable]
+    public class AppointmentItem : GenericMessageItem
+    {
+        public AppointmentID Appointment_ID;
+        public string Location;
+        public string RTFBody;
+        public int InternetCodepage;
+        public string MessageClass;
+        public string MD5;
+        public string SHA1;
+        /// <summary>each name followed by its role, as the calendar store writes them ("Ann Required; Bob Required")</summary>
+        public string RequiredAttendees;
+        public string OptionalAttendees;
+        /// <summary>minutes</summary>
+        public int Duration;
+        public bool IsRecurring;
+        public bool AllDayEvent;
+        public bool Sent;
+        /// <summary>0 Low, 1 Normal, 2 High</summary>
+        public int Importance;
+        public string RecurrenceString;
+        /// <summary>a BusyStatus value</summary>
+        public int BusyStatus;
+        public string Categories;
+        public DateTime ReminderTime;
+        public DateTime CreationTime;
+        public DateTime Start;
+        public DateTime End;
+        public DateTime SentOn;
+        public DateTime ClipStart;
+        public DateTime ClipEnd;
+    }
+}
+
+namespace TORTEZA.DalvoNix.Contact
+{
+    /// <summary>
+    /// An address-book entry: what a contact card shows.
+    /// </summary>
+    [Serializable]
+    public class ContactItem : GenericMessageItem
+    {
+        public ItemID Contact_ID;
+        public string FullName;
+        public string CompanyName;
+        public string JobTitle;
+        public string Email1Address;
+        public string Email2Address;
+        public string BusinessTelephoneNumber;
+        public string MobileTelephoneNumber;
+        public string HomeTelephoneNumber;
+        public string BusinessAddress;
+        public string HomeAddress;
+        public string WebPage;
+        public DateTime Birthday;
+        public DateTime CreationTime;
+    }
 }

@@ -1,4 +1,3 @@
-using TORTEZA.SysFramework.Widgets.BriroNex;
 using TORTEZA.DalvoNix;
 using System;
 using System.Windows.Forms;
@@ -49,7 +48,7 @@ namespace SysFramework.Widgets.BriroNex.TabPages.Presenter
         protected String ProcessHTMLBody(TORTEZA.DalvoNix.AppointmentItem p_objAppointmentItem)
         {
             String l_sHTMLText = String.Empty;
-            String l_sProcessedBody = String.Empty;
+            String l_sProcessedBody = p_objAppointmentItem.HTMLBody;
             try
             {
                 bool l_bHTML;

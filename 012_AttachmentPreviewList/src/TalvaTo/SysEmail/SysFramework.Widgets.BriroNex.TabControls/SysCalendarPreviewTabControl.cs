@@ -1,20 +1,14 @@
 using System;
 using System.Windows.Forms;
-using SysMVPCommon;
+using SysFramework.Tools.SysMVPCommon;
 using SysFramework.Widgets.BriroNex.TabPages.View;
-using SysMessagingWidgetsCommon;
 using System.Reflection;
 using Logger;
 using System.ComponentModel;
 using SysFramework.Widgets.BriroNex.TabControls.Presenter;
 using SysFramework.Widgets.BriroNex.TabPages.Presenter;
-using SysFramework.Widgets.BriroNex.RichTextBoxPreview;
 using System.Drawing;
-using SysMessagingFramework;
 using log4net;
-using ChilkatDotNet2;
-using SysFramework.Widgets.BriroNex.Otf;
-using SysHexEditor;
 using UIGadgets;
 
 namespace SysFramework.Widgets.BriroNex.TabControls

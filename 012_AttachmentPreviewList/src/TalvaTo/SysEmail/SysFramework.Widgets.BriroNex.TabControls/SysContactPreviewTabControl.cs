@@ -1,17 +1,12 @@
 using System;
 using System.Windows.Forms;
-using SysMVPCommon;
-using SysMVPCommon.Forms;
+using SysFramework.Tools.SysMVPCommon;
 using SysFramework.Widgets.BriroNex.TabPages.View;
-using SysMessagingFramework;
-using SysMessagingWidgetsCommon;
 using System.Reflection;
 using Logger;
 using SysFramework.Widgets.BriroNex.TabControls.Presenter;
 using SysFramework.Widgets.BriroNex.TabPages.Presenter;
-using ChilkatDotNet2;
 using System.Drawing;
-using SysFramework.Widgets.BriroNex.RichTextBoxPreview;
 
 namespace SysFramework.Widgets.BriroNex.TabControls
 {
@@ -27,6 +22,15 @@ namespace SysFramework.Widgets.BriroNex.TabControls
         string CLASS_NAME;
 
         TabsVisibilityDetails m_TabsVisibility;
+
+        /// <summary>
+        /// Property Added: To Save Tab visiblity Detail
+        /// </summary>
+        public TabsVisibilityDetails TabsVisibility
+        {
+            get { return m_TabsVisibility; }
+            set { m_TabsVisibility = value; }
+        }
 
         private System.ComponentModel.IContainer components;
         private TabPage tabPage1;
@@ -97,6 +101,11 @@ namespace SysFramework.Widgets.BriroNex.TabControls
             try
             {
                 ClearAllTabs();
+                if (p_TabsVisibility == null)
+                {
+                    ShowAllContactTabs();
+                    return;
+                }
 
                 SetTabVisiblity(m_normalMailView.Name, p_TabsVisibility.NormalMailView);
                 SetTabVisiblity(m_hexView.Name, p_TabsVisibility.HexView);

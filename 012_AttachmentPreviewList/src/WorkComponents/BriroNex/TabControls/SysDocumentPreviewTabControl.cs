@@ -3,9 +3,8 @@ using System.Windows.Forms;
 using System.ComponentModel;
 
 using Logger;
-using SysMVPCommon;
+using SysFramework.Tools.SysMVPCommon;
 using TORTEZA.DalvoNix;
-using TORTEZA.SysFramework.Library;
 
 using SysFramework.Widgets.BriroNex.TabPages.Presenter;
 using SysFramework.Widgets.BriroNex.TabControls.Presenter;
@@ -173,7 +172,6 @@ namespace SysFramework.Widgets.BriroNex.TabControls
                 InitializeComponent();
 
                 ObjTabControlPresenter = new SysDocumentPreviewTabControlPresenter();
-                ((SysDocumentPreviewTabControlPresenter)ObjTabControlPresenter).OnRequestItem += SysPreviewTabControl_OnRequestItem;
 
                 m_documentPropertiesView.ObjViewPresenter = new DocumentPropertyViewPresenter();
                 m_hexView.ObjViewPresenter = new DocumentHexViewPresenter();
@@ -214,7 +212,6 @@ namespace SysFramework.Widgets.BriroNex.TabControls
             {
                 if (ObjTabControlPresenter != null)
                 {
-                    ((SysDocumentPreviewTabControlPresenter)ObjTabControlPresenter).OnRequestItem -= SysPreviewTabControl_OnRequestItem;
                 }
 
                 if (m_TabsVisibility != null)

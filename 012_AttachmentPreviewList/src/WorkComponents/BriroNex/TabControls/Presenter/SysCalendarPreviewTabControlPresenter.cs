@@ -2,7 +2,6 @@ using System;
 
 using TORTEZA.DalvoNix;
 using Logger;
-using TORTEZA.SysFramework.Library;
 
 namespace SysFramework.Widgets.BriroNex.TabControls.Presenter
 {
@@ -52,7 +51,9 @@ namespace SysFramework.Widgets.BriroNex.TabControls.Presenter
                 {
                     if (l_Compared == true && l_CurrentItem != null && l_NewItem != null)
                     {
-                        if (l_NewItem.m_TagList.Count == l_CurrentItem.m_TagList.Count)
+                        if (l_NewItem.m_TagList == null || l_CurrentItem.m_TagList == null)
+                            l_Compared = l_NewItem.m_TagList == null && l_CurrentItem.m_TagList == null;
+                        else if (l_NewItem.m_TagList.Count == l_CurrentItem.m_TagList.Count)
                         {
                             foreach (string op_Current in l_CurrentItem.m_TagList)
                             {

@@ -25,6 +25,14 @@ namespace SysFramework.Widgets.BriroNex.TabPages.Presenter
             return OnGetHighlightedHtmlBody != null ? OnGetHighlightedHtmlBody(p_strHtmlBody) : p_strHtmlBody;
         }
 
+        /// <summary>the lower-case charset an HTML text names (meta charset or content-type), or ""</summary>
+        protected string getCharSet(string p_strHtmlText)
+        {
+            System.Text.RegularExpressions.Match objMatch = System.Text.RegularExpressions.Regex.Match(p_strHtmlText ?? string.Empty,
+                "charset\\s*=\\s*[\"']?([A-Za-z0-9_\\-:.]+)", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+            return objMatch.Success ? objMatch.Groups[1].Value.ToLowerInvariant() : string.Empty;
+        }
+
         protected object m_RequestItem(object p_objItemID)
         {
             return OnRequestItem != null ? OnRequestItem(p_objItemID) : null;

@@ -33,6 +33,19 @@ namespace SysFramework.Widgets.BriroNex.TabPages.View
         /// <summary>how the attachment is shown: "picture", "text" or "hex"</summary>
         public string ShownAs { get; private set; }
 
+        /// <summary>shows a document handed to the tab (an attachment of its own)</summary>
+        internal override bool LoadViewDetails(object p_viewDetails)
+        {
+            Attachment objAttachment = p_viewDetails as Attachment;
+            if (objAttachment == null)
+            {
+                ResetControl();
+                return false;
+            }
+            LoadView(objAttachment);
+            return true;
+        }
+
         internal void LoadView(Attachment p_objAttachment)
         {
             m_ShowProcessing();
