@@ -166,6 +166,8 @@ namespace PreviewItem
                 HTMLBody = fnValue("X-ALT-DESC"),
                 SenderName = objOrganizer.Key == null ? null : Parameter(objOrganizer, "CN") ?? objOrganizer.Value.Replace("mailto:", string.Empty),
                 RequiredAttendees = fnAttendees("REQ-PARTICIPANT", "Required"),
+                To = fnAttendees("REQ-PARTICIPANT", "Required"),
+                CC = fnAttendees("OPT-PARTICIPANT", "optional"),
                 OptionalAttendees = fnAttendees("OPT-PARTICIPANT", "optional"),
                 Start = dtStart,
                 End = dtEnd,

@@ -29,7 +29,9 @@ namespace SysFramework.Widgets.BriroNex.TabPages.Presenter
                 AppointmentItem l_objMsgToView = p_objectToView as AppointmentItem;
                 if (!String.IsNullOrEmpty(l_objMsgToView.HTMLBody))
                 {
-                    l_objMsgToView.HTMLBody = this.ProcessHTMLBody(l_objMsgToView);
+                    String l_sProcessedBody = this.ProcessHTMLBody(l_objMsgToView);
+                    if (!String.IsNullOrEmpty(l_sProcessedBody))
+                        l_objMsgToView.HTMLBody = l_sProcessedBody;
                 }
             }            
             return p_objectToView;
@@ -48,7 +50,7 @@ namespace SysFramework.Widgets.BriroNex.TabPages.Presenter
         protected String ProcessHTMLBody(TORTEZA.DalvoNix.AppointmentItem p_objAppointmentItem)
         {
             String l_sHTMLText = String.Empty;
-            String l_sProcessedBody = p_objAppointmentItem.HTMLBody;
+            String l_sProcessedBody = String.Empty;
             try
             {
                 bool l_bHTML;
