@@ -5,11 +5,10 @@ using System.IO;
 using System.Diagnostics;
 using SysReflection = System.Reflection;
 using System.Reflection;
-using SysUtils = SysFrameworkUtils.SysUtils;
 
 using w = MailExaminer.UserControls;
-using PreviewHandlers.Interfaces;
 using PreviewHandlers;
+using SysFramework.Widgets.BriroNex;
 using Microsoft.Win32;
 using System.Runtime.CompilerServices;
 using System.Collections.Generic;
@@ -171,10 +170,10 @@ namespace SelriVel.UI.MailPreview.Forms
             {
                 objByte = MessageClass.NoPreviewAvailableBytes;
 
-                if (!System.IO.File.Exists(System.IO.Path.GetDirectoryName(SysReflection.Assembly.GetExecutingAssembly().Location) + "\\NoPreviewAvailable.gif"))
+                if (!System.IO.File.Exists(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(SysReflection.Assembly.GetExecutingAssembly().Location), "NoPreviewAvailable.gif")))
                 {
                     // To Create file with NoPreviewAvailable
-                    FileStream objFileStream = new FileStream(System.IO.Path.GetDirectoryName(SysReflection.Assembly.GetExecutingAssembly().Location) + "\\NoPreviewAvailable.gif", FileMode.Create);
+                    FileStream objFileStream = new FileStream(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(SysReflection.Assembly.GetExecutingAssembly().Location), "NoPreviewAvailable.gif"), FileMode.Create);
                     objFileStream.Write(objByte, 0, objByte.Length);
                     objFileStream.Close();
                 }

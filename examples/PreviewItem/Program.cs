@@ -6,6 +6,8 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using MimeKit;
+using SelriVel.UI.MailPreview;
+using SelriVel.UI.MailPreview.Forms;
 using SysFramework.Widgets.BriroNex.TabControls;
 using TORTEZA.DalvoNix;
 
@@ -21,14 +23,20 @@ namespace PreviewItem
         [STAThread]
         private static int Main(string[] args)
         {
-            if (args.Length != 1 || !File.Exists(args[0]))
+            bool blnDialog = args.Length == 2 && args[0] == "--dialog";
+            if (!(args.Length == 1 || blnDialog) || !File.Exists(args[args.Length - 1]))
             {
-                Console.Error.WriteLine("usage: PreviewItem <file>");
+                Console.Error.WriteLine("usage: PreviewItem [--dialog] <file>");
                 return 2;
             }
             log4net.Config.XmlConfigurator.Configure();
-            string strFile = Path.GetFullPath(args[0]);
+            string strFile = Path.GetFullPath(args[args.Length - 1]);
             Application.EnableVisualStyles();
+            if (blnDialog)
+            {
+                Application.Run(PreviewDialog(strFile));
+                return 0;
+            }
 
             string strComments = string.Empty;
             SysPreviewTabControl objControl;
@@ -60,6 +68,19 @@ namespace PreviewItem
             objForm.Shown += (s, e) => objControl.SetObjectToView(objItem);
             Application.Run(objForm);
             return 0;
+        }
+
+        /// <summary>
+        /// the attachment preview dialog for a file, in the preview-handler mode, the way the mail preview opens it for an
+        /// attachment; an .eml file is shown as the mail object it holds
+        /// </summary>
+        internal static Form PreviewDialog(string p_strFile)
+        {
+            MailControl.m_objSupportedExtention.AddRange(new[] { ".TXT", ".CSV", ".LOG", ".XML", ".HTM", ".HTML", ".PNG", ".JPG", ".JPEG", ".GIF", ".BMP", ".PDF", ".EML" });
+            MailControl.m_strPreViewFolderPath = Path.Combine(Path.GetTempPath(), "PreviewItem");
+            if (Path.GetExtension(p_strFile).ToLowerInvariant() == ".eml")
+                return new AttachmentPreview(new attachmentPreviewParams { _SelectedAttachmentName = Path.GetFileName(p_strFile), _PreviewAttchmentObject = ReadMail(p_strFile) });
+            return new AttachmentPreview(Path.GetFileName(p_strFile), p_strFile, MailControl.PreviewAttachmentInControl.ActivexControl, File.ReadAllBytes(p_strFile));
         }
 
         /// <summary>a Mail made of an .eml file: header, bodies, attachments</summary>

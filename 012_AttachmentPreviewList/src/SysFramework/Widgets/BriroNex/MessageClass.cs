@@ -1,4 +1,5 @@
 using System.Drawing;
+using System.IO;
 
 namespace SysFramework.Widgets.BriroNex
 {
@@ -11,8 +12,13 @@ namespace SysFramework.Widgets.BriroNex
         public static string CompanyName = string.Empty;
         public static string ProductName = string.Empty;
         public static string ProductVersion = string.Empty;
-        /// <summary>the picture shown where there is nothing to preview</summary>
-        public static string str_Image_NoPreviewAvailableFilePath = null;
+        /// <summary>the picture shown where there is nothing to preview: where the attachment preview writes NoPreviewAvailableBytes</summary>
+        public static string str_Image_NoPreviewAvailableFilePath = Path.Combine(Path.GetDirectoryName(typeof(MessageClass).Assembly.Location), "NoPreviewAvailable.gif");
+        /// <summary>the "no preview available" picture (a GIF) that ships with the library</summary>
+        public static byte[] NoPreviewAvailableBytes = ReadResource("SysFramework.Widgets.BriroNex.NoPreviewAvailable.gif");
+        /// <summary>false while an attachment preview copies its file</summary>
+        public static bool obj_isCopyDone = true;
+        public static Logger.ExceptionLogger m_objLogFile = new Logger.ExceptionLogger("MailPreview");
         public static string str_Image_HomePageFilePath = null;
         public static Bitmap bit_Image_HomePage = null;
         /// <summary>show the start picture (bit_Image_HomePage) while no item is shown</summary>
@@ -23,6 +29,16 @@ namespace SysFramework.Widgets.BriroNex
         /// <summary>where attachments are written to be previewed</summary>
         public static string str_AppFilePreviewPath = null;
         public static string str_AppDestinationPath = null;
+
+        private static byte[] ReadResource(string p_strName)
+        {
+            using (Stream objStream = typeof(MessageClass).Assembly.GetManifestResourceStream(p_strName))
+            using (MemoryStream objBytes = new MemoryStream())
+            {
+                objStream.CopyTo(objBytes);
+                return objBytes.ToArray();
+            }
+        }
 
         public static class constants
         {
