@@ -48,7 +48,7 @@ namespace MailExaminer.Tests
         [Fact]
         public void Program_StartsTheWindow_AndCancelAsksUnderTheConfiguredTitle()
         {
-            string l_strExe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ExportModule.exe");
+            string l_strExe = Path.Combine(Path.GetDirectoryName(typeof(ExportReport).Assembly.Location), "ExportModule.exe");
             Assert.True(File.Exists(l_strExe + ".config"));
             using (Process l_objProcess = Process.Start(new ProcessStartInfo("mono", "\"" + l_strExe + "\"") { UseShellExecute = false }))
             {
