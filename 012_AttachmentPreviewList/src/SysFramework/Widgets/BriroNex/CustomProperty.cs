@@ -37,6 +37,13 @@ namespace SysFramework.Widgets.BriroNex
             List.Add(p_objProperty);
         }
 
+        /// <summary>adds a row whose name, category and description are the texts of the keys PREFIX_DISPNAME_FIELD, _CATEGORY_ and _DESCRIP_</summary>
+        internal void Add(string p_strKeyPrefix, string p_strField, object p_objValue)
+        {
+            Add(new CustomProperty(ResourceFetcher.GetString(p_strKeyPrefix + "_DISPNAME_" + p_strField), p_objValue, true, true,
+                ResourceFetcher.GetString(p_strKeyPrefix + "_CATEGORY_" + p_strField), ResourceFetcher.GetString(p_strKeyPrefix + "_DESCRIP_" + p_strField)));
+        }
+
         public CustomProperty this[int p_intIndex]
         {
             get { return (CustomProperty)List[p_intIndex]; }

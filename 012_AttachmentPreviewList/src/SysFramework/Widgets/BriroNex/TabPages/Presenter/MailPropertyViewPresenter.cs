@@ -19,16 +19,16 @@ namespace SysFramework.Widgets.BriroNex.TabPages.Presenter
                 if (l_objMail != null)
                 {
                     l_objCustomGridClass = new CustomPropertyGridClass();
-                    AddProperty(l_objCustomGridClass, "SUBJECT", l_objMail.Subject);
-                    AddProperty(l_objCustomGridClass, "FROM", string.IsNullOrEmpty(l_objMail.SenderEmailAddress) ? l_objMail.SenderName : l_objMail.SenderName + " <" + l_objMail.SenderEmailAddress + ">");
-                    AddProperty(l_objCustomGridClass, "TO", l_objMail.To);
-                    AddProperty(l_objCustomGridClass, "CC", l_objMail.CC);
-                    AddProperty(l_objCustomGridClass, "BCC", l_objMail.BCC);
-                    AddProperty(l_objCustomGridClass, "RECEIVED", Convert.ToString(l_objMail.ReceivedDateTime));
-                    AddProperty(l_objCustomGridClass, "SENT", Convert.ToString(l_objMail.SentOn));
-                    AddProperty(l_objCustomGridClass, "ATTACHMENTS", l_objMail.Attachments == null ? 0 : l_objMail.Attachments.Count);
-                    AddProperty(l_objCustomGridClass, "FOLDER", l_objMail.m_strFolderPath);
-                    AddProperty(l_objCustomGridClass, "EMLFILE", l_objMail.m_strEMLFilePath);
+                    l_objCustomGridClass.Add("MAILPROPERTYDETAILS", "SUBJECT", l_objMail.Subject);
+                    l_objCustomGridClass.Add("MAILPROPERTYDETAILS", "FROM", string.IsNullOrEmpty(l_objMail.SenderEmailAddress) ? l_objMail.SenderName : l_objMail.SenderName + " <" + l_objMail.SenderEmailAddress + ">");
+                    l_objCustomGridClass.Add("MAILPROPERTYDETAILS", "TO", l_objMail.To);
+                    l_objCustomGridClass.Add("MAILPROPERTYDETAILS", "CC", l_objMail.CC);
+                    l_objCustomGridClass.Add("MAILPROPERTYDETAILS", "BCC", l_objMail.BCC);
+                    l_objCustomGridClass.Add("MAILPROPERTYDETAILS", "RECEIVED", Convert.ToString(l_objMail.ReceivedDateTime));
+                    l_objCustomGridClass.Add("MAILPROPERTYDETAILS", "SENT", Convert.ToString(l_objMail.SentOn));
+                    l_objCustomGridClass.Add("MAILPROPERTYDETAILS", "ATTACHMENTS", l_objMail.Attachments == null ? 0 : l_objMail.Attachments.Count);
+                    l_objCustomGridClass.Add("MAILPROPERTYDETAILS", "FOLDER", l_objMail.m_strFolderPath);
+                    l_objCustomGridClass.Add("MAILPROPERTYDETAILS", "EMLFILE", l_objMail.m_strEMLFilePath);
                 }
             }
             catch (Exception exp)
@@ -36,12 +36,6 @@ namespace SysFramework.Widgets.BriroNex.TabPages.Presenter
                 MainUserControl.LogError(CLASS_NAME, "InitViewDetails", exp);
             }
             return l_objCustomGridClass;
-        }
-
-        private static void AddProperty(CustomPropertyGridClass p_objGrid, string p_strField, object p_objValue)
-        {
-            p_objGrid.Add(new CustomProperty(ResourceFetcher.GetString("MAILPROPERTYDETAILS_DISPNAME_" + p_strField), p_objValue, true, true,
-                ResourceFetcher.GetString("MAILPROPERTYDETAILS_CATEGORY_" + p_strField), ResourceFetcher.GetString("MAILPROPERTYDETAILS_DESCRIP_" + p_strField)));
         }
     }
 }
