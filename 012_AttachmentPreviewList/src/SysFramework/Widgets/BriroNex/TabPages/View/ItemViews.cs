@@ -14,16 +14,18 @@ using TORTEZA.DalvoNix.Contact;
 namespace SysFramework.Widgets.BriroNex.TabPages.View
 {
     /// <summary>
-    /// Labelled fields above a text: the layout of the calendar and contact views.
+    /// Labelled fields above a text: the layout of the mail, calendar and contact views.
     /// </summary>
     public class FieldsView : ViewUserControl
     {
+        private readonly string m_strCaptionPrefix;
         private readonly TableLayoutPanel m_tblFields = new TableLayoutPanel { ColumnCount = 2, AutoSize = true, Dock = DockStyle.Top };
         private readonly Dictionary<string, Label> m_dictValues = new Dictionary<string, Label>();
         private readonly TextBox m_txtBody = new TextBox { Name = "m_txtBody", Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Both, Dock = DockStyle.Fill };
 
-        protected FieldsView(params string[] p_arrFields)
+        protected FieldsView(string p_strCaptionPrefix, params string[] p_arrFields)
         {
+            m_strCaptionPrefix = p_strCaptionPrefix;
             m_tblFields.ColumnStyles.Add(new ColumnStyle(SizeType.AutoSize));
             m_tblFields.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
             foreach (string strField in p_arrFields)
@@ -47,6 +49,13 @@ namespace SysFramework.Widgets.BriroNex.TabPages.View
             m_txtBody.Visible = true;
         }
 
+        /// <summary>shows or hides the line of one field</summary>
+        protected void SetFieldVisible(string p_strField, bool p_blnVisible)
+        {
+            m_tblFields.Controls["m_lblCaption" + p_strField].Visible = p_blnVisible;
+            m_dictValues[p_strField].Visible = p_blnVisible;
+        }
+
         internal override void ResetControl()
         {
             base.ResetControl();
@@ -61,7 +70,7 @@ namespace SysFramework.Widgets.BriroNex.TabPages.View
         {
             foreach (Control objCaption in m_tblFields.Controls)
                 if (objCaption.Tag is string)
-                    objCaption.Text = ResourceFetcher.GetStringValue("ITEMVIEW_" + objCaption.Tag);
+                    objCaption.Text = ResourceFetcher.GetStringValue(m_strCaptionPrefix + objCaption.Tag);
         }
 
         protected static string Date(DateTime p_dtValue)
@@ -76,7 +85,7 @@ namespace SysFramework.Widgets.BriroNex.TabPages.View
     public class NormalCalendarView : FieldsView
     {
         public NormalCalendarView()
-            : base("SUBJECT", "LOCATION", "START", "END", "REQUIRED", "OPTIONAL")
+            : base("ITEMVIEW_", "SUBJECT", "LOCATION", "START", "END", "REQUIRED", "OPTIONAL")
         {
         }
 
@@ -111,7 +120,7 @@ namespace SysFramework.Widgets.BriroNex.TabPages.View
     public class NormalContactView : FieldsView
     {
         public NormalContactView()
-            : base("FULLNAME", "COMPANY", "JOBTITLE", "EMAIL", "BUSINESSPHONE", "MOBILEPHONE", "HOMEPHONE", "BUSINESSADDRESS", "HOMEADDRESS", "WEBPAGE", "BIRTHDAY")
+            : base("ITEMVIEW_", "FULLNAME", "COMPANY", "JOBTITLE", "EMAIL", "BUSINESSPHONE", "MOBILEPHONE", "HOMEPHONE", "BUSINESSADDRESS", "HOMEADDRESS", "WEBPAGE", "BIRTHDAY")
         {
         }
 
@@ -146,7 +155,7 @@ namespace SysFramework.Widgets.BriroNex.TabPages.View
     public class GPSLocation : FieldsView
     {
         public GPSLocation()
-            : base("LATITUDE", "LONGITUDE")
+            : base("ITEMVIEW_", "LATITUDE", "LONGITUDE")
         {
         }
 

@@ -13,50 +13,17 @@ namespace SysFramework.Widgets.BriroNex.TabPages.View
     /// <summary>
     /// A mail as it is read: the header (From, To, CC, BCC, Subject, Date) above the body, the search hits marked by the host.
     /// </summary>
-    public class NormalMailView : ViewUserControl
+    public class NormalMailView : FieldsView
     {
-        private readonly TableLayoutPanel m_tblHeader = new TableLayoutPanel();
-        private readonly Dictionary<string, Label> m_dictValues = new Dictionary<string, Label>();
-        private readonly Dictionary<string, Label> m_dictCaptions = new Dictionary<string, Label>();
-        private readonly TextBox m_txtBody = new TextBox();
-        private bool m_blnShowBCC = true;
-
         public NormalMailView()
+            : base("MAILVIEW_", "FROM", "TO", "CC", "BCC", "SUBJECT", "DATE")
         {
-            m_tblHeader.ColumnCount = 2;
-            m_tblHeader.AutoSize = true;
-            m_tblHeader.Dock = DockStyle.Top;
-            m_tblHeader.ColumnStyles.Add(new ColumnStyle(SizeType.AutoSize));
-            m_tblHeader.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
-            foreach (string strField in new[] { "FROM", "TO", "CC", "BCC", "SUBJECT", "DATE" })
-            {
-                Label lblCaption = new Label { AutoSize = true, Font = new Font(Font, FontStyle.Bold), Name = "m_lblCaption" + strField };
-                Label lblValue = new Label { AutoSize = true, Name = "m_lbl" + strField };
-                m_dictCaptions[strField] = lblCaption;
-                m_dictValues[strField] = lblValue;
-                m_tblHeader.Controls.Add(lblCaption);
-                m_tblHeader.Controls.Add(lblValue);
-            }
-            m_txtBody.Name = "m_txtBody";
-            m_txtBody.Multiline = true;
-            m_txtBody.ReadOnly = true;
-            m_txtBody.ScrollBars = ScrollBars.Both;
-            m_txtBody.Dock = DockStyle.Fill;
-            Controls.Add(m_txtBody);
-            Controls.Add(m_tblHeader);
-            OnLanguageChanged();
-            ResetControl();
         }
 
         /// <summary>shows or hides the BCC line of the header</summary>
         public bool Visiblity_MailHeaderBCC
         {
-            set
-            {
-                m_blnShowBCC = value;
-                m_dictCaptions["BCC"].Visible = value;
-                m_dictValues["BCC"].Visible = value;
-            }
+            set { SetFieldVisible("BCC", value); }
         }
 
         /// <summary>the body as shown: the highlighted HTML of an HTML mail, else the plain text</summary>
@@ -70,43 +37,25 @@ namespace SysFramework.Widgets.BriroNex.TabPages.View
                 ResetControl();
                 return false;
             }
-            m_dictValues["FROM"].Text = string.IsNullOrEmpty(objMail.SenderEmailAddress) ? objMail.SenderName : objMail.SenderName + " <" + objMail.SenderEmailAddress + ">";
-            m_dictValues["TO"].Text = objMail.To;
-            m_dictValues["CC"].Text = objMail.CC;
-            m_dictValues["BCC"].Text = objMail.BCC;
-            m_dictValues["SUBJECT"].Text = objMail.Subject;
-            m_dictValues["DATE"].Text = objMail.ReceivedDateTime == DateTime.MinValue ? string.Empty : objMail.ReceivedDateTime.ToString("G");
             if (!string.IsNullOrEmpty(objMail.HTMLBody))
-            {
                 BodyShown = m_GetHighlightedHtmlBody(objMail.HTMLBody);
-                m_txtBody.Text = HtmlToText(BodyShown);
-            }
             else
             {
                 BodyShown = objMail.Body;
-                m_txtBody.Text = objMail.Body;
                 m_NonHtmlBodyFound(objMail.Body);
             }
-            m_tblHeader.Visible = true;
-            m_txtBody.Visible = true;
+            ShowFields(new Dictionary<string, string>
+            {
+                { "FROM", string.IsNullOrEmpty(objMail.SenderEmailAddress) ? objMail.SenderName : objMail.SenderName + " <" + objMail.SenderEmailAddress + ">" },
+                { "TO", objMail.To }, { "CC", objMail.CC }, { "BCC", objMail.BCC }, { "SUBJECT", objMail.Subject }, { "DATE", Date(objMail.ReceivedDateTime) }
+            }, string.IsNullOrEmpty(objMail.HTMLBody) ? objMail.Body : HtmlToText(BodyShown));
             return true;
         }
 
         internal override void ResetControl()
         {
             base.ResetControl();
-            foreach (Label lblValue in m_dictValues.Values)
-                lblValue.Text = string.Empty;
-            m_txtBody.Text = string.Empty;
             BodyShown = null;
-            m_tblHeader.Visible = false;
-            m_txtBody.Visible = false;
-        }
-
-        internal override void OnLanguageChanged()
-        {
-            foreach (KeyValuePair<string, Label> objCaption in m_dictCaptions)
-                objCaption.Value.Text = ResourceFetcher.GetStringValue("MAILVIEW_" + objCaption.Key);
         }
 
         /// <summary>the text of an HTML body, for a text box: line breaks kept, tags dropped, entities decoded</summary>
