@@ -33,6 +33,11 @@ namespace ExtractImage
 
             FileSystemReaderParams objParams = new FileSystemReaderParams { DriveFilePath = strImage };
             IStorageReader objReader = objFactory.CreateInstance(new StorageParams { FileSystemReaderParams = objParams });
+            if (objReader == null)
+            {
+                Console.Error.WriteLine("not a supported image: " + strImage);
+                return 2;
+            }
             List<SysFile> lstFiles = new List<SysFile>();
             objReader.ePartitionFound += p => Console.WriteLine("partition " + p.PartitionLabel);
             objReader.eFolderFound += f => Console.WriteLine("folder    " + f.FolderPath);
@@ -79,6 +84,7 @@ namespace ExtractImage
                 case ".e01":
                     return new TORTEZA.E01Reader.E01ReaderFactory();
                 case ".dmg":
+                case ".iso":
                     return new DMGReader.DMGReaderFactory();
                 case ".l01":
                 case ".lx01":

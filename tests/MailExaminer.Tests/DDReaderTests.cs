@@ -34,6 +34,7 @@ namespace MailExaminer.Tests
         internal List<PartitionInfo> Partitions = new List<PartitionInfo>();
         internal List<SysFolder> Folders = new List<SysFolder>();
         internal List<SysFile> Files = new List<SysFile>();
+        internal List<int> Percents = new List<int>();
 
         internal SysFile File(string p_strName)
         {
@@ -46,13 +47,14 @@ namespace MailExaminer.Tests
         }
 
         /// <summary>opens an image through the factory the host uses, and scans it with every file let through</summary>
-        internal static ScanResult Scan(IStorageFactory p_objFactory, string p_strImage, SCAN_MODE p_enmMode = SCAN_MODE.NORMAL, Action<ScanResult> p_onFolder = null)
+        internal static ScanResult Scan(IStorageFactory p_objFactory, string p_strImage, SCAN_MODE p_enmMode = SCAN_MODE.NORMAL, Action<ScanResult> p_onFolder = null, Action<ScanResult> p_onFile = null)
         {
             ScanResult objResult = new ScanResult();
             objResult.Reader = p_objFactory.CreateInstance(new StorageParams { FileSystemReaderParams = new FileSystemReaderParams { DriveFilePath = p_strImage } });
             objResult.Reader.ePartitionFound += p => objResult.Partitions.Add(p);
             objResult.Reader.eFolderFound += f => { objResult.Folders.Add(f); if (p_onFolder != null) p_onFolder(objResult); };
-            objResult.Reader.eFileFound += f => objResult.Files.Add(f);
+            objResult.Reader.eFileFound += f => { objResult.Files.Add(f); if (p_onFile != null) p_onFile(objResult); };
+            objResult.Reader.eUpdatePercent += p => objResult.Percents.Add(p);
             objResult.Scanned = objResult.Reader.Scan(new FSReaderScanParams { ScanFilter = new SCAN_FILTER { ALL = true }, ScanMode = p_enmMode, TmpStoragePath = TestFolder.Create() });
             return objResult;
         }
@@ -170,7 +172,7 @@ namespace MailExaminer.Tests
         }
 
         [Fact]
-        public void GetPartitions_OfAnMbrDisk_ListsItsPartition()
+        public void GetPartitions_OfAnMbrDiskAndOfAVolume_ListsTheScannedPartition()
         {
             ScanResult objScan = ScanResult.Scan(new DDReaderFactory(), m_objImages.Disk);
 
@@ -178,6 +180,12 @@ namespace MailExaminer.Tests
             Assert.Equal(1048576, objPartition.Offset);
             Assert.Equal(FileSystemType.FAT32X, objPartition.FileSystemType);
             Assert.Equal(new FileInfo(m_objImages.Volume).Length, objPartition.TotalSpace);
+
+            ScanResult objVolume = ScanResult.Scan(new DDReaderFactory(), m_objImages.Volume);
+            PartitionInfo objDevice = objVolume.Reader.GetPartitions().Single();
+            Assert.Equal("Device0", objDevice.PartitionLabel);
+            Assert.Equal(objVolume.Folder("Mail").FolderID.PartitionID.PartitionIdOrOffset, objDevice.PartitionID.PartitionIdOrOffset);
+            Assert.Equal(new FileInfo(m_objImages.Volume).Length, objDevice.TotalSpace);
         }
 
         [Fact]
@@ -196,10 +204,17 @@ namespace MailExaminer.Tests
             File.Copy(m_objImages.Volume, strImage);
             File.WriteAllText(Path.Combine(strFolder, "notes.md"), "acquired by hand");
             File.WriteAllText(Path.Combine(strFolder, "evidence.001.txt"), "imager log");
+            File.WriteAllText(Path.Combine(strFolder, "evidence.md5"), "d41d8cd98f00b204e9800998ecf8427e");
+            string strAlone = Path.Combine(strFolder, "disk.img");
+            File.Copy(m_objImages.Volume, strAlone);
+            File.WriteAllText(Path.Combine(strFolder, "disk.bak"), "an older copy");
 
-            ScanResult objScan = ScanResult.Scan(new DDReaderFactory(), strImage);
-
-            Assert.Contains("DEEP.TXT", objScan.Files.Select(f => f.Name));
+            foreach (string strPath in new[] { strImage, strAlone })
+            {
+                Assert.Contains("DEEP.TXT", ScanResult.Scan(new DDReaderFactory(), strPath).Files.Select(f => f.Name));
+                byte[] arrTail;
+                Assert.Equal(300, new TORTEZA.DDStreamReader.DDStreamReader(strPath, 0).Read(out arrTail, new FileInfo(strPath).Length - 300, 70000));
+            }
         }
 
         [Fact]

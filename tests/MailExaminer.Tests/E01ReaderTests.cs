@@ -93,6 +93,9 @@ namespace MailExaminer.Tests
             Assert.True(objScan.Scanned);
             Assert.Equal(new[] { "Device0" }, objScan.Partitions.Select(p => p.PartitionLabel));
             Assert.Contains(@"\evidence.E01\Device0\Root-Folder0\Mail\Inner Folder", objScan.Folders.Select(f => f.FolderPath));
+            PartitionInfo objDevice = objScan.Reader.GetPartitions().Single();
+            Assert.Equal("Device0", objDevice.PartitionLabel);
+            Assert.Equal(objScan.Folder("Mail").FolderID.PartitionID.PartitionIdOrOffset, objDevice.PartitionID.PartitionIdOrOffset);
             Assert.Equal(File.ReadAllBytes(Path.Combine(m_objImages.FatSource, "Outlook Archive.pst")), objScan.ReadAll(objScan.File("Outlook Archive.pst"), 3000));
             Assert.Equal(File.ReadAllBytes(Path.Combine(m_objImages.FatSource, "Mail", "Inner Folder", "deep.txt")), objScan.ReadAll(objScan.File("DEEP.TXT"), 3000));
         }
@@ -104,6 +107,9 @@ namespace MailExaminer.Tests
 
             Assert.Equal(new[] { "Device0", "Device1" }, objScan.Partitions.Select(p => p.PartitionLabel));
             Assert.Equal(new long[] { 1048576, 1048576 + 40L * 1024 * 1024 }, objScan.Reader.GetPartitions().Select(p => p.Offset));
+            Assert.Equal(new long[] { 40L << 20, 20L << 20 }, objScan.Reader.GetPartitions().Select(p => p.TotalSpace));
+            Assert.Equal(100, objScan.Percents.Last());
+            Assert.Contains(objScan.Percents, p => p > 50 && p < 100);
             Assert.Equal(File.ReadAllBytes(Path.Combine(m_objImages.FatSource, "Outlook Archive.pst")), File.ReadAllBytes(objScan.File("Outlook Archive.pst").SavedFilePath));
             Assert.Equal(File.ReadAllBytes(Path.Combine(m_objImages.NtfsSource, "Mail", "big.pst")), File.ReadAllBytes(objScan.File("big.pst").SavedFilePath));
             Assert.Equal(File.ReadAllBytes(Path.Combine(m_objImages.NtfsSource, "Mail", "small.eml")), objScan.ReadAll(objScan.File("small.eml"), 100));

@@ -14,7 +14,8 @@ namespace MailExaminer.Tests
     {
         private readonly LefImages.Node m_objTree = LefImages.SampleTree();
 
-        /// <summary>writes the set kind asked for: "L01" (one segment), "L01x2" (two), "Lx01" (one table), "Lx01x2" (two tables)</summary>
+        /// <summary>writes the set kind asked for: "L01" (one segment), "L01x2" (two), "Lx01" (one table), "Lx01x2" (two tables),
+        /// "Lx01+Lx02" (two segments)</summary>
         private string Write(string p_strKind, int p_intDropChunks = 0)
         {
             string strFolder = TestFolder.Create();
@@ -23,7 +24,7 @@ namespace MailExaminer.Tests
                 LefImages.WriteL01(Path.Combine(strFolder, "evidence.L01"), m_objTree, p_strKind == "L01x2" ? 2 : 1, p_intDropChunks);
                 return Path.Combine(strFolder, "evidence.L01");
             }
-            LefImages.WriteLx01(Path.Combine(strFolder, "evidence.Lx01"), m_objTree, p_strKind == "Lx01x2" ? 2 : 1);
+            LefImages.WriteLx01(Path.Combine(strFolder, "evidence.Lx01"), m_objTree, p_strKind == "Lx01" ? 1 : 2, p_strKind == "Lx01+Lx02");
             return Path.Combine(strFolder, "evidence.Lx01");
         }
 
@@ -48,6 +49,7 @@ namespace MailExaminer.Tests
         [InlineData("L01")]
         [InlineData("L01x2")]
         [InlineData("Lx01")]
+        [InlineData("Lx01+Lx02")]
         public void Scan_ReportsThePartitionAndEveryFolder(string p_strKind)
         {
             string strSet = Write(p_strKind);
@@ -65,6 +67,7 @@ namespace MailExaminer.Tests
         [InlineData("L01x2")]
         [InlineData("Lx01")]
         [InlineData("Lx01x2")]
+        [InlineData("Lx01+Lx02")]
         public void GetAllFiles_WritesEveryFileWithItsBytes(string p_strKind)
         {
             ScanResult objScan = Scan(Write(p_strKind));

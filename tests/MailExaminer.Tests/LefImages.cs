@@ -167,21 +167,28 @@ namespace MailExaminer.Tests
                 p_objFile.Write(p_arrData, 0, p_arrData.Length);
         }
 
-        /// <summary>an Lx01 file whose chunks are split over p_intTables sector data + sector table pairs</summary>
-        internal static void WriteLx01(string p_strPath, Node p_objRoot, int p_intTables)
+        /// <summary>an Lx01 file whose chunks are split over p_intTables sector data + sector table pairs;
+        /// with p_blnSegments each pair stands in a segment of its own (name.Lx01, name.Lx02 ...)</summary>
+        internal static void WriteLx01(string p_strPath, Node p_objRoot, int p_intTables, bool p_blnSegments = false)
         {
             byte[] arrStream;
             string strTree = Tree(p_objRoot, out arrStream);
             List<Tuple<byte[], bool>> lstChunks = Chunks(arrStream);
-            MemoryStream objFile = new MemoryStream();
-            objFile.Write(new byte[] { 0x4C, 0x45, 0x46, 0x32, 0x0D, 0x0A, 0x81, 0x00, 0x02, 0x01 }, 0, 10);
-            objFile.Write(BitConverter.GetBytes((ushort)1), 0, 2);
-            objFile.Write(BitConverter.GetBytes(1u), 0, 4);
-            objFile.Write(Guid.NewGuid().ToByteArray(), 0, 16);
+            byte[] arrSetId = Guid.NewGuid().ToByteArray();
+            MemoryStream objFile = null;
             long lngPrevious = 0;
             int intPerTable = (lstChunks.Count + p_intTables - 1) / p_intTables;
             for (int t = 0; t < p_intTables; t++)
             {
+                if (objFile == null)
+                {
+                    objFile = new MemoryStream();
+                    objFile.Write(new byte[] { 0x4C, 0x45, 0x46, 0x32, 0x0D, 0x0A, 0x81, 0x00, 0x02, 0x01 }, 0, 10);
+                    objFile.Write(BitConverter.GetBytes((ushort)1), 0, 2);
+                    objFile.Write(BitConverter.GetBytes((uint)t + 1), 0, 4);
+                    objFile.Write(arrSetId, 0, 16);
+                    lngPrevious = 0;
+                }
                 MemoryStream objTable = new MemoryStream();
                 objTable.Write(BitConverter.GetBytes((long)(t * intPerTable)), 0, 8);
                 List<Tuple<byte[], bool>> lstMine = lstChunks.Skip(t * intPerTable).Take(intPerTable).ToList();
@@ -198,12 +205,18 @@ namespace MailExaminer.Tests
                 lngPrevious = Descriptor(objFile, 0x03, objFile.Length - lngData, lngPrevious);
                 objFile.Write(objTable.ToArray(), 0, (int)objTable.Length);
                 lngPrevious = Descriptor(objFile, 0x04, objTable.Length, lngPrevious);
+                if (p_blnSegments && t < p_intTables - 1)
+                {
+                    Descriptor(objFile, 0x0D, 0, lngPrevious);
+                    File.WriteAllBytes(Path.ChangeExtension(p_strPath, ".Lx" + (t + 1).ToString("00")), objFile.ToArray());
+                    objFile = null;
+                }
             }
             byte[] arrText = new byte[] { 0xFF, 0xFE }.Concat(Encoding.Unicode.GetBytes(strTree)).ToArray();
             objFile.Write(arrText, 0, arrText.Length);
             lngPrevious = Descriptor(objFile, 0x20, arrText.Length, lngPrevious);
             Descriptor(objFile, 0x0F, 0, lngPrevious);
-            File.WriteAllBytes(p_strPath, objFile.ToArray());
+            File.WriteAllBytes(p_blnSegments ? Path.ChangeExtension(p_strPath, ".Lx" + p_intTables.ToString("00")) : p_strPath, objFile.ToArray());
         }
 
         /// <summary>an EWF2 section descriptor after its data; returns where it stands</summary>

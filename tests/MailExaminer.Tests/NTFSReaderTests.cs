@@ -130,6 +130,14 @@ namespace MailExaminer.Tests
         }
 
         [Fact]
+        public void StopScan_AtAFileInThePassOverTheMft_EndsIt()
+        {
+            ScanResult objScan = ScanResult.Scan(new DDReaderFactory(), m_objImages.Volume, SCAN_MODE.NORMAL, null, r => { if (r.Files.Count == 2) r.Reader.StopScan(); });
+
+            Assert.True(objScan.Files.Count < 5);
+        }
+
+        [Fact]
         public void GetAllFiles_GoesPastNamesWithoutADot()
         {
             ScanResult objScan = ScanResult.Scan(new DDReaderFactory(), m_objImages.Volume);

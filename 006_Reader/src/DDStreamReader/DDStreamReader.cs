@@ -23,15 +23,18 @@ namespace TORTEZA.DDStreamReader
         }
 
         /// <summary>
-        /// the segment files of an image: the files beside it of the same base name (image.001, image.002, ...), in name order,
-        /// without the ".txt" notes an imager leaves
+        /// the segment files of an image: the image alone, or, when its extension is a number (image.001), the files beside it
+        /// of the same base name whose extension is a number, in name order
         /// </summary>
         public static string[] GetSegmentFiles(string p_strFilePath)
         {
             string strFolder = Path.GetDirectoryName(Path.GetFullPath(p_strFilePath));
             string strBaseName = Path.GetFileNameWithoutExtension(p_strFilePath);
+            Func<string, bool> IsNumbered = f => Path.GetExtension(f).Length > 1 && Path.GetExtension(f).Substring(1).All(char.IsDigit);
+            if (!IsNumbered(p_strFilePath))
+                return new string[] { p_strFilePath };
             return Directory.GetFiles(strFolder, strBaseName + ".*")
-                .Where(f => Path.GetFileNameWithoutExtension(f) == strBaseName && !f.EndsWith(".txt", StringComparison.OrdinalIgnoreCase))
+                .Where(f => Path.GetFileNameWithoutExtension(f) == strBaseName && IsNumbered(f))
                 .OrderBy(f => f, StringComparer.Ordinal).ToArray();
         }
 

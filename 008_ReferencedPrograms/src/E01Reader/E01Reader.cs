@@ -195,7 +195,7 @@ namespace TORTEZA.E01Reader
                 lngTotalSectors = bReader.ReadInt32(); // totals sectors
                 objParti.Offset = lngPartationOffset;
                 objParti.OffsetInSectors = lngPartationOffset / 512;
-                objParti.TotalSpace = lngTotalSectors;
+                objParti.TotalSpace = lngTotalSectors * 512;
                 strm.Seek(4, SeekOrigin.Current);
 
                 LogFile.Debug("File System Id found : " + bytFileSystemId);
@@ -883,7 +883,7 @@ namespace TORTEZA.E01Reader
         private void FileSystemReader_eUpdatePercent(int Percent)
         {
             if (LstPartitions != null && LstPartitions.Count > 0)
-                Percent = Percent / LstPartitions.Count;
+                Percent = (m_i16ReadrIndex * 100 + Percent) / LstPartitions.Count;
             if (null != eUpdatePercent)
                 eUpdatePercent(Percent);
         }
@@ -1159,10 +1159,13 @@ namespace TORTEZA.E01Reader
                 PartitionInfo objPartition = null;
                 byte[] bootSecSector = null;
                 long lngPartation=0, lngPartationOffset = 0;
+                InitializeStream();
                 lngPartationOffset = ImageStream.Position;
                 ImageStream.Seek(0, SeekOrigin.Begin);
                 bootSecSector = GetBootSectorBlock(ImageStream);
                 objPartition = this.FileSystemReader.GetPartitionInfo(bootSecSector, lngPartation);
+                objPartition.PartitionID = LstPartitions[0].PartitionID;
+                objPartition.PartitionLabel = LstPartitions[0].PartitionLabel;
                 lstPartition = new PartitionInfo[1];
                 lstPartition[0] = objPartition;
                 ImageStream.Position = lngPartationOffset;

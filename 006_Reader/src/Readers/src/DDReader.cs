@@ -176,6 +176,8 @@ namespace TORTEZA.DDReader
             bootSectorBlock = GetBootSectorBlock(m_objReader);
 
             pInfo = FileSystemReader.GetPartitionInfo(bootSectorBlock, lngOffset);
+            pInfo.PartitionID = LstPartitions[0].PartitionID;
+            pInfo.PartitionLabel = LstPartitions[0].PartitionLabel;
             partitions = new PartitionInfo[1];
             partitions[0] = pInfo;
 

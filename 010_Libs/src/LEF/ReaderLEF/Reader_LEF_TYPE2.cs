@@ -162,6 +162,7 @@ namespace PrinoVex.Reader.ForensicImage.LEF
                 //Reading last Segment File To Get List of file
                 SegmentFile objseg = new SegmentFile(arrSegmentFiles[arrSegmentFiles.Length - 1], Header.COMPRESS_ALGO);
                 objseg.eFolderFound += new FolderFound(file_eFolderFound);
+                objseg.first_segment_path = arrSegmentFiles[0];
                 m_objPoolOfFiles = objseg.ReadLTree(Partition);
                 m_objPoolOfFolders = objseg.m_objPoolOfFolders;
 

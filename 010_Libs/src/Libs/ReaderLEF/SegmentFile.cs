@@ -17,6 +17,7 @@ namespace PrinoVex.Reader.ForensicImage.LEF
         #region "Variable Declaration"
         string                      CLASS_NAME      = "SegmentFile";
         internal string           segmentFilePath = null;
+        internal string           first_segment_path = string.Empty;
         internal int                FolderCounter   = 2;
         int                         FileCounter     = 1;
         internal Dictionary<FolderID, List<FileID>> m_objPoolOfFolders = null;
@@ -271,7 +272,7 @@ namespace PrinoVex.Reader.ForensicImage.LEF
                                                         if (parentFolders.Count == 0)
                                                         {
                                                             currentParent.ParentFolderID = partition.PartitionID.PartitionIdOrOffset;
-                                                            currentParent.FolderPath = Path.GetFileName(segmentFilePath) + "\\" + partition.PartitionLabel + "\\" + currentParent.Name;
+                                                            currentParent.FolderPath = Path.GetFileName(first_segment_path) + "\\" + partition.PartitionLabel + "\\" + currentParent.Name;
                                                         }
 
                                                         if (eFolderFound != null)

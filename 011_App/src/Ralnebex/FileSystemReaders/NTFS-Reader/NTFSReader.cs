@@ -316,7 +316,7 @@ namespace TORTEZA.NTFSReader
                                 {
                                     lInternalFileReadOffset = 0;
                                     lBytesToRead = 1024;
-                                    while (lInternalFileReadOffset < lSize)
+                                    while (lInternalFileReadOffset < lSize && !m_objAppVar.m_blStopScan)
                                     {
                                         try
                                         {
