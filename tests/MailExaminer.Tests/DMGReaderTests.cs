@@ -27,6 +27,7 @@ namespace MailExaminer.Tests
             Directory.CreateDirectory(Path.Combine(strSource, "Mail"));
             File.WriteAllBytes(Path.Combine(strSource, "Mail", "archive.pst"), Data("archive.pst"));
             File.WriteAllBytes(Path.Combine(strSource, "Mail", "test.eml"), Data("test.eml"));
+            File.WriteAllText(Path.Combine(strSource, "readme.txt"), "read me first");
             Iso = Path.Combine(TestFolder.Create(), "disc.iso");
             DiskImages.Shell("genisoimage -quiet -R -J -V DISC -o '" + Iso + "' '" + strSource + "'");
         }
@@ -46,13 +47,13 @@ namespace MailExaminer.Tests
             m_objFiles = p_objFiles;
         }
 
-        private static ScanResult Scan(string p_strImage, SCAN_FILTER p_objFilter, SCAN_MODE p_enmMode = SCAN_MODE.NORMAL)
+        private static ScanResult Scan(string p_strImage, SCAN_FILTER p_objFilter, SCAN_MODE p_enmMode = SCAN_MODE.NORMAL, Action<ScanResult> p_onFile = null)
         {
             ScanResult objResult = new ScanResult();
             objResult.Reader = new DMGReaderFactory().CreateInstance(new TORTEZA.Storage.StorageParams { FileSystemReaderParams = new FileSystemReaderParams { DriveFilePath = p_strImage } });
             objResult.Reader.ePartitionFound += p => objResult.Partitions.Add(p);
             objResult.Reader.eFolderFound += f => objResult.Folders.Add(f);
-            objResult.Reader.eFileFound += f => objResult.Files.Add(f);
+            objResult.Reader.eFileFound += f => { objResult.Files.Add(f); if (p_onFile != null) p_onFile(objResult); };
             objResult.TmpStoragePath = TestFolder.Create();
             objResult.Scanned = objResult.Reader.Scan(new FSReaderScanParams { ScanFilter = p_objFilter, ScanMode = p_enmMode, TmpStoragePath = objResult.TmpStoragePath });
             return objResult;
@@ -69,8 +70,11 @@ namespace MailExaminer.Tests
             SysFile objPst = objScan.File("archive.pst");
             Assert.Equal(@"TESTVOL\Mail\Sub\archive.pst", objPst.FilePath[0]);
             Assert.Equal(5004, objPst.ActualSize);
-            Assert.Equal(m_objFiles.Time, objPst.Modified);
+            Assert.Equal(m_objFiles.Time.AddHours(1), objPst.Modified);
+            Assert.Equal(m_objFiles.Time.AddHours(3), objPst.LastAccess);
             Assert.Equal(m_objFiles.Time, objScan.Folder("Mail").Created);
+            Assert.Equal(m_objFiles.Time.AddHours(3), objScan.Folder("Mail").LastAccess);
+            Assert.Equal("TESTVOL\\cafe\u0301.txt", objScan.File("cafe\u0301.txt").FilePath[0]);
             Assert.Equal(m_objFiles.Data("archive.pst"), objScan.ReadAll(objPst, 4096));
         }
 
@@ -85,11 +89,20 @@ namespace MailExaminer.Tests
         }
 
         [Fact]
-        public void MailFilter_ReportsOnlyThatKind()
+        public void MailFilter_ReportsAndSavesOnlyThatKind()
         {
-            ScanResult objScan = Scan(m_objFiles.Uncompressed, new SCAN_FILTER { PST = true });
+            ScanResult objScan = Scan(m_objFiles.Uncompressed, new SCAN_FILTER { PST = true }, SCAN_MODE.RECOVER);
 
             Assert.Equal(new[] { "archive.pst" }, objScan.Files.Select(f => f.Name));
+            Assert.Equal(m_objFiles.Data("archive.pst"), File.ReadAllBytes(objScan.Files.Single().SavedFilePath));
+        }
+
+        [Fact]
+        public void StopScan_AtTheFirstFile_EndsTheScan()
+        {
+            ScanResult objScan = Scan(m_objFiles.Uncompressed, new SCAN_FILTER { ALL = true }, SCAN_MODE.NORMAL, r => r.Reader.StopScan());
+
+            Assert.Single(objScan.Files);
         }
 
         [Fact]
@@ -127,8 +140,17 @@ namespace MailExaminer.Tests
         {
             ScanResult objScan = Scan(m_objFiles.Iso, new SCAN_FILTER { ALL = true }, SCAN_MODE.RECOVER);
 
-            Assert.Equal(new[] { "archive.pst", "test.eml" }, objScan.Files.Select(f => f.Name).OrderBy(n => n));
+            Assert.Equal(new[] { "archive.pst", "readme.txt", "test.eml" }, objScan.Files.Select(f => f.Name).OrderBy(n => n));
             Assert.Equal(m_objFiles.Data("archive.pst"), File.ReadAllBytes(objScan.File("archive.pst").SavedFilePath));
+
+            List<SysFile> lstRaised = new List<SysFile>();
+            objScan.Reader.eFileFound += f => lstRaised.Add(f);
+            Assert.True(objScan.Reader.GetFolderFiles(objScan.Folder("Root-Folder0").FolderID));
+            Assert.Equal(new[] { "readme.txt" }, lstRaised.Select(f => f.Name));
+            Assert.Equal(objScan.Folder("Root-Folder0").FolderID.FolderNodeNumber, objScan.Folder("Mail").ParentFolderID);
+            lstRaised.Clear();
+            objScan.Reader.Search(new SearchReaderParams { FoldersToSearch = objScan.Folders.Cast<object>().ToList(), TextToSearch = "readme", FilterType = SearchFilterType.None });
+            Assert.Equal(new[] { "readme.txt" }, lstRaised.Select(f => f.Name));
         }
 
         [Fact]

@@ -1343,10 +1343,7 @@ namespace DMGReader
                 foreach (ushort size in lstRecordSizes)
                 {
                     if (m_StopScan)
-                    {
-                        m_StopScan = false;
                         return false;
-                    }
                     lngTmpPos = p_objReader.BaseStream.Position;
                     p_objReader.BaseStream.Position += 4;
                     intMdlDateLen = ReadInt16(p_objReader);
@@ -1435,18 +1432,19 @@ namespace DMGReader
 
                 objParentFolderId.FolderNodeNumber = ReadUInt32(p_objReader);
                 objParentFolderId.PartitionID = LstPartitions[0].PartitionID;
-                p_objReader.BaseStream.Position += 3;
-                objFile.Name = System.Text.Encoding.Unicode.GetString(p_objReader.ReadBytes(f_intNameLen)).Trim('\0');
+                p_objReader.BaseStream.Position += 2;
+                objFile.Name = System.Text.Encoding.BigEndianUnicode.GetString(p_objReader.ReadBytes(f_intNameLen)).Trim('\0');
                 objFile.Name = RemoveInvalidCharsFromFileName(objFile.Name);
                 objFile.ShortName = objFile.Name;
-                p_objReader.BaseStream.Position += 7;
+                p_objReader.BaseStream.Position += 8;
                 objFile.FileID.FileNodeNumber = ReadUInt32(p_objReader);
                 objFile.FileID.ParentFolderID = objParentFolderId;
                 objFile.Created = FromUnixTime(ReadUInt32(p_objReader));
                 objFile.Modified = FromUnixTime(ReadUInt32(p_objReader));
+                p_objReader.BaseStream.Position += 4;
                 objFile.LastAccess = FromUnixTime(ReadUInt32(p_objReader));
 
-                p_objReader.BaseStream.Position += 68;
+                p_objReader.BaseStream.Position += 64;
                 objFile.ActualSize = ReadUInt32(p_objReader);
                 p_objReader.BaseStream.Position += 5;
                 objFile.SizeOnDisk = ReadUInt32(p_objReader);
@@ -1562,6 +1560,7 @@ namespace DMGReader
                             {
                                 if (!IDToObjMap.ContainsKey(p_objFile.FileID.FileNodeNumber))
                                 {
+                                    IDToObjMap.Add(p_objFile.FileID.FileNodeNumber, p_objFile);
                                     if (SCAN_MODE.RECOVER == m_objScanParams.ScanMode)
                                     {
                                         var objParam = new SaveFileParam();
@@ -1576,7 +1575,6 @@ namespace DMGReader
                                         p_objFile.FolderPath = strFolderPath;
                                         p_objFile.SavedFilePath = objParam.m_strSavedFilePath;
                                     }
-                                    IDToObjMap.Add(p_objFile.FileID.FileNodeNumber, p_objFile);
                                     AddToCollection(p_objFile);
                                     if (!m_lstWaitingIds.Contains((int)p_objFile.FileID.FileNodeNumber))
                                     {
@@ -1869,18 +1867,19 @@ namespace DMGReader
                 else
                     objFolder.FolderID.PartitionID = LstPartitions[0].PartitionID;
 
-                p_objReader.BaseStream.Position += 3;
-                objFolder.Name = System.Text.Encoding.Unicode.GetString(p_objReader.ReadBytes(f_intNameLen)).Trim('\0');
+                p_objReader.BaseStream.Position += 2;
+                objFolder.Name = System.Text.Encoding.BigEndianUnicode.GetString(p_objReader.ReadBytes(f_intNameLen)).Trim('\0');
 
                 objFolder.Name = RemoveInvalidCharsFromFileName(objFolder.Name);
                 strParentName = objFolder.ShortName = objFolder.Name;
 
-                p_objReader.BaseStream.Position += 7;
+                p_objReader.BaseStream.Position += 8;
                 objFolder.FolderID.FolderNodeNumber = ReadUInt32(p_objReader);
                 if (!IDToObjMap.ContainsKey(objFolder.FolderID.FolderNodeNumber))
                 {
                     objFolder.Created = FromUnixTime(ReadUInt32(p_objReader));
                     objFolder.Modified = FromUnixTime(ReadUInt32(p_objReader));
+                    p_objReader.BaseStream.Position += 4;
                     objFolder.LastAccess = FromUnixTime(ReadUInt32(p_objReader));
 
                     GetParentName((int)objFolder.ParentFolderID, ref strParentName);
@@ -2454,7 +2453,7 @@ namespace DMGReader
                 if (!string.IsNullOrEmpty(p_objFileInfo.FileName) && p_objFileInfo.FileName.Contains("\\"))
                     strParentPath = p_objFileInfo.FileName.Substring(0, p_objFileInfo.FileName.LastIndexOf('\\'));
                 else
-                    strParentPath = p_objFileInfo.FileName;
+                    strParentPath = string.Empty;
 
                 if (PathToIndexMap.ContainsKey("Root-Folder" + m_shrtDeviceCountr + "\\" + strParentPath))
                 {
@@ -2499,7 +2498,7 @@ namespace DMGReader
                 if (p_objFileInfo.FileName.Contains("\\"))
                     strParentPath = p_objFileInfo.FileName.Substring(0, p_objFileInfo.FileName.LastIndexOf('\\'));
                 else
-                    strParentPath = p_objFileInfo.FileName;
+                    strParentPath = string.Empty;
 
                 if (p_objFileInfo.FileName.Contains("\\"))
                     objFolder.Name = p_objFileInfo.FileName.Substring(p_objFileInfo.FileName.LastIndexOf('\\') + 1);
@@ -2539,8 +2538,8 @@ namespace DMGReader
                         };
                         if (null != eFolderFound)
                             eFolderFound(p_objRootFolder);
-                        if (!PathToIndexMap.ContainsKey(p_objRootFolder.Name))
-                            PathToIndexMap.Add(p_objRootFolder.Name, -1);
+                        if (!PathToIndexMap.ContainsKey(p_objRootFolder.Name + "\\"))
+                            PathToIndexMap.Add(p_objRootFolder.Name + "\\", 123456789);
                     }
 
                     objFolder.FolderType = SysFolderType.UserFolder;
