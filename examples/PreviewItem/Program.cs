@@ -136,21 +136,21 @@ namespace PreviewItem
         {
             return File.ReadAllText(p_strFile).Replace("\r\n ", string.Empty).Replace("\n ", string.Empty).Replace("\r\n\t", string.Empty)
                 .Split('\n').Select(l => l.TrimEnd('\r')).Where(l => l.IndexOf(':') > 0)
-                .Select(l => new KeyValuePair<string, string>(l.Substring(0, l.IndexOf(':')).ToUpperInvariant(),
+                .Select(l => new KeyValuePair<string, string>(l.Substring(0, l.IndexOf(':')),
                     l.Substring(l.IndexOf(':') + 1).Replace("\\n", "\r\n").Replace("\\N", "\r\n").Replace("\\,", ",").Replace("\\;", ";")))
                 .ToList();
         }
 
-        /// <summary>the name of a content line without its parameters</summary>
+        /// <summary>the name of a content line without its parameters, in upper case</summary>
         private static string Key(KeyValuePair<string, string> p_objLine)
         {
-            return p_objLine.Key.Split(';')[0];
+            return p_objLine.Key.Split(';')[0].ToUpperInvariant();
         }
 
         /// <summary>a parameter of a content line ("CN", "ROLE"), or null</summary>
         private static string Parameter(KeyValuePair<string, string> p_objLine, string p_strName)
         {
-            string strParameter = p_objLine.Key.Split(';').Skip(1).FirstOrDefault(p => p.StartsWith(p_strName + "="));
+            string strParameter = p_objLine.Key.Split(';').Skip(1).FirstOrDefault(p => p.StartsWith(p_strName + "=", StringComparison.OrdinalIgnoreCase));
             return strParameter == null ? null : strParameter.Substring(p_strName.Length + 1).Trim('"');
         }
 
@@ -170,7 +170,7 @@ namespace PreviewItem
             List<KeyValuePair<string, string>> lstLines = ReadLines(p_strFile).SkipWhile(l => !(Key(l) == "BEGIN" && l.Value == "VEVENT"))
                 .TakeWhile(l => !(Key(l) == "END" && l.Value == "VEVENT")).ToList();
             Func<string, string> fnValue = n => lstLines.Where(l => Key(l) == n).Select(l => l.Value).FirstOrDefault();
-            Func<string, string, string> fnAttendees = (r, w) => string.Join("; ", lstLines.Where(l => Key(l) == "ATTENDEE" && (Parameter(l, "ROLE") ?? "REQ-PARTICIPANT") == r)
+            Func<string, string, string> fnAttendees = (r, w) => string.Join("; ", lstLines.Where(l => Key(l) == "ATTENDEE" && string.Equals(Parameter(l, "ROLE") ?? "REQ-PARTICIPANT", r, StringComparison.OrdinalIgnoreCase))
                 .Select(l => (Parameter(l, "CN") ?? l.Value.Replace("mailto:", string.Empty)) + " " + w));
             KeyValuePair<string, string> objOrganizer = lstLines.FirstOrDefault(l => Key(l) == "ORGANIZER");
             string strBusy = (fnValue("X-MICROSOFT-CDO-BUSYSTATUS") ?? (fnValue("TRANSP") == "TRANSPARENT" ? "FREE" : "BUSY")).ToUpperInvariant();
@@ -218,10 +218,10 @@ namespace PreviewItem
                 else if (strKey == "TITLE") objContact.JobTitle = strValue;
                 else if (strKey == "EMAIL" && objContact.Email1Address == null) objContact.Email1Address = strValue;
                 else if (strKey == "EMAIL") objContact.Email2Address = strValue;
-                else if (strKey == "TEL" && objLine.Key.Contains("CELL")) objContact.MobileTelephoneNumber = strValue;
-                else if (strKey == "TEL" && objLine.Key.Contains("HOME")) objContact.HomeTelephoneNumber = strValue;
+                else if (strKey == "TEL" && objLine.Key.ToUpperInvariant().Contains("CELL")) objContact.MobileTelephoneNumber = strValue;
+                else if (strKey == "TEL" && objLine.Key.ToUpperInvariant().Contains("HOME")) objContact.HomeTelephoneNumber = strValue;
                 else if (strKey == "TEL") objContact.BusinessTelephoneNumber = strValue;
-                else if (strKey == "ADR" && objLine.Key.Contains("HOME")) objContact.HomeAddress = fnAddress();
+                else if (strKey == "ADR" && objLine.Key.ToUpperInvariant().Contains("HOME")) objContact.HomeAddress = fnAddress();
                 else if (strKey == "ADR") objContact.BusinessAddress = fnAddress();
                 else if (strKey == "URL") objContact.WebPage = strValue;
                 else if (strKey == "NOTE") objContact.Body = strValue;

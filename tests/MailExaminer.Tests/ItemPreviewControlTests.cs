@@ -92,6 +92,12 @@ namespace MailExaminer.Tests
             Assert.Equal("High", dictRows["Importance"]);
             Assert.Equal("OutOfOffice", dictRows["Show as"]);
             Assert.Equal("The SHA1 of the item", ((CustomPropertyGridClass)View<PropertiesView>(objControl).SelectedObject).Cast<CustomProperty>().Single(p => p.Name == "SHA1").Description);
+
+            string strIcs = Path.Combine(TestFolder.Create(), "meeting.ics");
+            File.WriteAllText(strIcs, "BEGIN:VCALENDAR\r\nBEGIN:VEVENT\r\nUID:2\r\nSUMMARY:Budget\r\nATTENDEE;CN=Bob Builder;ROLE=REQ-PARTICIPANT:mailto:bob@example.com\r\nEND:VEVENT\r\nEND:VCALENDAR\r\n");
+            objControl.SetObjectToView(PreviewItem.Program.ReadAppointment(strIcs));
+            Assert.Equal("Bob Builder ", Rows(View<PropertiesView>(objControl))["To"]);
+            Assert.Equal("Bob Builder Required", PreviewTabControlTests.Text(View<NormalCalendarView>(objControl), "m_lblREQUIRED"));
         }
 
         [Fact]
@@ -151,7 +157,7 @@ namespace MailExaminer.Tests
             SysContactPreviewTabControl objControl = Show(new SysContactPreviewTabControl());
             objControl.SetObjectToView(new ContactItem
             {
-                FullName = "Bob Builder", CompanyName = "Example Ltd", Email1Address = "bob@example.org", MobileTelephoneNumber = "+1 555 0100",
+                FullName = "Bob Builder", CompanyName = "Builder & Sons Ltd", Email1Address = "bob@example.org", MobileTelephoneNumber = "+1 555 0100",
                 Body = "Met at the conference", CreationTime = new DateTime(2020, 1, 2), Attachments = new ArrayList()
             });
 
@@ -159,7 +165,8 @@ namespace MailExaminer.Tests
             Assert.Equal("Bob Builder", PreviewTabControlTests.Text(objCard, "m_lblFULLNAME"));
             Assert.Equal("+1 555 0100", PreviewTabControlTests.Text(objCard, "m_lblMOBILEPHONE"));
             Assert.Equal("Met at the conference", PreviewTabControlTests.Text(objCard, "m_txtBody"));
-            Assert.Equal("Example Ltd", Rows(View<PropertiesView>(objControl))["Company"]);
+            Assert.False(((Label)objCard.Controls.Find("m_lblCOMPANY", true).Single()).UseMnemonic);
+            Assert.Equal("Builder & Sons Ltd", Rows(View<PropertiesView>(objControl))["Company"]);
         }
 
         [Fact]

@@ -31,7 +31,7 @@ namespace SysFramework.Widgets.BriroNex.TabPages.View
             foreach (string strField in p_arrFields)
             {
                 m_tblFields.Controls.Add(new Label { AutoSize = true, Font = new Font(Font, FontStyle.Bold), Name = "m_lblCaption" + strField, Tag = strField });
-                m_dictValues[strField] = new Label { AutoSize = true, Name = "m_lbl" + strField };
+                m_dictValues[strField] = new Label { AutoSize = true, UseMnemonic = false, Name = "m_lbl" + strField };
                 m_tblFields.Controls.Add(m_dictValues[strField]);
             }
             Controls.Add(m_txtBody);
