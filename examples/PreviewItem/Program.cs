@@ -211,17 +211,17 @@ namespace PreviewItem
             TORTEZA.DalvoNix.Contact.ContactItem objContact = new TORTEZA.DalvoNix.Contact.ContactItem { Attachments = new ArrayList(), m_strFolderPath = Path.GetDirectoryName(p_strFile), Contact_ID = new ItemID(p_strFile) };
             foreach (KeyValuePair<string, string> objLine in ReadLines(p_strFile))
             {
-                string strKey = Key(objLine), strValue = objLine.Value;
+                string strKey = Key(objLine), strLine = objLine.Key.ToUpperInvariant(), strValue = objLine.Value;
                 Func<string> fnAddress = () => string.Join(", ", strValue.Split(';').Where(p => p.Length > 0));
                 if (strKey == "FN") objContact.FullName = strValue;
                 else if (strKey == "ORG") objContact.CompanyName = strValue.Trim(';');
                 else if (strKey == "TITLE") objContact.JobTitle = strValue;
                 else if (strKey == "EMAIL" && objContact.Email1Address == null) objContact.Email1Address = strValue;
                 else if (strKey == "EMAIL") objContact.Email2Address = strValue;
-                else if (strKey == "TEL" && objLine.Key.ToUpperInvariant().Contains("CELL")) objContact.MobileTelephoneNumber = strValue;
-                else if (strKey == "TEL" && objLine.Key.ToUpperInvariant().Contains("HOME")) objContact.HomeTelephoneNumber = strValue;
+                else if (strKey == "TEL" && strLine.Contains("CELL")) objContact.MobileTelephoneNumber = strValue;
+                else if (strKey == "TEL" && strLine.Contains("HOME")) objContact.HomeTelephoneNumber = strValue;
                 else if (strKey == "TEL") objContact.BusinessTelephoneNumber = strValue;
-                else if (strKey == "ADR" && objLine.Key.ToUpperInvariant().Contains("HOME")) objContact.HomeAddress = fnAddress();
+                else if (strKey == "ADR" && strLine.Contains("HOME")) objContact.HomeAddress = fnAddress();
                 else if (strKey == "ADR") objContact.BusinessAddress = fnAddress();
                 else if (strKey == "URL") objContact.WebPage = strValue;
                 else if (strKey == "NOTE") objContact.Body = strValue;
