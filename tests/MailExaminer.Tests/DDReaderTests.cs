@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
 using TORTEZA.DDReader;
 using TORTEZA.FAT32Reader;
 using TORTEZA.FileSystemItems;
@@ -230,6 +232,34 @@ namespace MailExaminer.Tests
             object[] arrObjects = objRestored.GetFolderObjects(objScan.Folder("Mail").FolderID);
             Assert.Contains("Long File Name.eml", arrObjects.OfType<SysFile>().Select(f => f.Name));
             Assert.Contains("Inner Folder", arrObjects.OfType<SysFolder>().Select(f => f.Name));
+        }
+
+        /// <summary>a type that is no file system item nor plain value; notes when a stream builds it</summary>
+        [Serializable]
+        public class ForeignState
+        {
+            internal static bool Built;
+
+            [OnDeserialized]
+            private void OnBuilt(StreamingContext p_objContext)
+            {
+                Built = true;
+            }
+        }
+
+        [Fact]
+        public void StoredStateAndObjectStrings_BuildOnlyItemTypes()
+        {
+            ObjectConverter objConverter = new ObjectConverter();
+            Assert.Equal("Long File Name.eml", ((SysFile)objConverter.StringToObject(objConverter.ObjectToString("x", new SysFile { Name = "Long File Name.eml" }))).Name);
+
+            ForeignState.Built = false;
+            Assert.Null(objConverter.StringToObject(objConverter.ObjectToString("x", new ForeignState())));
+            string strState = Path.Combine(TestFolder.Create(), "foreign.state");
+            using (FileStream objStream = File.Create(strState))
+                new BinaryFormatter().Serialize(objStream, new ForeignState());
+            Assert.False(new FAT32Reader().DeSerialize(strState));
+            Assert.False(ForeignState.Built);
         }
     }
 }

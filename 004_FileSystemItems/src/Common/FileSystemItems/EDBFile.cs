@@ -60,7 +60,7 @@ namespace TORTEZA.FileSystemItems
         public void AddStmFileAttributes(SysFile p_objFile)
         {
             if (p_objFile == null) return;
-            if (!(string.IsNullOrEmpty(p_objFile.Name) || p_objFile.Name.ToLower().EndsWith("stm"))) return;
+            if (string.IsNullOrEmpty(p_objFile.Name) || !p_objFile.Name.ToLower().EndsWith("stm")) return;
 
             foreach (string strFilePath in p_objFile.FilePath)
             {

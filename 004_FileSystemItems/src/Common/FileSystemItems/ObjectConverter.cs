@@ -50,6 +50,7 @@ namespace TORTEZA.FileSystemItems
                 bData = HexStringToByteArray(strData);
                 stream = new MemoryStream(bData);
                 binaryFormatter = new BinaryFormatter();
+                binaryFormatter.Binder = new ItemTypeBinder();
                 objObject = binaryFormatter.Deserialize(stream);
             }
             catch (Exception) { }
@@ -59,7 +60,7 @@ namespace TORTEZA.FileSystemItems
         public string GetSourceFilePath(string p_String)
         {
             if (string.IsNullOrEmpty(p_String)) return string.Empty;
-            return p_String.Substring(0, p_String.IndexOf(","));
+            return p_String.Substring(0, p_String.IndexOf(",")).Replace("%20", " ");
         }
         #endregion
 

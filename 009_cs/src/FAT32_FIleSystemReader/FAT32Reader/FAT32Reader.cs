@@ -4559,6 +4559,7 @@ namespace TORTEZA.FAT32Reader
             try
             {
                 System.Runtime.Serialization.Formatters.Binary.BinaryFormatter deserializer = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+                deserializer.Binder = new TORTEZA.FileSystemItems.ItemTypeBinder(typeof(FAT32AppVariables).Assembly);
 
                 if (string.IsNullOrEmpty(p_filePath))
                     return false;
