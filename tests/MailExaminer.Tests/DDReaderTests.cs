@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
+using System.Threading;
 using TORTEZA.DDReader;
 using TORTEZA.FAT32Reader;
 using TORTEZA.FileSystemItems;
@@ -133,6 +134,10 @@ namespace MailExaminer.Tests
             Assert.Equal(File.ReadAllBytes(Path.Combine(m_objImages.Source, "Outlook Archive.pst")), File.ReadAllBytes(objPst.SavedFilePath));
             Assert.Equal(File.ReadAllBytes(Path.Combine(m_objImages.Source, "Mail", "Inner Folder", "deep.txt")), File.ReadAllBytes(objScan.File("DEEP.TXT").SavedFilePath));
             Assert.Equal(@"\disk.dd\Device0\Root-Folder0\Mail", objScan.File("Long File Name.eml").FolderPath);
+
+            SaveFileParam objParam = new SaveFileParam { m_objFile = objPst, m_strTmpStoragePath = TestFolder.Create() };
+            Assert.True(((DDReader)objScan.Reader).LstFileSystRedr[0].SaveFile(objParam));
+            Assert.Equal(File.ReadAllBytes(objPst.SavedFilePath), File.ReadAllBytes(objParam.m_strSavedFilePath));
         }
 
         [Fact]
@@ -196,6 +201,35 @@ namespace MailExaminer.Tests
             ScanResult objScan = ScanResult.Scan(new DDReaderFactory(), m_objImages.Disk, SCAN_MODE.NORMAL, r => r.Reader.StopScan());
 
             Assert.True(objScan.Files.Count < 5);
+        }
+
+        [Fact]
+        public void Scan_OfTenThousandFoldersOnAWorkerThreadsStack_ReachesTheLastFolder()
+        {
+            string strVolume = Path.Combine(TestFolder.Create(), "folders.img");
+            DiskImages.Shell("truncate -s 64M '" + strVolume + "' && mkfs.vfat -F 32 -S 512 -s 1 '" + strVolume + "' >/dev/null"
+                + " && mmd -i '" + strVolume + "' $(seq -f '::/P%03g' 1 100)"
+                + " && for p in $(seq -f 'P%03g' 1 100); do mmd -i '" + strVolume + "' $(seq -f \"::/$p/C%03g\" 1 100) || exit 1; done");
+            ScanResult objScan = null;
+            // a host scans on a worker thread, which has a 1 MiB stack
+            Thread objThread = new Thread(() => objScan = ScanResult.Scan(new DDReaderFactory(), strVolume), 1 << 20);
+            objThread.Start();
+            objThread.Join();
+
+            Assert.Contains(@"\folders.img\Device0\Root-Folder0\P100\C100", objScan.Folders.Select(f => f.FolderPath));
+        }
+
+        [Fact]
+        public void Scan_OfAVolumeWith4096ByteSectors_FindsAndReadsItsFiles()
+        {
+            string strFolder = TestFolder.Create();
+            string strVolume = Path.Combine(strFolder, "sectors.img");
+            File.WriteAllBytes(Path.Combine(strFolder, "big.pst"), DiskImages.Bytes(30000, 5));
+            DiskImages.Shell("cd '" + strFolder + "' && truncate -s 300M sectors.img && mkfs.vfat -F 32 -S 4096 -s 1 sectors.img >/dev/null"
+                + " && mmd -i sectors.img ::/Mail && mcopy -i sectors.img big.pst ::/Mail/");
+            ScanResult objScan = ScanResult.Scan(new DDReaderFactory(), strVolume);
+
+            Assert.Equal(File.ReadAllBytes(Path.Combine(strFolder, "big.pst")), objScan.ReadAll(objScan.File("BIG.PST"), 5000));
         }
 
         [Fact]

@@ -1079,7 +1079,9 @@ namespace TORTEZA.FAT32Reader
 
                                     catch
                                     {
-                                        break;
+                                        objFileStream.Close();
+
+                                        throw;
                                     }
                                 }
 
@@ -1092,6 +1094,8 @@ namespace TORTEZA.FAT32Reader
                         objFileStream = null;
 
                         objSaveFileParam.m_strSavedFilePath = fileName;
+
+                        blStatus = true;
                     }
                 }
             }
@@ -1577,7 +1581,10 @@ namespace TORTEZA.FAT32Reader
                         btBytesOfCluster[2] = btBytesInFAT[2];
                         btBytesOfCluster[3] = btBytesInFAT[3];
 
-                        uiNextClusterNumber = BitConverter.ToUInt32(btBytesOfCluster, 0);
+                        uiNextClusterNumber = BitConverter.ToUInt32(btBytesOfCluster, 0) & 0x0FFFFFFF; //FAT32 entries hold 28 bits
+
+                        if (uiNextClusterNumber >= 0x0FFFFFF8) //any end of chain value
+                            uiNextClusterNumber = 0;
                     }
                 }
 
@@ -2006,6 +2013,9 @@ namespace TORTEZA.FAT32Reader
                             uint uiTmpClusterNo = 0 != intClusterNo ? Convert.ToUInt32(intClusterNo) : p_uintStartClusterNumber;
 
                             uint uiClusterNo = this.CalculateNextClusterNumberFromFAT(ref uiTmpClusterNo);
+
+                            if (0 == uiClusterNo) //the directory ends with this cluster
+                                break;
 
                             long lngOffset = this.RootDirOffset + ((uiClusterNo - 2) * this.BytesPerCluster);
 
@@ -2477,6 +2487,9 @@ namespace TORTEZA.FAT32Reader
                             uint uiTmpClusterNo = p_uintCurrentClusterNumber;
 
                             uint uiNextClusterNo = this.CalculateNextClusterNumberFromFAT(ref uiTmpClusterNo);
+
+                            if (0 == uiNextClusterNo) //the directory ends with this cluster
+                                break;
 
                             long lngOffset = this.RootDirOffset + ((uiNextClusterNo - 2) * this.BytesPerCluster);
 
@@ -3428,7 +3441,7 @@ namespace TORTEZA.FAT32Reader
 
                 bytebuffer[StartClusterbuffer.Length] = p_HighByte[0];
 
-                if (p_HighByte[0] != 0 && p_HighByte[1] != 0)
+                if (p_HighByte[1] != 0)
 
                     bytebuffer[StartClusterbuffer.Length + 1] = p_HighByte[1];
 
@@ -4222,7 +4235,7 @@ namespace TORTEZA.FAT32Reader
 
 
         //! Method used to process Child Node
-        /*! Reads the next queued sub directory
+        /*! Reads the queued sub directories, one after the other, until none is left
          * \n\n
          *  \return True or False
          */
@@ -4243,27 +4256,27 @@ namespace TORTEZA.FAT32Reader
 
             uint uiClusterNo = 0;
 
-            if (0 == SubDirectories.Count) //Check for Length of Subdirectories
+            while (0 != SubDirectories.Count) //Check for Length of Subdirectories
+            {
+                objFolder = SubDirectories.Dequeue(); //Get the Folder Object
 
-                return blStatus;
+                if (null == (object)objFolder)
 
-            objFolder = SubDirectories.Dequeue(); //Get the Folder Object
+                    return blStatus;
 
-            if (null == (object)objFolder)
+                objFolderID = (FAT32CommonStructures.FAT32FolderID)objFolder.FolderID;
 
-                return blStatus;
+                lcp_ParentID = objFolder.ParentFolderID * BytesPerSector;
 
-            objFolderID = (FAT32CommonStructures.FAT32FolderID)objFolder.FolderID;
+                uiClusterNo = (uint)objFolderID.FolderNodeNumber;
 
-            lcp_ParentID = objFolder.ParentFolderID * BytesPerSector;
+                lngOffset = Convert.ToInt64(uiClusterNo * BytesPerSector);
 
-            uiClusterNo = (uint)objFolderID.FolderNodeNumber;
+                //Read here, not through ReadDirEntry, which would come back here one call deeper for each folder
+                blRead = this.ReadNode(lngOffset, this.RootDirOffset, ref uiClusterNo, lngOffset / BytesPerSector);
 
-            lngOffset = Convert.ToInt64(uiClusterNo * BytesPerSector);
-
-            blRead = ReadDirEntry(uiClusterNo, lngOffset);
-
-            blStatus = true;
+                blStatus = true;
+            }
 
             return blStatus;
         }
@@ -4318,7 +4331,7 @@ namespace TORTEZA.FAT32Reader
 
                         this.BytesPerCluster = this.BytesPerSector * this.SectorsPerCluster;
 
-                        this.RootDirOffset = (this.NoOfReservedSectors + this.NoOfFATs * this.SectorsPerFAT) * 512;
+                        this.RootDirOffset = (this.NoOfReservedSectors + this.NoOfFATs * (long)this.SectorsPerFAT) * this.BytesPerSector;
                     }
                 }
             }
