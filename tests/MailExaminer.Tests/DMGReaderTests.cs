@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using DMGReader;
 using TORTEZA.FileSystemItems;
 using Xunit;
@@ -76,6 +77,46 @@ namespace MailExaminer.Tests
             Assert.Equal(m_objFiles.Time.AddHours(3), objScan.Folder("Mail").LastAccess);
             Assert.Equal("TESTVOL\\cafe\u0301.txt", objScan.File("cafe\u0301.txt").FilePath[0]);
             Assert.Equal(m_objFiles.Data("archive.pst"), objScan.ReadAll(objPst, 4096));
+        }
+
+        /// <summary>scans on another thread; fails when the scan does not end within a minute</summary>
+        private static ScanResult ScanWithin(string p_strImage, SCAN_MODE p_enmMode)
+        {
+            Task<ScanResult> objTask = Task.Run(() => Scan(p_strImage, new SCAN_FILTER { ALL = true }, p_enmMode));
+            Assert.True(objTask.Wait(TimeSpan.FromMinutes(1)), "the scan did not end");
+            return objTask.Result;
+        }
+
+        [Fact]
+        public void Scan_OfAnImageWithNoEmptyNodeAfterItsCatalog_EndsWithItsFiles()
+        {
+            // every 8 KiB node after the catalog's three, up to the image's end, starts as a used one
+            byte[] arrImage = DmgImages.MakeUncompressed(m_objFiles.Items, m_objFiles.Time);
+            for (int intAt = 32768 + 4 * 4096 + 3 * 8192 + 16; intAt < arrImage.Length; intAt += 8192)
+                arrImage[intAt] = 1;
+            string strImage = Path.Combine(TestFolder.Create(), "full.dmg");
+            File.WriteAllBytes(strImage, arrImage);
+
+            Assert.Contains("test.eml", ScanWithin(strImage, SCAN_MODE.NORMAL).Files.Select(f => f.Name));
+        }
+
+        [Fact]
+        public void RecoverMode_OfAFileLongerThanItsExtents_SavesWhatTheExtentsHold()
+        {
+            byte[] arrImage = DmgImages.MakeUncompressed(m_objFiles.Items, m_objFiles.Time);
+            // archive.pst's record: its size, 5004, then the block size; the size made 20000, more than its two blocks
+            byte[] arrRecord = { 0, 0, 0, 0, 0, 0, 0x13, 0x8C, 0, 0, 0x10, 0 };
+            int intAt = 0;
+            while (!arrRecord.SequenceEqual(new ArraySegment<byte>(arrImage, intAt, arrRecord.Length)))
+                intAt++;
+            arrImage[intAt + 6] = 0x4E;
+            arrImage[intAt + 7] = 0x20;
+            string strImage = Path.Combine(TestFolder.Create(), "short.dmg");
+            File.WriteAllBytes(strImage, arrImage);
+
+            byte[] arrSaved = File.ReadAllBytes(ScanWithin(strImage, SCAN_MODE.RECOVER).File("archive.pst").SavedFilePath);
+            Assert.Equal(8192, arrSaved.Length);
+            Assert.Equal(m_objFiles.Data("archive.pst"), arrSaved.Take(5004));
         }
 
         [Fact]

@@ -854,7 +854,7 @@ namespace TORTEZA.FAT32Reader
 
 
                                     fileName = objSaveFileParam.m_strTmpStoragePath + Path.DirectorySeparatorChar + strFileName +
-                                        (intCount).ToString() + strFileExt;
+                                        (intCount - 1).ToString() + strFileExt;
                                 }
 
                                 #endregion
@@ -890,7 +890,7 @@ namespace TORTEZA.FAT32Reader
 
 
                                     fileName = objSaveFileParam.m_strTmpStoragePath + Path.DirectorySeparatorChar + strFileName +
-                                        (intCount).ToString() + strFileExt;
+                                        (intCount - 1).ToString() + strFileExt;
                                 }
 
                                 #endregion
@@ -936,7 +936,7 @@ namespace TORTEZA.FAT32Reader
 
 
                                     fileName = strFolderPath + Path.DirectorySeparatorChar + strFileName +
-                                        (intCount).ToString() + strFileExt;
+                                        (intCount - 1).ToString() + strFileExt;
                                 }
 
                                 #endregion
@@ -1007,7 +1007,7 @@ namespace TORTEZA.FAT32Reader
 
 
                             fileName = objSaveFileParam.m_strTmpStoragePath + Path.DirectorySeparatorChar + strFileName +
-                                (intCount).ToString() + strFileExt;
+                                (intCount - 1).ToString() + strFileExt;
                         }
                     }
                     else

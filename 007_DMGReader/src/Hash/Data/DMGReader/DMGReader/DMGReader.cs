@@ -724,7 +724,7 @@ namespace DMGReader
                                     string ext = Path.GetExtension(p_objSaveFileParam.m_objFile.Name);
                                     string withoutext = Path.GetFileNameWithoutExtension(p_objSaveFileParam.m_objFile.Name);
                                     while (File.Exists(m_objScanParams.TmpStoragePath + Path.DirectorySeparatorChar + withoutext + (i++) + ext)) ;
-                                    strFilePath = m_objScanParams.TmpStoragePath + Path.DirectorySeparatorChar + withoutext + (i) + ext;
+                                    strFilePath = m_objScanParams.TmpStoragePath + Path.DirectorySeparatorChar + withoutext + (i - 1) + ext;
                                 }
                                 fileflag = true;
                                 break;
@@ -740,7 +740,7 @@ namespace DMGReader
                                     if (extension.ToUpper() == ".E01")
                                         m_objListFilename.Add(withoutext);
                                     while (File.Exists(m_objScanParams.TmpStoragePath + Path.DirectorySeparatorChar + withoutext + (i++) + ext)) ;
-                                    strFilePath = m_objScanParams.TmpStoragePath + Path.DirectorySeparatorChar + withoutext + (i) + ext;
+                                    strFilePath = m_objScanParams.TmpStoragePath + Path.DirectorySeparatorChar + withoutext + (i - 1) + ext;
                                 }
                                 fileflag = true;
                                 break;
@@ -767,7 +767,7 @@ namespace DMGReader
                                     string ext = Path.GetExtension(p_objSaveFileParam.m_objFile.Name);
                                     string withoutext = Path.GetFileNameWithoutExtension(p_objSaveFileParam.m_objFile.Name);
                                     while (File.Exists(strFolderPath + Path.DirectorySeparatorChar + withoutext + (i++) + ext)) ;
-                                    strFilePath = strFolderPath + Path.DirectorySeparatorChar + withoutext + (i) + ext;
+                                    strFilePath = strFolderPath + Path.DirectorySeparatorChar + withoutext + (i - 1) + ext;
                                 }
                                 fileflag = true;
                                 break;
@@ -823,14 +823,16 @@ namespace DMGReader
                                     if ((p_objSaveFileParam.m_objFile.ActualSize - lngRead) < intReadSize)
                                         intReadSize = (int)(p_objSaveFileParam.m_objFile.ActualSize - lngRead);
                                     intActuallyRead = Read(p_objSaveFileParam.m_objFile.FileID, out btBuffer, lngRead, intReadSize);
-                                    objWriter.Write(btBuffer, 0, btBuffer.Length);
+                                    if (intActuallyRead <= 0) //the file's extents end before its size
+                                        break;
+                                    objWriter.Write(btBuffer, 0, intActuallyRead);
                                     lngRead += intActuallyRead;
                                     btBuffer = null;
                                 }
                                 catch
                                 {
-                                    break;
-
+                                    objWriter.Close();
+                                    throw;
                                 }
                             }
                             objWriter.Close();
@@ -1150,7 +1152,7 @@ namespace DMGReader
                     btBuffer = p_objReader.ReadBytes(p_intBlkSize);
                     MemoryStream objMemBlock = new MemoryStream(btBuffer);
                     BinaryReader objFileReader = new BinaryReader(objMemBlock);
-                    int intVar = objFileReader.ReadInt32();
+                    int intVar = btBuffer.Length < 4 ? 0 : objFileReader.ReadInt32(); //the end of the image ends the walk as a zero block does
                     if (0 == intVar)
                     {
                         if (false == blAddOnSide)
@@ -1188,6 +1190,7 @@ namespace DMGReader
                 {
                     m_objLogFile.Error(objEx.Message);
                     m_objLogFile.Error(objEx.StackTrace);
+                    break; //a block that can't be reached, such as one before the image's start, ends the walk
                 }
             }
         }
