@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Threading.Tasks;
 using PrinoVex.Reader.ForensicImage.LEF;
 using TORTEZA.FileSystemItems;
@@ -16,15 +17,15 @@ namespace MailExaminer.Tests
 
         /// <summary>writes the set kind asked for: "L01" (one segment), "L01x2" (two), "Lx01" (one table), "Lx01x2" (two tables),
         /// "Lx01+Lx02" (two segments)</summary>
-        private string Write(string p_strKind, int p_intDropChunks = 0)
+        private string Write(string p_strKind, int p_intDropChunks = 0, LefImages.Node p_objTree = null)
         {
             string strFolder = TestFolder.Create();
             if (p_strKind.StartsWith("L01"))
             {
-                LefImages.WriteL01(Path.Combine(strFolder, "evidence.L01"), m_objTree, p_strKind == "L01x2" ? 2 : 1, p_intDropChunks);
+                LefImages.WriteL01(Path.Combine(strFolder, "evidence.L01"), p_objTree ?? m_objTree, p_strKind == "L01x2" ? 2 : 1, p_intDropChunks);
                 return Path.Combine(strFolder, "evidence.L01");
             }
-            LefImages.WriteLx01(Path.Combine(strFolder, "evidence.Lx01"), m_objTree, p_strKind == "Lx01" ? 1 : 2, p_strKind == "Lx01+Lx02");
+            LefImages.WriteLx01(Path.Combine(strFolder, "evidence.Lx01"), p_objTree ?? m_objTree, p_strKind == "Lx01" ? 1 : 2, p_strKind == "Lx01+Lx02");
             return Path.Combine(strFolder, "evidence.Lx01");
         }
 
@@ -134,6 +135,45 @@ namespace MailExaminer.Tests
 
             Assert.True(objTask.Wait(TimeSpan.FromSeconds(30)));
             Assert.Equal(m_objTree.Children[0].Data, File.ReadAllBytes(objScan.File("a.txt").SavedFilePath));
+        }
+
+        [Theory]
+        [InlineData("L01")]
+        [InlineData("Lx01")]
+        public void GetAllFiles_WithAChunkThatDoesNotInflate_RaisesOnlyTheFilesItCouldRead(string p_strKind)
+        {
+            // first.pst fills the stored chunks 0 and 1, last.eml the compressed chunk 2, whose deflate data is made invalid
+            LefImages.Node objLast = new LefImages.Node { Name = "last.eml", Data = Encoding.ASCII.GetBytes(new string('m', 500)) };
+            LefImages.Node objFirst = new LefImages.Node { Name = "first.pst", Data = DiskImages.Bytes(2 * LefImages.ChunkSize, 41) };
+            string strSet = Write(p_strKind, 0, new LefImages.Node { Name = "Root", Children = { objFirst, objLast } });
+            byte[] arrSet = File.ReadAllBytes(strSet);
+            byte[] arrChunk = DmgImages.Zlib(objLast.Data);
+            int intAt = 0;
+            while (!arrChunk.SequenceEqual(new ArraySegment<byte>(arrSet, intAt, arrChunk.Length)))
+                intAt++;
+            arrSet[intAt + 2] = 0xFF;
+            File.WriteAllBytes(strSet, arrSet);
+            ScanResult objScan = Scan(strSet);
+
+            ((IStorageReader2)objScan.Reader).GetAllFiles(Extract());
+
+            Assert.Equal(new[] { "first.pst" }, objScan.Files.Select(f => f.Name));
+            Assert.Equal(objFirst.Data, File.ReadAllBytes(objScan.Files.Single().SavedFilePath));
+        }
+
+        [Theory]
+        [InlineData("L01")]
+        [InlineData("Lx01")]
+        public void GetAllFiles_WithoutWriting_RaisesADuplicateEntryToo(string p_strKind)
+        {
+            LefImages.Node objTree = LefImages.SampleTree();
+            objTree.Children.Add(new LefImages.Node { Name = "copy.txt", Data = objTree.Children[0].Data, DuplicateOf = objTree.Children[0] });
+            ScanResult objScan = Scan(Write(p_strKind, 0, objTree));
+
+            ((IStorageReader2)objScan.Reader).GetAllFiles(new StorageParams2 { Extraction_Path = TestFolder.Create(), ScanMode = SCAN_MODE.NORMAL });
+
+            Assert.Contains("copy.txt", objScan.Files.Select(f => f.Name));
+            Assert.Equal(6, objScan.Files.Count);
         }
     }
 }

@@ -22,6 +22,9 @@ namespace MailExaminer.Tests
             internal string Name;
             internal byte[] Data;
             internal List<Node> Children = new List<Node>();
+            /// <summary>an earlier file whose data this one shares ("du"), stored once</summary>
+            internal Node DuplicateOf;
+            internal long Offset;
         }
 
         /// <summary>Root: a.txt, big.pst (70 KB), Mail\ (b.eml, Deep\c.msg), z.txt</summary>
@@ -78,9 +81,12 @@ namespace MailExaminer.Tests
             }
             else
             {
-                p_objText.Append("\t" + p_objNode.Name + "\t" + p_objNode.Data.Length + "\t1 " + p_objStream.Length.ToString("x") + " "
-                    + p_objNode.Data.Length.ToString("x") + "\t" + strTime + "\t" + strTime + "\t" + strTime + "\t\n");
-                p_objStream.Write(p_objNode.Data, 0, p_objNode.Data.Length);
+                p_objNode.Offset = p_objNode.DuplicateOf == null ? p_objStream.Length : p_objNode.DuplicateOf.Offset;
+                p_objText.Append("\t" + p_objNode.Name + "\t" + p_objNode.Data.Length + "\t1 " + p_objNode.Offset.ToString("x") + " "
+                    + p_objNode.Data.Length.ToString("x") + "\t" + strTime + "\t" + strTime + "\t" + strTime + "\t"
+                    + (p_objNode.DuplicateOf == null ? "" : p_objNode.Offset.ToString()) + "\n");
+                if (p_objNode.DuplicateOf == null)
+                    p_objStream.Write(p_objNode.Data, 0, p_objNode.Data.Length);
             }
         }
 

@@ -163,6 +163,7 @@ namespace PrinoVex.Reader.ForensicImage.LEF
             catch (Exception ex)
             {
                 m_objLogFile.LogError(CLASS_NAME, "ReadSector", ex);
+                throw;
             }
             return buffer;
         }
@@ -739,6 +740,7 @@ namespace PrinoVex.Reader.ForensicImage.LEF
             catch (Exception ex)
             {
                 m_objLogFile.LogError(CLASS_NAME, "ReadParticularSection", ex);
+                throw;
             }
             return TotalRecords;
         }

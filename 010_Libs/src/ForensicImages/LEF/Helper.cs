@@ -100,12 +100,14 @@ namespace PrinoVex.Reader.ForensicImage.LEF
                 return null;
             string strFolder = p_strBaseDir;
             if (!string.IsNullOrEmpty(p_objFile.FolderPath))
-                foreach (string strPart in p_objFile.FolderPath.Split('\\').Where(p => p.Length > 0 && p != "." && p != ".."))
+                foreach (string strPart in p_objFile.FolderPath.Split('\\', '/').Where(p => p.Length > 0 && p != "." && p != ".." && !Path.IsPathRooted(p)))
                     strFolder = Path.Combine(strFolder, strPart);
             Directory.CreateDirectory(strFolder);
-            string strPath = Path.Combine(strFolder, p_objFile.Name);
+            // the name alone, so that the file stays below p_strBaseDir
+            string strName = Path.GetFileName(p_objFile.Name.Replace('\\', '/'));
+            string strPath = Path.Combine(strFolder, strName);
             if (File.Exists(strPath))
-                strPath = Path.Combine(strFolder, p_objFile.FileID.FileNodeNumber + "_" + p_objFile.Name);
+                strPath = Path.Combine(strFolder, p_objFile.FileID.FileNodeNumber + "_" + strName);
             return strPath;
         }
 

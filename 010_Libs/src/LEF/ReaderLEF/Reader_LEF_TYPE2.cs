@@ -223,8 +223,11 @@ namespace PrinoVex.Reader.ForensicImage.LEF
 
                         if (dctrOffsetVsFile.TryGetValue(item.DuplicateOffset, out objTmpNextFile) && objTmpNextFile != null)
                         {
-                            System.IO.File.Copy(objTmpNextFile.SavedFilePath, SavedFilePath, true);
-                            item.SavedFilePath = SavedFilePath;
+                            if (!string.IsNullOrEmpty(objTmpNextFile.SavedFilePath)) //only a scan that writes the files has a copy
+                            {
+                                System.IO.File.Copy(objTmpNextFile.SavedFilePath, SavedFilePath, true);
+                                item.SavedFilePath = SavedFilePath;
+                            }
                             
                             if (eFileFound != null)
                                 eFileFound(item);
@@ -299,6 +302,8 @@ namespace PrinoVex.Reader.ForensicImage.LEF
                     {
                         m_objLogFile.LogError("", "", "Error reading file " + item.Name);
                         m_objLogFile.LogError(CLASS_NAME, "StartReadingAllFiles", ex);
+                        if (oCurrentSegmentFile != null) //Close the current segment
+                            oCurrentSegmentFile.Close();
                     }
                     index++;
                     if (eUpdatePercent != null)
@@ -415,6 +420,8 @@ namespace PrinoVex.Reader.ForensicImage.LEF
                     {
                         m_objLogFile.LogError("", "", "Error reading file " + item.Name);
                         m_objLogFile.LogError(CLASS_NAME, "StartReadingAllFiles", ex);
+                        if (oSegmentFile != null) //Close the current segment
+                            oSegmentFile.Close();
                     }
                     index++;
                     if (eUpdatePercent != null)
@@ -462,8 +469,11 @@ namespace PrinoVex.Reader.ForensicImage.LEF
                         LefFile objTmpNextFile = null;
                         if (dctrOffsetVsFile.TryGetValue(objFile.DuplicateOffset, out objTmpNextFile) && objTmpNextFile != null)
                         {
-                            System.IO.File.Copy(objTmpNextFile.SavedFilePath, SavedFilePath, true);
-                            objFile.SavedFilePath = SavedFilePath;
+                            if (!string.IsNullOrEmpty(objTmpNextFile.SavedFilePath)) //only a scan that writes the files has a copy
+                            {
+                                System.IO.File.Copy(objTmpNextFile.SavedFilePath, SavedFilePath, true);
+                                objFile.SavedFilePath = SavedFilePath;
+                            }
 
                             if (eFileFound != null)
                                 eFileFound(objFile);
@@ -537,6 +547,8 @@ namespace PrinoVex.Reader.ForensicImage.LEF
                     {
                         m_objLogFile.LogError("", "", "Error reading file " + objFile.Name);
                         m_objLogFile.LogError(CLASS_NAME, "StartReadingAllFiles", ex);
+                        if (oSegmentFile != null) //Close the current segment
+                            oSegmentFile.Close();
                         return false;
                     }
                     index++;
@@ -648,6 +660,9 @@ namespace PrinoVex.Reader.ForensicImage.LEF
                     {
                         m_objLogFile.LogError("", "", "Error reading file " + objFile.Name);
                         m_objLogFile.LogError(CLASS_NAME, "StartReadingAllFiles", ex);
+                        objFile.SavedFilePath = null; //no whole copy
+                        if (oSegmentFile != null) //Close the current segment
+                            oSegmentFile.Close();
                     }
                     index++;
                     if (eUpdatePercent != null)
@@ -710,6 +725,7 @@ namespace PrinoVex.Reader.ForensicImage.LEF
             catch (Exception ex)
             {
                 m_objLogFile.LogError(CLASS_NAME, "ReadFirstChunk", ex);
+                throw;
             }
             return retData;
         }
@@ -759,6 +775,7 @@ namespace PrinoVex.Reader.ForensicImage.LEF
             catch (Exception ex)
             {
                 m_objLogFile.LogError(CLASS_NAME, "ReadNextChunk", ex);
+                throw;
             }
             return data;
         }

@@ -150,6 +150,7 @@ namespace PrinoVex.Reader.ForensicImage.LEF
             catch (Exception ex)
             {
                 m_objLogFile.LogError(CLASS_NAME, "ReadSector", ex);
+                throw;
             }
             return bytes;
         }
@@ -233,7 +234,7 @@ namespace PrinoVex.Reader.ForensicImage.LEF
                                                 LefFile tmpFile = this.CreateFileInstance(keyValue, currentParent);
                                                 if (tmpFile != null)
                                                 {
-                                                    if (currentParent.FolderID != null)
+                                                    if (currentParent != null && currentParent.FolderID != null)
                                                     {
                                                         List<FileID> lstFiles = null;
                                                         m_objPoolOfFolders.TryGetValue(currentParent.FolderID, out lstFiles);
@@ -566,6 +567,7 @@ namespace PrinoVex.Reader.ForensicImage.LEF
             catch (Exception ex)
             {
                 m_objLogFile.LogError(CLASS_NAME, "ReadSectorTable", ex);
+                throw;
             }
             return retEntries;
         }

@@ -223,8 +223,11 @@ namespace PrinoVex.Reader.ForensicImage.LEF
                         LefFile objOriginalFile = null;
                         if (lstFilesFoundTillNow.TryGetValue(objFile.DuplicateOffset, out objOriginalFile) && objOriginalFile != null)
                         {
-                            System.IO.File.Copy(objOriginalFile.SavedFilePath, strSavePath, true);
-                            objFile.SavedFilePath = strSavePath;
+                            if (!string.IsNullOrEmpty(objOriginalFile.SavedFilePath)) //only a scan that writes the files has a copy
+                            {
+                                System.IO.File.Copy(objOriginalFile.SavedFilePath, strSavePath, true);
+                                objFile.SavedFilePath = strSavePath;
+                            }
                             if (eFileFound != null)
                                 eFileFound(objFile);
                             continue;
@@ -303,6 +306,8 @@ namespace PrinoVex.Reader.ForensicImage.LEF
                     {
                         m_objLogFile.LogError("", "", "Error reading file " + objFile.Name);
                         m_objLogFile.LogError(CLASS_NAME, "StartReadingAllFiles", ex);
+                        if (readerLEFCases != null) //Close the current segment
+                            readerLEFCases.Close();
                     }
                     j++;
                     if (this.eUpdatePercent != null)
@@ -427,6 +432,8 @@ namespace PrinoVex.Reader.ForensicImage.LEF
                     {
                         m_objLogFile.LogError("", "", "Error reading file " + objFile.Name);
                         m_objLogFile.LogError(CLASS_NAME, "AdvanceScan", ex);
+                        if (readerLEFCases != null) //Close the current segment
+                            readerLEFCases.Close();
                     }
                     j++;
                     if (this.eUpdatePercent != null)
@@ -471,8 +478,11 @@ namespace PrinoVex.Reader.ForensicImage.LEF
                         LefFile objOriginalFile = null;
                         if (lstFilesFoundTillNow.TryGetValue(objFile.DuplicateOffset, out objOriginalFile) && objOriginalFile != null)
                         {
-                            System.IO.File.Copy(objOriginalFile.SavedFilePath, strSavePath, true);
-                            objFile.SavedFilePath = strSavePath;
+                            if (!string.IsNullOrEmpty(objOriginalFile.SavedFilePath)) //only a scan that writes the files has a copy
+                            {
+                                System.IO.File.Copy(objOriginalFile.SavedFilePath, strSavePath, true);
+                                objFile.SavedFilePath = strSavePath;
+                            }
                             if (eFileFound != null)
                                 eFileFound(objFile);
                             continue;
@@ -550,6 +560,8 @@ namespace PrinoVex.Reader.ForensicImage.LEF
                     {
                         m_objLogFile.LogError("", "", "Error reading file " + objFile.Name);
                         m_objLogFile.LogError(CLASS_NAME, "StartReadingAllFiles", ex);
+                        if (readerLEFCases != null) //Close the current segment
+                            readerLEFCases.Close();
                         return false;
                     }
                     j++;
@@ -668,6 +680,9 @@ namespace PrinoVex.Reader.ForensicImage.LEF
                     {
                         m_objLogFile.LogError("", "", "Error reading file " + objFile.Name);
                         m_objLogFile.LogError(CLASS_NAME, "StartReadingAllFiles", ex);
+                        objFile.SavedFilePath = null; //no whole copy
+                        if (readerLEFCases != null) //Close the current segment
+                            readerLEFCases.Close();
                     }
                     j++;
                     if (this.eUpdatePercent != null)
@@ -736,6 +751,7 @@ namespace PrinoVex.Reader.ForensicImage.LEF
             catch (Exception ex)
             {
                 m_objLogFile.LogError(CLASS_NAME, "ReadFirstChunk", ex);
+                throw;
             }
             return btData;
         }
@@ -786,6 +802,7 @@ namespace PrinoVex.Reader.ForensicImage.LEF
             catch (Exception ex)
             {
                 m_objLogFile.LogError(this.CLASS_NAME, "ReadNextChunk", ex);
+                throw;
             }
             return btBlock;
         }
