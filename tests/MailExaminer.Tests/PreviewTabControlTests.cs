@@ -141,6 +141,13 @@ namespace MailExaminer.Tests
             Assert.NotNull(objBefore);
             Assert.NotSame(objBefore, m_objControl.m_mailPropertiesView.SelectedObject);
             Assert.Equal("Properties", m_objControl.m_tabControl.TabPages[m_objControl.m_mailPropertiesView.Name].Text);
+
+            // with another tab selected, the next item still goes to that tab
+            Select(m_objControl.m_hexView);
+            m_objControl.OnLanguageChanged("en");
+            m_objControl.SetObjectToView(SampleMail("Second"));
+            Assert.True(m_objControl.m_hexView.IsViewAlreadyLoaded);
+            Assert.False(m_objControl.m_mailPropertiesView.IsViewAlreadyLoaded);
         }
 
         [Fact]

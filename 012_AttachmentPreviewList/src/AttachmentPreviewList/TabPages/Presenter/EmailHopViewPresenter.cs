@@ -197,7 +197,7 @@ namespace SysFramework.Widgets.BriroNex.TabPages.Presenter
                     string subOriginatingStr = pMsgHeader.Substring(pMsgHeader.IndexOf(X_ORIGINATING_IP));
                     string[] lines = getLines(subOriginatingStr);
                     System.Text.RegularExpressions.MatchCollection destinationIPs = GetIPAddress(lines[0]);
-                    if (destinationIPs != null)
+                    if (destinationIPs != null && destinationIPs.Count > 0 && pemailHopDetails.Count > 0)
                     {
                         objEmailHopDetails = new EmailHopViewPresenter.EmailHopDetails();
                         objEmailHopDetails.SourceIP = destinationIPs[0].Value.ToString();
@@ -270,7 +270,7 @@ namespace SysFramework.Widgets.BriroNex.TabPages.Presenter
                                         continue;
                                     }
                                 }
-                                for (int j = 0; j < lines.Length; j++)
+                                for (int j = 0; i + j < lines.Length; j++)
                                 {
                                     if (j > 0)
                                     {
@@ -314,7 +314,7 @@ namespace SysFramework.Widgets.BriroNex.TabPages.Presenter
                                         continue;
                                     }
                                 }
-                                for (int j = 0; j < lines.Length; j++)
+                                for (int j = 0; i + j < lines.Length; j++)
                                 {
                                     if (j > 0)
                                     {
@@ -545,12 +545,12 @@ namespace SysFramework.Widgets.BriroNex.TabPages.Presenter
 
                 if (Destination.ToLower().Contains(BY.ToLower()))
                 {
-                    Destination = Destination.ToLower().Replace(BY.ToLower(), "");
+                    Destination = new System.Text.RegularExpressions.Regex("\\b" + BY + "\\b").Replace(Destination.ToLower(), "", 1); //the keyword, not its letters in a host name
                 }
 
                 if (Destination.ToLower().Contains(FROM.ToLower()))
                 {
-                    Destination = Destination.ToLower().Replace(FROM.ToLower(), "");
+                    Destination = new System.Text.RegularExpressions.Regex("\\b" + FROM + "\\b").Replace(Destination.ToLower(), "", 1); //the keyword, not its letters in a host name
                 }
 
                 Destination = Destination.Trim();
@@ -614,11 +614,11 @@ namespace SysFramework.Widgets.BriroNex.TabPages.Presenter
 
                     if (IpAlternateName.ToLower().Contains(BY))
                     {
-                        IpAlternateName = IpAlternateName.ToLower().Replace(BY, "");
+                        IpAlternateName = new System.Text.RegularExpressions.Regex("\\b" + BY + "\\b").Replace(IpAlternateName.ToLower(), "", 1); //the keyword, not its letters in a host name
                     }
                     if (IpAlternateName.ToLower().Contains(FROM))
                     {
-                        IpAlternateName = IpAlternateName.ToLower().Replace(FROM, "");
+                        IpAlternateName = new System.Text.RegularExpressions.Regex("\\b" + FROM + "\\b").Replace(IpAlternateName.ToLower(), "", 1); //the keyword, not its letters in a host name
                     }
 
                     IpAlternateName = IpAlternateName.Trim();

@@ -143,7 +143,8 @@ namespace SysFramework.Widgets.BriroNex.TabControls
 
         protected override void Dispose(bool disposing)
         {
-            this.DisposeTabs();
+            if (disposing) //not from the finalizer's thread
+                this.DisposeTabs();
 
             if (disposing && (components != null))
             {

@@ -127,8 +127,11 @@ namespace SysFramework.Widgets.BriroNex.TabControls
 
         protected override void Dispose(bool disposing)
         {
-            DisposeTabs();
-            DisposeAll(this.Controls);
+            if (disposing) //not from the finalizer's thread
+            {
+                DisposeTabs();
+                DisposeAll(this.Controls);
+            }
             base.Dispose(disposing);
         }
 

@@ -65,7 +65,8 @@ namespace SysFramework.Widgets.BriroNex.TabPages.View
                 if (s_arrPictures.Contains(strExtension))
                 {
                     using (MemoryStream objStream = new MemoryStream(arrContent))
-                        m_objPicture.Image = new Bitmap(Image.FromStream(objStream));
+                    using (Image objImage = Image.FromStream(objStream))
+                        m_objPicture.Image = new Bitmap(objImage);
                     m_objPicture.Visible = true;
                     ShownAs = "picture";
                 }
@@ -90,6 +91,8 @@ namespace SysFramework.Widgets.BriroNex.TabPages.View
         internal override void ResetControl()
         {
             base.ResetControl();
+            if (m_objPicture.Image != null)
+                m_objPicture.Image.Dispose();
             m_objPicture.Image = null;
             m_objPicture.Visible = false;
             m_txtContent.Text = string.Empty;

@@ -96,8 +96,11 @@ namespace SysFramework.Widgets.BriroNex.TabPages.View
             {
                 if (!string.IsNullOrEmpty(MessageClass.str_Image_NoPreviewAvailableFilePath) && File.Exists(MessageClass.str_Image_NoPreviewAvailableFilePath))
                 {
+                    Image objShown = BackgroundImage;
                     BackgroundImage = Image.FromFile(MessageClass.str_Image_NoPreviewAvailableFilePath);
                     BackgroundImageLayout = ImageLayout.Stretch;
+                    if (objShown != null && objShown != MessageClass.bit_Image_HomePage) //the start picture is shared
+                        objShown.Dispose();
                 }
             }
             catch (Exception exp)

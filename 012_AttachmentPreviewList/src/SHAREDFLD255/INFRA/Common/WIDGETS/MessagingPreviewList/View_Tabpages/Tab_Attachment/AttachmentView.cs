@@ -128,7 +128,7 @@ namespace SysFramework.Widgets.BriroNex.TabPages.View
             {
                 var rowIndex = 0;
                 DataGridViewCellEventArgs pE = null;
-                if (m_objAttachGridView.SelectedRows != null)
+                if (m_objAttachGridView.SelectedRows.Count > 0)
                 {
                     // Getting the selected row index from row collection.
                     rowIndex = m_objAttachGridView.SelectedRows[0].Index;

@@ -370,16 +370,14 @@ namespace SysFramework.Widgets.BriroNex.TabControls
             {
                 if (ctrls != null)
                 {
-                    foreach (Control ctrl in ctrls)
+                    //A copy, as each disposed control leaves the collection
+                    foreach (Control ctrl in new System.Collections.ArrayList(ctrls))
                     {
                         if (ctrl.Controls != null && ctrl.Controls.Count > 0)
                         {
                             DisposeAll(ctrl.Controls);
                         }
-                        else
-                        {
-                            ctrl.Dispose();
-                        }
+                        ctrl.Dispose();
                     }
                 }
             }
@@ -487,6 +485,7 @@ namespace SysFramework.Widgets.BriroNex.TabControls
             p_control.OnRequestItem -= new ViewUserControl.RequestItem(SysPreviewTabControl_OnRequestItem);
             p_control.onNonHtmlBodyFound -= new ViewUserControl.NonHtmlBodyFound(p_control_NonHtmlBodyFound);
             p_control.onGetHighlightingTokesForField -= new ViewUserControl.GetHighlightingTokesForField(p_control_onGetHighlightingTokesForField);
+            p_control.OnGetHighlightTokensArray -= new ViewUserControl.delegate_OnGetHighlightTokensArray(View_OnGetHighlightTokensArray);
         }
         #region Register Events
 
@@ -508,6 +507,7 @@ namespace SysFramework.Widgets.BriroNex.TabControls
                 p_control.OnRequestItem            -= new ViewUserControl.RequestItem(SysPreviewTabControl_OnRequestItem);
                 p_control.onNonHtmlBodyFound       -= new ViewUserControl.NonHtmlBodyFound(p_control_NonHtmlBodyFound);
                 p_control.onGetHighlightingTokesForField -= new ViewUserControl.GetHighlightingTokesForField(p_control_onGetHighlightingTokesForField);
+                p_control.OnGetHighlightTokensArray -= new ViewUserControl.delegate_OnGetHighlightTokensArray(View_OnGetHighlightTokensArray);
 
                 p_control.OnGetHighlightedHtmlBody += new ViewUserControl.GetHighlightedHtmlBody(View_OnGetHighlightedHtmlBody);
                 p_control.OnGetHighlightTokens     += new ViewUserControl.delegate_OnGetHighlightTokens(View_OnGetHighlightTokens);
@@ -1027,7 +1027,12 @@ namespace SysFramework.Widgets.BriroNex.TabControls
                             tabPageInfo.IsVisible = false;
                         }
                         if (m_tabControl.TabPages.ContainsKey(tabPageInfo.TabPageKey))
-                            m_tabControl.TabPages.RemoveByKey(tabPageInfo.TabPageKey);
+                        {
+                            TabPage objTabPage = m_tabControl.TabPages[tabPageInfo.TabPageKey];
+                            m_tabControl.TabPages.Remove(objTabPage);
+                            objTabPage.Controls.Clear(); //the view stays, to be shown again on a new page
+                            objTabPage.Dispose();
+                        }
                     }
                 }
             }
@@ -1325,7 +1330,7 @@ namespace SysFramework.Widgets.BriroNex.TabControls
         /// <returns>highlighted html body</returns>
         protected string View_OnGetHighlightedHtmlBody(string p_HtmlBody)
         {
-            string strResult = "";
+            string strResult = p_HtmlBody; //the body as it is when the highlighting fails
 
             try
             {
@@ -1668,8 +1673,11 @@ namespace SysFramework.Widgets.BriroNex.TabControls
                                         //Due to display of column names have to do.
                                         if (objViewUserControl.IsViewAlreadyLoaded)
                                         {
+                                            //Reloading it keeps the selected tab the one remembered
+                                            ViewUserControl objSelectedView = m_previouslySelectedTab;
                                             objViewUserControl.IsViewAlreadyLoaded = false;
                                             OnTabChanged(objViewUserControl);
+                                            m_previouslySelectedTab = objSelectedView;
                                         }
                                     }
                                     else
