@@ -233,6 +233,53 @@ namespace MailExaminer.Tests
         }
 
         [Fact]
+        public void ScanAgain_OnTheSameReader_RaisesEachFileOnceMore()
+        {
+            ScanResult objScan = ScanResult.Scan(new DDReaderFactory(), m_objImages.Disk);
+            int intFirst = objScan.Files.Count;
+            objScan.Files.Clear();
+
+            Assert.True(objScan.Reader.Scan(new FSReaderScanParams { ScanFilter = new SCAN_FILTER { ALL = true }, TmpStoragePath = TestFolder.Create() }));
+            Assert.Equal(intFirst, objScan.Files.Count);
+        }
+
+        [Fact]
+        public void Scan_OfThreeLogicalPartitions_FindsEachOfThem()
+        {
+            string strDisk = Path.Combine(TestFolder.Create(), "logical.dd");
+            string strVolume = m_objImages.Volume;
+            long lngSectors = new FileInfo(strVolume).Length / 512;
+            string strTable = "start=2048,size=" + (3 * (lngSectors + 2048)) + ",type=5\\n";
+            string strCopy = "";
+            for (long lngStart = 4096, i = 0; i < 3; i++, lngStart += lngSectors + 2048)
+            {
+                strTable += "start=" + lngStart + ",size=" + lngSectors + ",type=c\\n";
+                strCopy += " && dd if='" + strVolume + "' of='" + strDisk + "' bs=512 seek=" + lngStart + " conv=notrunc status=none";
+            }
+            DiskImages.Shell("truncate -s " + (4096 + 3 * (lngSectors + 2048)) * 512 + " '" + strDisk + "' && printf '" + strTable + "' | sfdisk -q '" + strDisk + "'" + strCopy
+                + " && printf 'Missing operating system' | dd of='" + strDisk + "' bs=1 seek=256 conv=notrunc status=none");
+            ScanResult objScan = ScanResult.Scan(new DDReaderFactory(), strDisk);
+
+            Assert.Equal(new[] { "Device0", "Device1", "Device2" }, objScan.Partitions.Select(p => p.PartitionLabel));
+            Assert.Equal(3, objScan.Files.Count(f => f.Name == "DEEP.TXT"));
+        }
+
+        [Fact]
+        public void Scan_OfAPartitionBeyondOneTebibyte_FindsItsFiles()
+        {
+            string strDisk = Path.Combine(TestFolder.Create(), "large.dd");
+            long lngStart = (1L << 31) + 2048;
+            long lngSectors = new FileInfo(m_objImages.Volume).Length / 512;
+            DiskImages.Shell("truncate -s " + (lngStart + lngSectors) * 512 + " '" + strDisk + "' && printf 'start=" + lngStart + ",size=" + lngSectors + ",type=c\\n' | sfdisk -q '" + strDisk + "'"
+                + " && dd if='" + m_objImages.Volume + "' of='" + strDisk + "' bs=512 seek=" + lngStart + " conv=notrunc status=none"
+                + " && printf 'Missing operating system' | dd of='" + strDisk + "' bs=1 seek=256 conv=notrunc status=none");
+            ScanResult objScan = ScanResult.Scan(new DDReaderFactory(), strDisk);
+
+            Assert.Equal(lngStart * 512, objScan.Reader.GetPartitions().Single().Offset);
+            Assert.Contains("DEEP.TXT", objScan.Files.Select(f => f.Name));
+        }
+
+        [Fact]
         public void Open_TakesOnlyTheImagesOwnSegments()
         {
             string strFolder = TestFolder.Create();

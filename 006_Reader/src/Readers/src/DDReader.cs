@@ -30,6 +30,7 @@ namespace TORTEZA.DDReader
         private BinaryReader m_objReader;
         private FileStream[] m_arrFileStream;
         private List<long> m_lstRaisedIds;
+        private long m_lngExtendedStart; //where the extended partition of the MBR starts
         private FSReaderScanParams m_objScanParam;
         private List<PartitionInfo> m_lstPartitions;
         private Dictionary<long, SysFile> m_objWatingFileCollection;
@@ -287,6 +288,8 @@ namespace TORTEZA.DDReader
             {
                 m_objScanParam = p_objScanParams;
                 m_shrtDeviceCountr = 0;
+                if (null == m_lstRaisedIds) //a scan before this one let it go
+                    m_lstRaisedIds = new List<long>();
                 if (string.IsNullOrEmpty(p_objScanParams.TmpStoragePath))
                 {
                     string ext = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
@@ -303,6 +306,11 @@ namespace TORTEZA.DDReader
                 {
                     foreach (IFileSystemReader objFSReader in LstFileSystRedr)
                     {
+                        //Unregister first, so that a scan after another raises each item once
+                        objFSReader.eGetBufferEvent -= new DelGetBuffer(FileSystemReader_eGetBufferEvent);
+                        objFSReader.eFileFoundEvent -= new DelFileFound(FileSystemReader_eFileFoundEvent);
+                        objFSReader.eFolderFoundEvent -= new DelFolderFound(FileSystemReader_eFolderFoundEvent);
+                        objFSReader.eUpdatePercent -= new UpdatePercent(FileSystemReader_eUpdatePercent);
                         objFSReader.eGetBufferEvent += new DelGetBuffer(FileSystemReader_eGetBufferEvent);
                         objFSReader.eFileFoundEvent += new DelFileFound(FileSystemReader_eFileFoundEvent);
                         objFSReader.eFolderFoundEvent += new DelFolderFound(FileSystemReader_eFolderFoundEvent);
@@ -325,6 +333,11 @@ namespace TORTEZA.DDReader
                 else
                     if (null != FileSystemReader)
                     {
+                        FileSystemReader.eFileFoundEvent -= new DelFileFound(FileSystemReader_eFileFoundEvent);
+                        FileSystemReader.eFolderFoundEvent -= new DelFolderFound(FileSystemReader_eFolderFoundEvent);
+                        FileSystemReader.eGetActualOffset -= new DelGetActualOffset(FileSystemReader_eGetActualOffset);
+                        FileSystemReader.eGetBufferEvent -= new DelGetBuffer(FileSystemReader_eGetBufferEvent);
+                        FileSystemReader.eUpdatePercent -= new UpdatePercent(FileSystemReader_eUpdatePercent);
                         FileSystemReader.eFileFoundEvent += new DelFileFound(FileSystemReader_eFileFoundEvent);
                         FileSystemReader.eFolderFoundEvent += new DelFolderFound(FileSystemReader_eFolderFoundEvent);
                         FileSystemReader.eGetActualOffset += new DelGetActualOffset(FileSystemReader_eGetActualOffset);
@@ -439,7 +452,8 @@ namespace TORTEZA.DDReader
                             if (null != eFolderFound)
                                 eFolderFound(objWaiting);
                         }
-                    loopNo++;
+                        else
+                            loopNo++; //still waiting
                 }
                 if (loopNo == m_lstWaitingIds.Count)
                 {
@@ -649,6 +663,8 @@ namespace TORTEZA.DDReader
                                 pInfo.PartitionID = LstPartitions[m_shrtDeviceCountr].PartitionID;
                                 if (null != ePartitionFound)
                                     ePartitionFound(pInfo);
+                                m_tmpRootFolderId = objFolder.FolderID.FolderNodeNumber;
+                                m_shrtDeviceCountr += 1;
                             }
                             else
                                 if (!string.IsNullOrEmpty(objFolder.Name) && objFolder.Name.Equals("Root-Folder"))
@@ -931,7 +947,7 @@ namespace TORTEZA.DDReader
                             }
                             cntr++;
                         }
-                        arrObjects = reader.GetFolderObjects(objFolder.FolderID);
+                        arrObjects = null != reader ? reader.GetFolderObjects(objFolder.FolderID) : null;
                     }
 
                     if (null != arrObjects && arrObjects.Length > 0)
@@ -1169,18 +1185,25 @@ namespace TORTEZA.DDReader
 
                     strmInstance.Seek(0x3, SeekOrigin.Current);
 
-                    lngOffBytes = binReader.ReadInt32();
+                    lngOffBytes = binReader.ReadUInt32();
 
                     lngOffBytes *= 512;
 
-                    lngOffBytes += p_lngOffset;
+                    //A logical partition counts from its own extended record, a link to the next record from the extended partition's start
+                    if ((0x05 == bytPartitionType || 0x0F == bytPartitionType) && 0 != p_lngOffset)
+                        lngOffBytes += m_lngExtendedStart;
+                    else
+                        lngOffBytes += p_lngOffset;
+
+                    if ((0x05 == bytPartitionType || 0x0F == bytPartitionType) && 0 == p_lngOffset)
+                        m_lngExtendedStart = lngOffBytes;
 
                     ptInfo.PartitionIdOrOffset = lngOffBytes;
                     ptInfo.ReaderId = this.ReaderID;
                     pInfo.PartitionID = ptInfo;
 
                     // Size
-                    lngChsLength = binReader.ReadInt32();
+                    lngChsLength = binReader.ReadUInt32();
                     lngChsLength *= 512;
 
                     pInfo.Offset = lngOffBytes;
@@ -1225,10 +1248,7 @@ namespace TORTEZA.DDReader
                                 m_lstVisitedMbrOffsets.Add(lngOffBytes);
                                 btSect = new byte[512];
                                 bytesRead = objStreamReader.Read(out btSect, lngOffBytes, 512);
-                                if (p_lngOffset == 0)
-                                    ReadMBR(btSect, p_objFSReaderParams, p_objFSReaderManager, lngOffBytes);
-                                else
-                                    ReadMBR(btSect, p_objFSReaderParams, p_objFSReaderManager, p_lngOffset);
+                                ReadMBR(btSect, p_objFSReaderParams, p_objFSReaderManager, lngOffBytes);
                             }
                             m_objLogFile.Debug("File System detected : " + FileSystemType.Extended_Win95);
                             break;
