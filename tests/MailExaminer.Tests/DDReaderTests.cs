@@ -247,17 +247,7 @@ namespace MailExaminer.Tests
         public void Scan_OfThreeLogicalPartitions_FindsEachOfThem()
         {
             string strDisk = Path.Combine(TestFolder.Create(), "logical.dd");
-            string strVolume = m_objImages.Volume;
-            long lngSectors = new FileInfo(strVolume).Length / 512;
-            string strTable = "start=2048,size=" + (3 * (lngSectors + 2048)) + ",type=5\\n";
-            string strCopy = "";
-            for (long lngStart = 4096, i = 0; i < 3; i++, lngStart += lngSectors + 2048)
-            {
-                strTable += "start=" + lngStart + ",size=" + lngSectors + ",type=c\\n";
-                strCopy += " && dd if='" + strVolume + "' of='" + strDisk + "' bs=512 seek=" + lngStart + " conv=notrunc status=none";
-            }
-            DiskImages.Shell("truncate -s " + (4096 + 3 * (lngSectors + 2048)) * 512 + " '" + strDisk + "' && printf '" + strTable + "' | sfdisk -q '" + strDisk + "'" + strCopy
-                + " && printf 'Missing operating system' | dd of='" + strDisk + "' bs=1 seek=256 conv=notrunc status=none");
+            DiskImages.MakeLogicalDisk(strDisk, m_objImages.Volume, 3);
             ScanResult objScan = ScanResult.Scan(new DDReaderFactory(), strDisk);
 
             Assert.Equal(new[] { "Device0", "Device1", "Device2" }, objScan.Partitions.Select(p => p.PartitionLabel));

@@ -87,6 +87,21 @@ namespace MailExaminer.Tests
                 + " && printf 'Missing operating system' | dd of='" + p_strDisk + "' bs=1 seek=256 conv=notrunc status=none");
         }
 
+        /// <summary>an MBR disk image whose one extended partition holds p_intCount logical partitions, each a copy of p_strVolume</summary>
+        internal static void MakeLogicalDisk(string p_strDisk, string p_strVolume, int p_intCount)
+        {
+            long lngSectors = new FileInfo(p_strVolume).Length / 512;
+            string strTable = "start=2048,size=" + (p_intCount * (lngSectors + 2048)) + ",type=5\\n";
+            string strCopy = "";
+            for (long lngStart = 4096, i = 0; i < p_intCount; i++, lngStart += lngSectors + 2048)
+            {
+                strTable += "start=" + lngStart + ",size=" + lngSectors + ",type=c\\n";
+                strCopy += " && dd if='" + p_strVolume + "' of='" + p_strDisk + "' bs=512 seek=" + lngStart + " conv=notrunc status=none";
+            }
+            Shell("truncate -s " + (4096 + p_intCount * (lngSectors + 2048)) * 512 + " '" + p_strDisk + "' && printf '" + strTable + "' | sfdisk -q '" + p_strDisk + "'" + strCopy
+                + " && printf 'Missing operating system' | dd of='" + p_strDisk + "' bs=1 seek=256 conv=notrunc status=none");
+        }
+
         /// <summary>
         /// An NTFS volume (mkntfs, filled through an ntfs-3g mount): in its root b.bin, noext, Outlook.pst, a deleted gone.eml
         /// and a deleted folder OldDir; in Mail\ a fragmented big.pst, a resident small.eml, Outlook.pst and link.eml, a

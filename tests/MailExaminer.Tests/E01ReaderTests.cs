@@ -19,6 +19,7 @@ namespace MailExaminer.Tests
         public readonly string VolumeCompressed;
         public readonly string VolumeSegmented;
         public readonly string DiskCompressed;
+        public readonly string LogicalDisk;
 
         public E01Images()
         {
@@ -28,6 +29,10 @@ namespace MailExaminer.Tests
             NtfsSource = DiskImages.MakeNtfsVolume(strNtfs);
             TwoPartitionDisk = Path.Combine(TestFolder.Create(), "two.img");
             DiskImages.MakeMbrDisk(TwoPartitionDisk, 64L << 20, Tuple.Create(strVolume, "c"), Tuple.Create(strNtfs, "7"));
+
+            LogicalDisk = Path.Combine(TestFolder.Create(), "logical.img");
+            DiskImages.MakeLogicalDisk(LogicalDisk, strVolume, 3);
+            LogicalDisk = Acquire(LogicalDisk, "-c fast");
 
             VolumeCompressed = Acquire(strVolume, "-c best");
             VolumeSegmented = Acquire(strVolume, "-c none -S 8MiB");
@@ -143,6 +148,40 @@ namespace MailExaminer.Tests
             ScanResult objScan = ScanResult.Scan(new E01ReaderFactory(), m_objImages.DiskCompressed, SCAN_MODE.NORMAL, r => r.Reader.StopScan());
 
             Assert.DoesNotContain("big.pst", objScan.Files.Select(f => f.Name));
+        }
+
+        [Fact]
+        public void Scan_OfThreeLogicalPartitions_FindsEachOfThem()
+        {
+            ScanResult objScan = ScanResult.Scan(new E01ReaderFactory(), m_objImages.LogicalDisk);
+
+            Assert.Equal(new[] { "Device0", "Device1", "Device2" }, objScan.Partitions.Select(p => p.PartitionLabel));
+            Assert.Equal(3, objScan.Files.Count(f => f.Name == "DEEP.TXT"));
+        }
+
+        [Fact]
+        public void ScanAgain_OnTheSameReader_RaisesEachFileOnceMore()
+        {
+            ScanResult objScan = ScanResult.Scan(new E01ReaderFactory(), m_objImages.VolumeCompressed);
+            int intFirst = objScan.Files.Count;
+            objScan.Files.Clear();
+
+            Assert.True(objScan.Reader.Scan(new FSReaderScanParams { ScanFilter = new SCAN_FILTER { ALL = true }, TmpStoragePath = TestFolder.Create() }));
+            Assert.Equal(intFirst, objScan.Files.Count);
+        }
+
+        [Fact]
+        public void Scan_OfAFileWrittenBeforeItsFolder_GivesItItsFolderPath()
+        {
+            string strFolder = TestFolder.Create();
+            string strMount = TestFolder.Create();
+            DiskImages.Shell("cd '" + strFolder + "' && truncate -s 8M moved.img && mkntfs -F -q -Q moved.img 2>/dev/null && ntfs-3g moved.img '" + strMount + "'"
+                + " && echo mail > '" + strMount + "/moved.eml' && mkdir '" + strMount + "/Later' && mv '" + strMount + "/moved.eml' '" + strMount + "/Later/'"
+                + " && umount '" + strMount + "' && ewfacquire -u -q -c fast -t evidence moved.img >/dev/null");
+
+            ScanResult objScan = ScanResult.Scan(new E01ReaderFactory(), Path.Combine(strFolder, "evidence.E01"));
+
+            Assert.Equal(@"\evidence.E01\Device0\Root-Folder0\Later", objScan.File("moved.eml").FolderPath);
         }
     }
 }

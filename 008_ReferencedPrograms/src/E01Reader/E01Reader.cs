@@ -186,13 +186,19 @@ namespace TORTEZA.E01Reader
                     return; // time to end loop coz there is no more data
                 strm.Seek(3, SeekOrigin.Current);
 
-                lngPartationOffset = bReader.ReadInt32(); //bytes length
+                lngPartationOffset = bReader.ReadUInt32(); //bytes length
                 lngPartationOffset = lngPartationOffset * 512; //sectors to bytes
-                lngPartationOffset = lngPartationOffset + p_lngOffset;
+                //A logical drive counts from its own extended record, a link to the next record from the extended partition's start
+                if (((byte)FileSystemType.EXTENDED == bytFileSystemId || (byte)FileSystemType.WIN95_EXT == bytFileSystemId) && 0 != p_lngOffset)
+                    lngPartationOffset = lngPartationOffset + m_lngExtendedStart;
+                else
+                    lngPartationOffset = lngPartationOffset + p_lngOffset;
+                if (((byte)FileSystemType.EXTENDED == bytFileSystemId || (byte)FileSystemType.WIN95_EXT == bytFileSystemId) && 0 == p_lngOffset)
+                    m_lngExtendedStart = lngPartationOffset;
                 objPartId.PartitionIdOrOffset = lngPartationOffset;
                 objPartId.ReaderId = ReaderID;
                 objParti.PartitionID = objPartId;
-                lngTotalSectors = bReader.ReadInt32(); // totals sectors
+                lngTotalSectors = bReader.ReadUInt32(); // totals sectors
                 objParti.Offset = lngPartationOffset;
                 objParti.OffsetInSectors = lngPartationOffset / 512;
                 objParti.TotalSpace = lngTotalSectors * 512;
@@ -231,10 +237,7 @@ namespace TORTEZA.E01Reader
                             btMbrBlk = new byte[512];
                             ImageStream.Seek(lngPartationOffset, SeekOrigin.Begin);
                             ImageStream.Read(btMbrBlk, 0, 512);
-                            if (p_lngOffset == 0)
-                                ReadMBR(btMbrBlk, p_objFSReaderParams, p_objFSReaderManager, lngPartationOffset);
-                            else
-                                ReadMBR(btMbrBlk, p_objFSReaderParams, p_objFSReaderManager, p_lngOffset);
+                            ReadMBR(btMbrBlk, p_objFSReaderParams, p_objFSReaderManager, lngPartationOffset);
                         }
                         LogFile.Debug("File System detected : " + FileSystemType.WIN95_EXT.ToString());
                         break;
@@ -550,6 +553,12 @@ namespace TORTEZA.E01Reader
             {
                 m_objScanParam = p_objScanParams;
                 m_shrtDeviceCountr = 0;
+                if (null == m_lstRaisedIds) //a scan before this one let them go
+                {
+                    m_lstRaisedIds = new List<long>();
+                    m_lstWaiting = new List<SysFolder>();
+                    m_lstWaitingIds = new List<long>();
+                }
 
                 if (string.IsNullOrEmpty(p_objScanParams.TmpStoragePath))
                 {
@@ -568,6 +577,11 @@ namespace TORTEZA.E01Reader
                 {
                     foreach (IFileSystemReader objReader in LstFileSystRedr)
                     {
+                        //Unregister first, so that a scan after another raises each item once
+                        objReader.eGetBufferEvent -= new DelGetBuffer(FileSystemReader_eGetBufferEvent);
+                        objReader.eFileFoundEvent -= new DelFileFound(FileSystemReader_eFileFoundEvent);
+                        objReader.eFolderFoundEvent -= new DelFolderFound(FileSystemReader_eFolderFoundEvent);
+                        objReader.eUpdatePercent -= new UpdatePercent(FileSystemReader_eUpdatePercent);
                         objReader.eGetBufferEvent += new DelGetBuffer(FileSystemReader_eGetBufferEvent);
                         objReader.eFileFoundEvent += new DelFileFound(FileSystemReader_eFileFoundEvent);
                         objReader.eFolderFoundEvent += new DelFolderFound(FileSystemReader_eFolderFoundEvent);
@@ -592,6 +606,10 @@ namespace TORTEZA.E01Reader
                 }
                 else if (null != this.FileSystemReader)
                 {
+                    this.FileSystemReader.eGetBufferEvent -= new DelGetBuffer(FileSystemReader_eGetBufferEvent);
+                    this.FileSystemReader.eFileFoundEvent -= new DelFileFound(FileSystemReader_eFileFoundEvent);
+                    this.FileSystemReader.eFolderFoundEvent -= new DelFolderFound(FileSystemReader_eFolderFoundEvent);
+                    this.FileSystemReader.eUpdatePercent -= new UpdatePercent(FileSystemReader_eUpdatePercent);
                     this.FileSystemReader.eGetBufferEvent += new DelGetBuffer(FileSystemReader_eGetBufferEvent);
                     this.FileSystemReader.eFileFoundEvent += new DelFileFound(FileSystemReader_eFileFoundEvent);
                     this.FileSystemReader.eFolderFoundEvent += new DelFolderFound(FileSystemReader_eFolderFoundEvent);
@@ -1066,13 +1084,13 @@ namespace TORTEZA.E01Reader
                             objParam.m_strSavedFilePath = string.Empty;
                             SaveFile(objParam);
                             objFile.SavedFilePath = objParam.m_strSavedFilePath;
-                            strFilePath = objFile.FilePath[0];
-                            strDumpName = "\\" + Path.GetFileName(FilePath);
-                           
-                            strFilePath = strDumpName + "\\" + m_strPartitionLevel + strFilePath;
-                            strFilePath = strFilePath.Remove(strFilePath.LastIndexOf("\\"), strFilePath.Length - strFilePath.LastIndexOf("\\"));
-                            objFile.FolderPath = strFilePath;
                         }
+                        //A waiting file gets its folder path in every scan mode
+                        strFilePath = objFile.FilePath[0];
+                        strDumpName = "\\" + Path.GetFileName(FilePath);
+                        strFilePath = strDumpName + "\\" + m_strPartitionLevel + strFilePath;
+                        strFilePath = strFilePath.Remove(strFilePath.LastIndexOf("\\"), strFilePath.Length - strFilePath.LastIndexOf("\\"));
+                        objFile.FolderPath = strFilePath;
                         m_objWatingFileCollection.Add(objFile.FileID.FileNodeNumber, objFile);
                     }
                 }
@@ -1107,13 +1125,13 @@ namespace TORTEZA.E01Reader
                             objParam.m_strSavedFilePath = string.Empty;
                             SaveFile(objParam);
                             objFile.SavedFilePath = objParam.m_strSavedFilePath;
-                            strFilePath = objFile.FilePath[0];
-                            strDumpName = "\\" + Path.GetFileName(FilePath);
-                            
-                            strFilePath = strDumpName + "\\" + m_strPartitionLevel + strFilePath;
-                            strFilePath = strFilePath.Remove(strFilePath.LastIndexOf("\\"), strFilePath.Length - strFilePath.LastIndexOf("\\"));
-                            objFile.FolderPath = strFilePath;
                         }
+                        //A waiting file gets its folder path in every scan mode
+                        strFilePath = objFile.FilePath[0];
+                        strDumpName = "\\" + Path.GetFileName(FilePath);
+                        strFilePath = strDumpName + "\\" + m_strPartitionLevel + strFilePath;
+                        strFilePath = strFilePath.Remove(strFilePath.LastIndexOf("\\"), strFilePath.Length - strFilePath.LastIndexOf("\\"));
+                        objFile.FolderPath = strFilePath;
                         m_objWatingFileCollection.Add(objFile.FileID.FileNodeNumber, objFile);
                     }
                 }
@@ -1297,6 +1315,7 @@ namespace TORTEZA.E01Reader
         private FSReaderScanParams m_objScanParam;
         private long m_tmpRootFolderId;
         private int m_intTmpFldrNo;
+        private long m_lngExtendedStart; //where the extended partition of the MBR starts
         private short m_i16ReadrIndex;
         private short m_shrtDeviceCountr;
         private short m_partitionCounter;
