@@ -115,6 +115,8 @@ namespace MailExaminer.Tests
             Assert.Equal("small.eml", arrFiles.Single().Name);
 
             Assert.Equal(new[] { @"\Root-Folder0\Mail\deep.msg", @"\Root-Folder0\Mail\Sub Folder\deep.msg" }, objLinked.FilePath.OrderBy(p => p));
+            // the root lists its subfolder, though its system files came first
+            Assert.Contains("Mail", ((DDReader)objScan.Reader).LstFileSystRedr[0].GetFolderObjects(objScan.Folder("Root-Folder0").FolderID).OfType<SysFolder>().Select(f => f.Name));
         }
 
         [Fact]

@@ -380,6 +380,7 @@ namespace TORTEZA.NTFSReader
                                 break;
                             }
                             uiStartingOffset += 1024;
+                            iParentFolderID++; //every record of the MFT counts, parsed or free
                             iBytesRead = eGetBufferEvent(out btBuffer,
                                                       uiStartingOffset + PartitionOffset,
                                                       1024);
@@ -393,7 +394,6 @@ namespace TORTEZA.NTFSReader
                                 if (ReadFileNode(btBuffer, uiStartingOffset + PartitionOffset))
                                 {
                                     int iPercentComp = 0;
-                                    iParentFolderID++;
                                     iPercentComp = (iParentFolderID * 100) / TotalMFTEntries;
                                     if (null != eUpdatePercent && (iPercentComp > iPreviousComp))
                                     {
@@ -403,7 +403,7 @@ namespace TORTEZA.NTFSReader
 
                                 }
                             }
-                            if (0 == iBytesRead)
+                            if (0 == iBytesRead || -1 == iBytesRead)
                             {
                                 LogFile.Error("Actual bytes read found 0...!!");
                                 break;
@@ -531,7 +531,7 @@ namespace TORTEZA.NTFSReader
                     {
                         strPath = objFile.Name;
                         Int32 iFolderID = (Int32)objFile.ParentFolderIDs[iIndex].FolderNodeNumber;
-                        SysFolder objFolder = FolderIDToFolderObjMap[(Int32)objFile.ParentFolderIDs[iIndex].FolderNodeNumber];
+                        SysFolder objFolder = null; //a parent that was not scanned leaves the name alone
                         while (null != FolderIDToFolderObjMap && FolderIDToFolderObjMap.ContainsKey(iFolderID))
                         {
                             objFolder = FolderIDToFolderObjMap[iFolderID];
@@ -870,7 +870,7 @@ namespace TORTEZA.NTFSReader
                 objFile = objReadObject as SysFile;
                 objEDBFile = objReadObject as EDBFile;
                 if (null != objFile && null != objFile.Offsets && null != objFile.Sizes &&
-                    (null == objEDBFile || p_lngOffset + p_intSize <= objEDBFile.SizeOnDisk))
+                    (null == objEDBFile || p_lngOffset < objEDBFile.SizeOnDisk))
                 {
                     int intSize = (int)Math.Max(0, Math.Min(p_intSize, objFile.ActualSize - p_lngOffset));
                     p_btBuffer = new byte[intSize];
@@ -1359,7 +1359,8 @@ namespace TORTEZA.NTFSReader
                         memInputStream.Position += 14;
                     else
                     {
-                        memInputStream.Position += iInitialPos + objALEntry.bytOffSetToName * 2;
+                        //A named entry is longer: the next one starts after its length
+                        memInputStream.Position = iInitialPos + Math.Max((int)objALEntry.wLen, 32);
                     }
                 }
             }
@@ -1397,13 +1398,13 @@ namespace TORTEZA.NTFSReader
                 foreach (KeyValuePair<UInt32, ArrayList> objKeyVal in dictInodeToAttribTypList)
                 {
                     if (null != eGetBufferEvent)
-                        eGetBufferEvent(out arrRecordBytes, objKeyVal.Key * 1024L + m_objAppVar.m_intMFTStartOffset, 1024);
+                        eGetBufferEvent(out arrRecordBytes, objKeyVal.Key * 1024L + m_objAppVar.m_intMFTStartOffset + PartitionOffset, 1024);
 
                     memStream = new MemoryStream(arrRecordBytes);
                     binReader = new BinaryReader(memStream);
                     objFile = new SysFile();
                     objFileAsObj = objFile;
-                    ReadRecords(binReader, ref objFileAsObj, objKeyVal.Key * 1024L + m_objAppVar.m_intMFTStartOffset);
+                    ReadRecords(binReader, ref objFileAsObj, objKeyVal.Key * 1024L + m_objAppVar.m_intMFTStartOffset + PartitionOffset);
                 }
             }
             catch (Exception exp)
@@ -1428,7 +1429,7 @@ namespace TORTEZA.NTFSReader
                     try
                     {
                         if (null != eGetBufferEvent)
-                            eGetBufferEvent(out arrRecordBytes, objKeyVal.Key * 1024L + m_objAppVar.m_intMFTStartOffset, 1024);
+                            eGetBufferEvent(out arrRecordBytes, objKeyVal.Key * 1024L + m_objAppVar.m_intMFTStartOffset + PartitionOffset, 1024);
 
                         memStream = new MemoryStream(arrRecordBytes);
                         binReader = new BinaryReader(memStream);
@@ -1436,7 +1437,7 @@ namespace TORTEZA.NTFSReader
                         binReader.BaseStream.Position = 0x14;
                         UInt16 uiAttribOffset = binReader.ReadUInt16();
                         binReader.BaseStream.Position = uiAttribOffset;
-                        ReadAttributes(binReader, ref objFileAsObj, objKeyVal.Key * 1024L + m_objAppVar.m_intMFTStartOffset);
+                        ReadAttributes(binReader, ref objFileAsObj, objKeyVal.Key * 1024L + m_objAppVar.m_intMFTStartOffset + PartitionOffset);
                     }
                     catch (Exception e)
                     {
@@ -1492,13 +1493,13 @@ namespace TORTEZA.NTFSReader
                 foreach (KeyValuePair<UInt32, ArrayList> objKeyVal in dictInodeToAttribTypList)
                 {
                     if (null != eGetBufferEvent)
-                        eGetBufferEvent(out arrRecordBytes, objKeyVal.Key * 1024L + m_objAppVar.m_intMFTStartOffset, 1024);
+                        eGetBufferEvent(out arrRecordBytes, objKeyVal.Key * 1024L + m_objAppVar.m_intMFTStartOffset + PartitionOffset, 1024);
 
                     memStream = new MemoryStream(arrRecordBytes);
                     binReader = new BinaryReader(memStream);
                     objFileAsObj = p_objFolder;
                     binReader.BaseStream.Position = 0x38;
-                    ReadRecords(binReader, ref objFileAsObj, objKeyVal.Key * 1024L + m_objAppVar.m_intMFTStartOffset);
+                    ReadRecords(binReader, ref objFileAsObj, objKeyVal.Key * 1024L + m_objAppVar.m_intMFTStartOffset + PartitionOffset);
                 }
             }
             catch (Exception exp)
@@ -2165,7 +2166,8 @@ namespace TORTEZA.NTFSReader
                                     //Reading next byte
                                     ucVal = p_objReader.ReadByte();
                                 }
-
+                                else
+                                    break; //a run with a length: the loop above reads it
                             }
 
                             if (0 == ucVal)
@@ -2308,6 +2310,8 @@ namespace TORTEZA.NTFSReader
                         lstObject.Add(objFolder);
                         FolderToSubObjectsMap.Add(objFolder.ParentFolderID, lstObject);
                     }
+                    else
+                        FolderToSubObjectsMap[objFolder.ParentFolderID].Add(objFolder);
 
                     if (!FolderToSubObjectsMap.ContainsKey(objFolder.FolderID.FolderNodeNumber))
                         FolderToSubObjectsMap.Add(objFolder.FolderID.FolderNodeNumber, new List<Object>());
