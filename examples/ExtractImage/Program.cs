@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using TORTEZA.FileSystemItems;
 using TORTEZA.Storage;
@@ -55,21 +56,29 @@ namespace ExtractImage
                 objReader2.GetAllFiles(new StorageParams2 { Extraction_Path = strTmp, ScanMode = SCAN_MODE.IMAGE });
             Console.WriteLine("scan " + (blnScanned ? "done" : "failed") + ": " + lstFiles.Count + " files");
 
-            List<SysFile> lstFailed = new List<SysFile>();
+            Dictionary<SysFile, string> dictFailed = new Dictionary<SysFile, string>();
+            HashSet<string> setTargets = new HashSet<string>();
             foreach (SysFile objFile in lstFiles)
             {
-                string strTarget = Path.Combine(strOutFolder, InImagePath(objFile).TrimStart('\\').Replace('\\', Path.DirectorySeparatorChar));
+                // the in-image path below the out-folder, without steps that would leave it
+                string strTarget = Path.Combine(new[] { strOutFolder }.Concat(InImagePath(objFile).Split('\\', '/').Where(p => p.Length > 0 && p != "." && p != "..")).ToArray());
+                // a second file of the same path (a deleted one beside a live one) gets its own name
+                if (!setTargets.Add(strTarget))
+                    strTarget = Path.Combine(Path.GetDirectoryName(strTarget), objFile.FileID.FileNodeNumber + "_" + Path.GetFileName(strTarget));
                 if (!Save(objReader, objFile, strTarget))
-                    lstFailed.Add(objFile);
+                    dictFailed[objFile] = strTarget;
             }
-            Console.WriteLine("saved " + (lstFiles.Count - lstFailed.Count) + ", failed " + lstFailed.Count + " into " + strOutFolder);
+            Console.WriteLine("saved " + (lstFiles.Count - dictFailed.Count) + ", failed " + dictFailed.Count + " into " + strOutFolder);
+            // the copies the reader saved while scanning are in the out-folder now
+            if (Directory.Exists(strTmp))
+                Directory.Delete(strTmp, true);
 
             ExportModule.ExportReport objReport = new ExportModule.ExportReport();
-            objReport.GetData(strImage, lstFiles.Count - lstFailed.Count, lstFailed.Count, strOutFolder);
-            foreach (SysFile objFile in lstFailed)
-                objReport.FailReport(InImagePath(objFile), Path.Combine(strOutFolder, objFile.Name));
+            objReport.GetData(strImage, lstFiles.Count - dictFailed.Count, dictFailed.Count, strOutFolder);
+            foreach (KeyValuePair<SysFile, string> objFailed in dictFailed)
+                objReport.FailReport(InImagePath(objFailed.Key), objFailed.Value);
             Application.Run(objReport);
-            return lstFailed.Count == 0 ? 0 : 1;
+            return dictFailed.Count == 0 ? 0 : 1;
         }
 
         private static IStorageFactory PickFactory(string p_strImage)
