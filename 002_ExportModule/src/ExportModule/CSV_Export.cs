@@ -15,6 +15,7 @@ namespace ExportModule
         public void CreateCSVfile(DataTable dtable, string strFilePath, bool append)
         {
             string strFunctionName = "CreateCSVfile";
+            StreamWriter wrt = null;
             try
             {
 
@@ -34,7 +35,7 @@ namespace ExportModule
 
                 newFilePath = newFilePath + Path.DirectorySeparatorChar + fileName;
 
-                StreamWriter wrt = new StreamWriter(newFilePath, append);
+                wrt = new StreamWriter(newFilePath, append);
                 int iColCount = dtable.Columns.Count;
                 int iRowCount = 0;
                 for (iRowCount = 0; iRowCount < iColCount; iRowCount++)
@@ -69,6 +70,11 @@ namespace ExportModule
             catch (Exception exp)
             {
                 m_objLogFile.Error("Class Name:" + m_strClassName + "Function Name:" + strFunctionName + exp);
+            }
+            finally
+            {
+                if (wrt != null) //closed on an error too
+                    wrt.Close();
             }
         }
     }

@@ -173,17 +173,19 @@ namespace ExportModule
 
             try
             {
-                FolderBrowserDialog objDialog = new FolderBrowserDialog();
-                DialogResult objResult = objDialog.ShowDialog();
-
-                if (objResult == DialogResult.OK)
+                using (FolderBrowserDialog objDialog = new FolderBrowserDialog())
                 {
-                    m_strFolderPath = objDialog.SelectedPath;
-                    blnChosen = true;
+                    DialogResult objResult = objDialog.ShowDialog();
 
-                    if (SysUtil.ShowAlert(Common.COMPANY + " " + Common.ProductName, Common.SaveExportReport + m_strFolderPath + @".", Choice.OK, IconType.Asterisk) == DialogResult.OK)
+                    if (objResult == DialogResult.OK)
                     {
+                        m_strFolderPath = objDialog.SelectedPath;
+                        blnChosen = true;
 
+                        if (SysUtil.ShowAlert(Common.COMPANY + " " + Common.ProductName, Common.SaveExportReport + m_strFolderPath + @".", Choice.OK, IconType.Asterisk) == DialogResult.OK)
+                        {
+
+                        }
                     }
                 }
             }

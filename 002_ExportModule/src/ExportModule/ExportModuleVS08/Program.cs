@@ -18,8 +18,9 @@ namespace ExportModule
                 Application.SetCompatibleTextRenderingDefault(false);
                 Application.Run(new ExportReport());
             }
-            catch (Exception)
+            catch (Exception exp)
             {
+                log4net.LogManager.GetLogger("ExportModule").Error("Class Name:Program Function Name:Main" + exp);
             }
         }
     }

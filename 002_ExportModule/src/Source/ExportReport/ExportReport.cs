@@ -245,7 +245,7 @@ namespace ExportModule
             {
                 if (this.sysDataGridViewReport.CurrentCell != null)
                 {
-                    if ((int)this.sysDataGridViewReport.CurrentCell.Value > 0)
+                    if (this.sysDataGridViewReport.CurrentCell.Value is int && (int)this.sysDataGridViewReport.CurrentCell.Value > 0)
                     {
 
                         if (this.sysDataGridViewReport.CurrentCell.ColumnIndex == 1 && e.RowIndex != -1)
