@@ -403,6 +403,8 @@ namespace SelriVel.UI.MailPreview.Forms
                     MessageClass.m_objLogFile.LogError(CLASS_NAME, "GetOfficeComponentPath", exp3);
                 }
 
+                if (null != regKey) //the per-user key, before it gives way to the machine's
+                    regKey.Close();
                 regKey = Registry.LocalMachine;
                 if (string.IsNullOrEmpty(strOfficePath))
                 {
@@ -689,6 +691,8 @@ namespace SelriVel.UI.MailPreview.Forms
             {
                 components.Dispose();
             }
+            if (disposing && null != pnlBack && null != pnlBack.BackgroundImage) //the no-preview picture loaded from its file
+                pnlBack.BackgroundImage.Dispose();
             try
             {
                 DisposeMembers();
