@@ -189,11 +189,9 @@ namespace TORTEZA.E01Reader
                 lngPartationOffset = bReader.ReadUInt32(); //bytes length
                 lngPartationOffset = lngPartationOffset * 512; //sectors to bytes
                 //A logical drive counts from its own extended record, a link to the next record from the extended partition's start
-                if (((byte)FileSystemType.EXTENDED == bytFileSystemId || (byte)FileSystemType.WIN95_EXT == bytFileSystemId) && 0 != p_lngOffset)
-                    lngPartationOffset = lngPartationOffset + m_lngExtendedStart;
-                else
-                    lngPartationOffset = lngPartationOffset + p_lngOffset;
-                if (((byte)FileSystemType.EXTENDED == bytFileSystemId || (byte)FileSystemType.WIN95_EXT == bytFileSystemId) && 0 == p_lngOffset)
+                bool blnExtended = (byte)FileSystemType.EXTENDED == bytFileSystemId || (byte)FileSystemType.WIN95_EXT == bytFileSystemId;
+                lngPartationOffset = lngPartationOffset + (blnExtended && 0 != p_lngOffset ? m_lngExtendedStart : p_lngOffset);
+                if (blnExtended && 0 == p_lngOffset)
                     m_lngExtendedStart = lngPartationOffset;
                 objPartId.PartitionIdOrOffset = lngPartationOffset;
                 objPartId.ReaderId = ReaderID;

@@ -1190,12 +1190,9 @@ namespace TORTEZA.DDReader
                     lngOffBytes *= 512;
 
                     //A logical partition counts from its own extended record, a link to the next record from the extended partition's start
-                    if ((0x05 == bytPartitionType || 0x0F == bytPartitionType) && 0 != p_lngOffset)
-                        lngOffBytes += m_lngExtendedStart;
-                    else
-                        lngOffBytes += p_lngOffset;
-
-                    if ((0x05 == bytPartitionType || 0x0F == bytPartitionType) && 0 == p_lngOffset)
+                    bool blnExtended = 0x05 == bytPartitionType || 0x0F == bytPartitionType;
+                    lngOffBytes += blnExtended && 0 != p_lngOffset ? m_lngExtendedStart : p_lngOffset;
+                    if (blnExtended && 0 == p_lngOffset)
                         m_lngExtendedStart = lngOffBytes;
 
                     ptInfo.PartitionIdOrOffset = lngOffBytes;

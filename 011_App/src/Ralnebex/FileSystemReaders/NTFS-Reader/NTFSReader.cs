@@ -484,7 +484,7 @@ namespace TORTEZA.NTFSReader
             {
 
                 BinaryFormatter binaryFormatter = new BinaryFormatter();
-                binaryFormatter.Binder = new AppVarBinder();
+                binaryFormatter.Binder = new ItemTypeBinder(typeof(NTFSReader).Assembly, typeof(IFileSystemReader).Assembly);
 
                 if (string.IsNullOrEmpty(p_filePath))
                     return false;
@@ -1029,44 +1029,6 @@ namespace TORTEZA.NTFSReader
         #endregion
 
         #region private methods...
-
-        private sealed class AppVarBinder : SerializationBinder
-        {
-            public override Type BindToType(string assemblyName, string typeName)
-            {
-                Type objType = Type.GetType(typeName + ", " + assemblyName, false);
-                if (null == objType || !IsAllowedType(objType))
-                    throw new SerializationException("Unexpected type in reader state: " + typeName);
-                return objType;
-            }
-
-            private static bool IsAllowedType(Type p_objType)
-            {
-                if (p_objType.IsArray)
-                    return IsAllowedType(p_objType.GetElementType());
-                if (p_objType.IsGenericType)
-                {
-                    foreach (Type objArgType in p_objType.GetGenericArguments())
-                    {
-                        if (!IsAllowedType(objArgType))
-                            return false;
-                    }
-                    p_objType = p_objType.GetGenericTypeDefinition();
-                }
-                if (p_objType.Assembly == typeof(NTFSReader).Assembly ||
-                    p_objType.Assembly == typeof(SysFile).Assembly ||
-                    p_objType.Assembly == typeof(IFileSystemReader).Assembly)
-                    return true;
-                if (p_objType.Namespace == "System.Collections.Generic" || p_objType.Namespace == "System.Collections")
-                    return p_objType.Assembly == typeof(object).Assembly ||
-                           p_objType.Assembly == typeof(LinkedList<>).Assembly;
-                return p_objType.Assembly == typeof(object).Assembly &&
-                       (p_objType.IsPrimitive || p_objType.IsEnum || p_objType == typeof(string) || p_objType == typeof(object) ||
-                        p_objType == typeof(decimal) || p_objType == typeof(DateTime) ||
-                        p_objType == typeof(TimeSpan) || p_objType == typeof(Guid) ||
-                        p_objType == typeof(Nullable<>));
-            }
-        }
 
         private void CheckEDBFiles()
         {
