@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using System.Runtime.CompilerServices;
 
 namespace ExportModule
 {
@@ -9,7 +8,7 @@ namespace ExportModule
         /// <summary>
         /// The main entry point for the application.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)][STAThread]
+        [STAThread]
         private static void Main()
         {
             try

@@ -8,7 +8,6 @@ using System.IO;
 using log4net;
 using SysFramework.Tools;
 using ExportModule.Classes;
-using System.Runtime.CompilerServices;
 
 namespace ExportModule
 {
@@ -29,7 +28,7 @@ namespace ExportModule
         /// Constructor
         /// </summary>
         /// <param name="p_objExportReport"></param>
-        [MethodImpl(MethodImplOptions.NoInlining)]public PresenterClass(ExportReport p_objExportReport)
+        public PresenterClass(ExportReport p_objExportReport)
         {
             m_strClassName = "Presenter";
 
@@ -53,10 +52,8 @@ namespace ExportModule
                 m_FailDataTable = new DataTable();
                 m_objDataTable = new DataTable();
 
-                 m_count = 1;
-                 m_failReportCount = 1;
-                 m_rowCount = 0;
-
+                m_count = 1;
+                m_failReportCount = 1;
                 m_rowCount = 0;
             }
             catch (Exception p_error)
@@ -71,9 +68,9 @@ namespace ExportModule
         /// <param name="p_sourcePath"></param>
         /// <param name="p_successCount"></param>
         /// <param name="p_Failcount"></param>
-        [MethodImpl(MethodImplOptions.NoInlining)]public void data(string p_sourcePath, int p_successCount, int p_Failcount, string p_destinationPath)
+        public void AddData(string p_sourcePath, int p_successCount, int p_Failcount, string p_destinationPath)
         {
-            string strFnName = "data";
+            string strFnName = "AddData";
 
             try
             {
@@ -100,7 +97,7 @@ namespace ExportModule
         /// </summary>
         /// <param name="p_strSourcePath"></param>
         /// <param name="p_strDestinationPath"></param>
-        [MethodImpl(MethodImplOptions.NoInlining)]public void CallForFailReportDataGrid(string p_strSourcePath, string p_strDestinationPath)
+        public void CallForFailReportDataGrid(string p_strSourcePath, string p_strDestinationPath)
         {
             string strFnName = "CallForFailReportDataGrid";
 
@@ -125,7 +122,7 @@ namespace ExportModule
         /// <summary>
         /// Create CSV export feature
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]public void CSVExport()
+        public void CSVExport()
         {
             string strFnName = "CSVExport";
             string strFilePath = null;
@@ -166,7 +163,7 @@ namespace ExportModule
         /// <summary>
         /// Load the Folder Path for CSV Export
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]private bool LoadCSVSaveFolderPath()
+        private bool LoadCSVSaveFolderPath()
         {
             string strFnName = "LoadCSVSaveFolderPath";
             bool blnChosen = false;
@@ -200,8 +197,9 @@ namespace ExportModule
         /// <summary>
         /// Adding Columns to the DataTable holding source and destination paths
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]public void AddColumnToDataTable()
-        { string strFnName = "AddColumnTosysDataTable";
+        public void AddColumnToDataTable()
+        {
+            string strFnName = "AddColumnToDataTable";
         try
         {
             m_objDataTable.Columns.Clear();
@@ -217,9 +215,9 @@ namespace ExportModule
         }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]public void AddRowsToDataGrid(string p_sourcePath, string p_destinationPath)
+        public void AddRowsToDataGrid(string p_sourcePath, string p_destinationPath)
         {
-            string strFnName = "AddRowsTosysDataGridViewReport";
+            string strFnName = "AddRowsToDataGrid";
 
             try
             {
@@ -239,7 +237,7 @@ namespace ExportModule
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]public void AddColumnTosysDataGridViewReport()
+        public void AddColumnTosysDataGridViewReport()
         {
             string strFnName = "AddColumnTosysDataGridViewReport";
 
@@ -256,7 +254,7 @@ namespace ExportModule
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]public void AddColumnTosysDataGridViewSuccess()
+        public void AddColumnTosysDataGridViewSuccess()
         {
             string strFnName = "AddColumnTosysDataGridViewSuccess";
 
@@ -273,7 +271,7 @@ namespace ExportModule
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]public void AddColumnTosysDataGridViewFail()
+        public void AddColumnTosysDataGridViewFail()
         {
             string strFnName = "AddColumnTosysDataGridViewFail";
 
@@ -290,7 +288,7 @@ namespace ExportModule
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]public void AddRowsTosysDataGridViewReport(string p_sourcePath, int p_successCount, int p_FailCount)
+        public void AddRowsTosysDataGridViewReport(string p_sourcePath, int p_successCount, int p_FailCount)
         {
             string strFnName = "AddRowsTosysDataGridViewReport";
 
@@ -340,7 +338,7 @@ namespace ExportModule
         /// <param name="p_RowData"></param>
         /// <param name="p_lItemCnt"></param>
         /// <returns></returns>
-          [MethodImpl(MethodImplOptions.NoInlining)]private bool AddCellCheckingCnt(object p_objValue, DataGridViewRow p_RowData, long p_lItemCnt)
+        private bool AddCellCheckingCnt(object p_objValue, DataGridViewRow p_RowData, long p_lItemCnt)
         {
             bool blnProcessed = false;
             DataGridViewLinkCell cell = null;
@@ -374,7 +372,7 @@ namespace ExportModule
 
 
 
-        [MethodImpl(MethodImplOptions.NoInlining)]public void AddRowsTosysDataGridViewSuccess(int p_rowIndex)
+        public void AddRowsTosysDataGridViewSuccess(int p_rowIndex)
         {
             string strFnName = "AddRowsTosysDataGridViewSuccess";
 
@@ -421,7 +419,7 @@ namespace ExportModule
         }
 
 
-        [MethodImpl(MethodImplOptions.NoInlining)]public void AddRowsTosysDataGridViewFail(string p_strSourcePath, string p_strDestinationPath)
+        public void AddRowsTosysDataGridViewFail(string p_strSourcePath, string p_strDestinationPath)
         {
             string strFnName = "AddRowsTosysDataGridViewFail";
 

@@ -1,5 +1,3 @@
-using System.Runtime.CompilerServices;
-
 namespace ExportModule.Properties
 {
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.VisualStudio.Editors.SettingsDesigner.SettingsSingleFileGenerator", "10.0.0.0")]
@@ -9,7 +7,6 @@ namespace ExportModule.Properties
 
         public static Settings Default
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return defaultInstance;

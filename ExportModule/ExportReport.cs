@@ -149,21 +149,21 @@ namespace ExportModule
         /// to Get the values from ExportReport class
         /// </summary>
         /// <param name="p_sourcePath"></param>
-        /// <param name="p_succcessCount"></param>
+        /// <param name="p_successCount"></param>
         /// <param name="p_failCount"></param>
         /// <param name="p_destinationPath"></param>
-        public void GetData(string p_sourcePath, int p_succcessCount, int p_failCount, string p_destinationPath)
+        public void GetData(string p_sourcePath, int p_successCount, int p_failCount, string p_destinationPath)
         {
 
             const string strFnName = "GetData";
             try
             {
                 m_sourcePath = p_sourcePath;
-                m_successCount = p_succcessCount;
+                m_successCount = p_successCount;
                 m_failCount = p_failCount;
                 m_destinationPath = p_destinationPath;
 
-                m_objPresenterClass.data(m_sourcePath, p_succcessCount, p_failCount, m_destinationPath);
+                m_objPresenterClass.AddData(m_sourcePath, p_successCount, p_failCount, m_destinationPath);
 
 
             }
@@ -200,10 +200,10 @@ namespace ExportModule
             const string strFnName = "sysDataGridViewSuccessPath_CellContentClick";
             try
             {
-                DataGridViewSelectedCellCollection x = this.sysDataGridViewSuccessPath.SelectedCells;
+                DataGridViewSelectedCellCollection l_selectedCells = this.sysDataGridViewSuccessPath.SelectedCells;
                 if (this.sysDataGridViewSuccessPath.CurrentCell.ColumnIndex == 1)
                 {
-                    string destinationPath = x[1].Value.ToString();
+                    string destinationPath = l_selectedCells[1].Value.ToString();
                     System.Diagnostics.Process.Start("explorer.exe", destinationPath);
                 }
             }
@@ -221,8 +221,8 @@ namespace ExportModule
             {
                 if (this.sysDataGridViewFailedPath.CurrentCell.ColumnIndex == 1 && e.RowIndex != -1)
                 {
-                    DataGridViewSelectedCellCollection x = this.sysDataGridViewFailedPath.SelectedCells;
-                    string destinationPath = x[1].Value.ToString();
+                    DataGridViewSelectedCellCollection l_selectedCells = this.sysDataGridViewFailedPath.SelectedCells;
+                    string destinationPath = l_selectedCells[1].Value.ToString();
                     System.Diagnostics.Process.Start("explorer.exe", destinationPath);
                 }
             }

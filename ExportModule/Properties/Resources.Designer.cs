@@ -1,5 +1,3 @@
-using System.Runtime.CompilerServices;
-
 namespace ExportModule.Properties
 {
     /// <summary>
@@ -13,7 +11,6 @@ namespace ExportModule.Properties
 
         private static global::System.Globalization.CultureInfo resourceCulture;
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         internal Resources()
         {
         }
@@ -24,7 +21,6 @@ namespace ExportModule.Properties
         [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
         internal static global::System.Resources.ResourceManager ResourceManager
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 if (object.ReferenceEquals(resourceMan, null))
@@ -43,12 +39,10 @@ namespace ExportModule.Properties
         [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
         internal static global::System.Globalization.CultureInfo Culture
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return resourceCulture;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 resourceCulture = value;
@@ -57,7 +51,6 @@ namespace ExportModule.Properties
 
         internal static global::System.Drawing.Bitmap back3
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 object obj = ResourceManager.GetObject("back3", resourceCulture);
@@ -67,7 +60,6 @@ namespace ExportModule.Properties
 
         internal static global::System.Drawing.Bitmap prinovex
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 object obj = ResourceManager.GetObject("prinovex", resourceCulture);
@@ -77,7 +69,6 @@ namespace ExportModule.Properties
 
         internal static global::System.Drawing.Bitmap TitleBack
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 object obj = ResourceManager.GetObject("TitleBack", resourceCulture);
