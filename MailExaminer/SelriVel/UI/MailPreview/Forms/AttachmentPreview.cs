@@ -10,7 +10,6 @@ using w = MailExaminer.UserControls;
 using PreviewHandlers;
 using SysFramework.Widgets.BriroNex;
 using Microsoft.Win32;
-using System.Runtime.CompilerServices;
 using System.Collections.Generic;
 
 namespace SelriVel.UI.MailPreview.Forms
@@ -44,7 +43,6 @@ namespace SelriVel.UI.MailPreview.Forms
 
         #region "Constructor"
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public AttachmentPreview(String SelectedAttachmentName, String AttachmentPath, MailControl.PreviewAttachmentInControl prevAttachInControl, byte[] p_objAttachmentByteArray)
         {
             try
@@ -60,9 +58,9 @@ namespace SelriVel.UI.MailPreview.Forms
                 m_strAttchmentName = SelectedAttachmentName;
                 m_objAttachmentByteArray = p_objAttachmentByteArray;
             }
-            catch (Exception ex11)
+            catch (Exception ex)
             {
-                MessageClass.m_objLogFile.LogError(CLASS_NAME, CLASS_NAME, ex11);
+                MessageClass.m_objLogFile.LogError(CLASS_NAME, CLASS_NAME, ex);
             }
             finally
             {
@@ -70,7 +68,6 @@ namespace SelriVel.UI.MailPreview.Forms
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public AttachmentPreview(attachmentPreviewParams pAttachmentPreviewParams)
         {
             try
@@ -87,16 +84,15 @@ namespace SelriVel.UI.MailPreview.Forms
                 m_previewObject = pAttachmentPreviewParams._PreviewAttchmentObject;
                 if (m_previewObject != null) isObjectPreview = true;
             }
-            catch (Exception ex11)
+            catch (Exception ex)
             {
-                MessageClass.m_objLogFile.LogError(CLASS_NAME, CLASS_NAME, ex11);
+                MessageClass.m_objLogFile.LogError(CLASS_NAME, CLASS_NAME, ex);
             }
         }
         #endregion "Constructor"
 
         #region "Events"
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void AttachmentPreview_Load(object sender, EventArgs e)
         {
         }
@@ -105,13 +101,11 @@ namespace SelriVel.UI.MailPreview.Forms
 
         #region "Browser Event"
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void webBrowser_AttachmentPreview_DocumentCompleted(object sender, WebBrowserDocumentCompletedEventArgs e)
         {
             this.Enabled = true;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void m_objBrowser_Navigated(object sender, WebBrowserNavigatedEventArgs e)
         {
         }
@@ -120,7 +114,6 @@ namespace SelriVel.UI.MailPreview.Forms
 
         #region "Methods"
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string RemoveInvalidCharsFromFileName(string filename)
         {
             string strFileName = filename;
@@ -141,7 +134,6 @@ namespace SelriVel.UI.MailPreview.Forms
             return strFileName;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         internal void Registar_Dlls(string filePath)
         {
             try
@@ -162,7 +154,6 @@ namespace SelriVel.UI.MailPreview.Forms
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void CreateNOpreviewAvailable()
         {
             byte[] objByte = null;
@@ -188,7 +179,6 @@ namespace SelriVel.UI.MailPreview.Forms
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         internal void showProcess()
         {
             try
@@ -203,7 +193,6 @@ namespace SelriVel.UI.MailPreview.Forms
 
         #region "Ms Office handling"
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private MSOfficeFileDetails GetMSOfficeFileVersionAndType(string FilePath)
         {
             OfficeComponent pOfficeComponentNotAvalable = OfficeComponent.NONE;
@@ -275,7 +264,6 @@ namespace SelriVel.UI.MailPreview.Forms
         }
 
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private bool IsFileOfTypeMSOffice(string FilePath)
         {
             bool isMSOfficeFile = false;
@@ -343,7 +331,6 @@ namespace SelriVel.UI.MailPreview.Forms
         }
         #endregion "Ms Office handling"
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void DisposeMembers()
         {
             try
@@ -359,14 +346,13 @@ namespace SelriVel.UI.MailPreview.Forms
                     m_PreviewHandler = null;
                 }
             }
-            catch (Exception ex123)
+            catch (Exception ex)
             {
-                MessageClass.m_objLogFile.LogError(CLASS_NAME, " DisposeMembers", ex123);
+                MessageClass.m_objLogFile.LogError(CLASS_NAME, " DisposeMembers", ex);
             }
         }
         #endregion "Methods"
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private OfficeComponent GetOfficeComponentPath(OfficeComponent p_officeComponent)
         {
             string strOfficePath = string.Empty;
@@ -479,7 +465,6 @@ namespace SelriVel.UI.MailPreview.Forms
 
         #region "Events"
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void webBrowser_AttachmentPreview_Navigating(object sender, WebBrowserNavigatingEventArgs e)
         {
             try
@@ -496,7 +481,6 @@ namespace SelriVel.UI.MailPreview.Forms
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void AttachmentPreview_FormClosing(object sender, FormClosingEventArgs e)
         {
             try
@@ -508,7 +492,6 @@ namespace SelriVel.UI.MailPreview.Forms
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void AttachmentPreview_Shown(object sender, EventArgs e)
         {
             string extention = null;
@@ -566,9 +549,9 @@ namespace SelriVel.UI.MailPreview.Forms
                                 return;
                             }
                         }
-                        catch (Exception ex567)
+                        catch (Exception ex)
                         {
-                            MessageClass.m_objLogFile.LogError(CLASS_NAME, "AttachmentPreview_Load", ex567);
+                            MessageClass.m_objLogFile.LogError(CLASS_NAME, "AttachmentPreview_Load", ex);
                         }
 
                         if (m_prevAttachInControl == MailControl.PreviewAttachmentInControl.ActivexControl)
@@ -590,9 +573,9 @@ namespace SelriVel.UI.MailPreview.Forms
                                     m_objPdfPreviewControl.PreviewFolderPath = MailControl.m_strPreViewFolderPath;
                                     m_objPdfPreviewControl.FileByteArray = m_objAttachmentByteArray;
                                 }
-                                catch (Exception ex234)
+                                catch (Exception ex)
                                 {
-                                    MessageClass.m_objLogFile.LogError(CLASS_NAME, "AttachmentPreview_Load", ex234);
+                                    MessageClass.m_objLogFile.LogError(CLASS_NAME, "AttachmentPreview_Load", ex);
                                 }
                             }
                             else
@@ -638,7 +621,6 @@ namespace SelriVel.UI.MailPreview.Forms
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void previewByObject()
         {
             PreviewParam pPreviewParam = null;
@@ -684,7 +666,6 @@ namespace SelriVel.UI.MailPreview.Forms
 
         #endregion "Events"
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void Dispose(bool disposing)
         {
             if (disposing && (components != null))
@@ -703,7 +684,6 @@ namespace SelriVel.UI.MailPreview.Forms
             base.Dispose(disposing);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void InitializeComponent()
         {
             this.pnlBack = new System.Windows.Forms.Panel();
@@ -741,7 +721,6 @@ namespace SelriVel.UI.MailPreview.Forms
             internal AttachmentPreview.OfficeComponent excel;
             internal AttachmentPreview.OfficeComponent ppt;
 
-            [MethodImpl(MethodImplOptions.NoInlining)]
             internal OfficeComponentVersion(AttachmentPreview.OfficeComponent word, AttachmentPreview.OfficeComponent excel, AttachmentPreview.OfficeComponent ppt)
             {
                 this.word = word;
@@ -756,13 +735,8 @@ namespace SelriVel.UI.MailPreview.Forms
             internal MSOfficeFileType FileType;
             internal OfficeComponent OfficeVersion;
 
-            [MethodImpl(MethodImplOptions.NoInlining)]
             internal MSOfficeFileDetails(string ext, MSOfficeFileType filetype, OfficeComponent officeVer)
             {
-                extension = string.Empty;
-                FileType = MSOfficeFileType.Word;
-                OfficeVersion = OfficeComponent.EXCEL2007ORABOVE;
-
                 extension = ext;
                 FileType = filetype;
                 OfficeVersion = officeVer;
