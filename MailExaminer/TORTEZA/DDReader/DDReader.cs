@@ -292,11 +292,11 @@ namespace TORTEZA.DDReader
                     m_lstRaisedIds = new List<long>();
                 if (string.IsNullOrEmpty(p_objScanParams.TmpStoragePath))
                 {
-                    string ext = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
-                    ext = ext + Path.DirectorySeparatorChar + @"Tmp";
-                    if (!Directory.Exists(ext))
-                        Directory.CreateDirectory(ext);
-                    m_objScanParam.TmpStoragePath = ext;
+                    string strTmpPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
+                    strTmpPath = strTmpPath + Path.DirectorySeparatorChar + @"Tmp";
+                    if (!Directory.Exists(strTmpPath))
+                        Directory.CreateDirectory(strTmpPath);
+                    m_objScanParam.TmpStoragePath = strTmpPath;
                 }
                 if (!Directory.Exists(m_objScanParam.TmpStoragePath))
                     Directory.CreateDirectory(m_objScanParam.TmpStoragePath);
@@ -682,14 +682,14 @@ namespace TORTEZA.DDReader
                             {
                                 objRdrCollcn.m_lstRaisedIds.Add(objFolder.FolderID.FolderNodeNumber);
                                 objFolder.FolderID.PartitionID = LstPartitions[m_shrtDeviceCountr - 1].PartitionID;
-                                string ext = @"\" + Path.GetFileName(this.FilePath);
+                                string strImageName = @"\" + Path.GetFileName(this.FilePath);
                                 if (objFolder.FolderPath.Equals(@"\Root-Folder"))
                                 {
                                     objFolder.Name = "Root-Folder" + (m_shrtDeviceCountr - 1);
                                     objFolder.FolderPath = "Root-Folder" + (m_shrtDeviceCountr - 1);
                                 }
                                 objFolder.FolderPath = m_strPartitionLevel + @"\" + objFolder.FolderPath.TrimStart(new[] { '\\' });
-                                objFolder.FolderPath = ext + @"\" + objFolder.FolderPath;
+                                objFolder.FolderPath = strImageName + @"\" + objFolder.FolderPath;
 
                                 if (null != eFolderFound)
                                     eFolderFound(objFolder);
@@ -697,14 +697,14 @@ namespace TORTEZA.DDReader
                         }
                         else
                         {
-                            string ext = @"\" + Path.GetFileName(this.FilePath);
+                            string strImageName = @"\" + Path.GetFileName(this.FilePath);
                             if (objFolder.FolderPath.Equals(@"\Root-Folder"))
                             {
                                 objFolder.Name = "Root-Folder" + (m_shrtDeviceCountr - 1);
                                 objFolder.FolderPath = "Root-Folder" + (m_shrtDeviceCountr - 1);
                             }
                             objFolder.FolderPath = m_strPartitionLevel + @"\" + objFolder.FolderPath.TrimStart(new[] { '\\' });
-                            objFolder.FolderPath = ext + @"\" + objFolder.FolderPath;
+                            objFolder.FolderPath = strImageName + @"\" + objFolder.FolderPath;
 
                             objRdrCollcn.m_lstWaiting.Add(objFolder);
                             objRdrCollcn.m_lstWaitingIds.Add(objFolder.FolderID.FolderNodeNumber);
@@ -746,14 +746,14 @@ namespace TORTEZA.DDReader
                                 {
                                     m_lstRaisedIds.Add(objFolder.FolderID.FolderNodeNumber);
                                     objFolder.FolderID.PartitionID = LstPartitions[m_shrtDeviceCountr - 1].PartitionID;
-                                    string ext = @"\" + Path.GetFileName(this.FilePath);
+                                    string strImageName = @"\" + Path.GetFileName(this.FilePath);
                                     if (objFolder.FolderPath.Equals(@"\Root-Folder"))
                                     {
                                         objFolder.Name = "Root-Folder" + (m_shrtDeviceCountr - 1);
                                         objFolder.FolderPath = "Root-Folder" + (m_shrtDeviceCountr - 1);
                                     }
                                     objFolder.FolderPath = m_strPartitionLevel + @"\" + objFolder.FolderPath.TrimStart(new[] { '\\' });
-                                    objFolder.FolderPath = ext + @"\" + objFolder.FolderPath;
+                                    objFolder.FolderPath = strImageName + @"\" + objFolder.FolderPath;
 
                                     if (null != eFolderFound)
                                         eFolderFound(objFolder);
@@ -762,14 +762,14 @@ namespace TORTEZA.DDReader
                             else
                             {
                                 objFolder.FolderID.PartitionID = LstPartitions[0].PartitionID;
-                                string ext = @"\" + Path.GetFileName(this.FilePath);
+                                string strImageName = @"\" + Path.GetFileName(this.FilePath);
                                 if (objFolder.FolderPath.Equals(@"\Root-Folder"))
                                 {
                                     objFolder.Name = "Root-Folder" + (m_shrtDeviceCountr - 1);
                                     objFolder.FolderPath = "Root-Folder" + (m_shrtDeviceCountr - 1);
                                 }
                                 objFolder.FolderPath = m_strPartitionLevel + @"\" + objFolder.FolderPath.TrimStart(new[] { '\\' });
-                                objFolder.FolderPath = ext + @"\" + objFolder.FolderPath;
+                                objFolder.FolderPath = strImageName + @"\" + objFolder.FolderPath;
                                 m_lstWaiting.Add(objFolder);
                                 m_lstWaitingIds.Add(objFolder.FolderID.FolderNodeNumber);
                             }
@@ -788,7 +788,7 @@ namespace TORTEZA.DDReader
         {
             ReaderCollection objRdrCollcn = null;
             string strPath = string.Empty;
-            string ext = string.Empty;
+            string strImageName = string.Empty;
             try
             {
                 if (null != eFileFound)
@@ -807,8 +807,8 @@ namespace TORTEZA.DDReader
                                 this.SaveFile(objSaveFileParam);
                                 objFile.SavedFilePath = objSaveFileParam.m_strSavedFilePath;
                                 strPath = objFile.FilePath[0];
-                                ext = @"\" + Path.GetFileName(this.FilePath);
-                                strPath = ext + @"\" + m_strPartitionLevel + strPath;
+                                strImageName = @"\" + Path.GetFileName(this.FilePath);
+                                strPath = strImageName + @"\" + m_strPartitionLevel + strPath;
                                 strPath = strPath.Remove(strPath.LastIndexOf(@"\"), strPath.Length - strPath.LastIndexOf(@"\"));
                                 objFile.FolderPath = strPath;
                             }
@@ -825,8 +825,8 @@ namespace TORTEZA.DDReader
                                 this.SaveFile(objSaveFileParam);
                                 objFile.SavedFilePath = objSaveFileParam.m_strSavedFilePath;
                                 strPath = objFile.FilePath[0];
-                                ext = @"\" + Path.GetFileName(this.FilePath);
-                                strPath = ext + @"\" + m_strPartitionLevel + strPath;
+                                strImageName = @"\" + Path.GetFileName(this.FilePath);
+                                strPath = strImageName + @"\" + m_strPartitionLevel + strPath;
                                 strPath = strPath.Remove(strPath.LastIndexOf(@"\"), strPath.Length - strPath.LastIndexOf(@"\"));
                                 objFile.FolderPath = strPath;
                             }
@@ -851,8 +851,8 @@ namespace TORTEZA.DDReader
                                     this.SaveFile(objSaveFileParam);
                                     objFile.SavedFilePath = objSaveFileParam.m_strSavedFilePath;
                                     strPath = objFile.FilePath[0];
-                                    ext = @"\" + Path.GetFileName(this.FilePath);
-                                    strPath = ext + @"\" + m_strPartitionLevel + strPath;
+                                    strImageName = @"\" + Path.GetFileName(this.FilePath);
+                                    strPath = strImageName + @"\" + m_strPartitionLevel + strPath;
                                     strPath = strPath.Remove(strPath.LastIndexOf(@"\"), strPath.Length - strPath.LastIndexOf(@"\"));
                                     objFile.FolderPath = strPath;
                                 }
@@ -870,8 +870,8 @@ namespace TORTEZA.DDReader
                                     objFile.SavedFilePath = objSaveFileParam.m_strSavedFilePath;
 
                                     strPath = objFile.FilePath[0];
-                                    ext = @"\" + Path.GetFileName(this.FilePath);
-                                    strPath = ext + @"\" + m_strPartitionLevel + strPath;
+                                    strImageName = @"\" + Path.GetFileName(this.FilePath);
+                                    strPath = strImageName + @"\" + m_strPartitionLevel + strPath;
                                     strPath = strPath.Remove(strPath.LastIndexOf(@"\"), strPath.Length - strPath.LastIndexOf(@"\"));
                                     objFile.FolderPath = strPath;
                                 }
