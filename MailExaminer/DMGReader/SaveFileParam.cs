@@ -2,7 +2,6 @@ namespace DMGReader
 {
     using TORTEZA.FileSystemItems;
     using SevenZip;
-    using System.Runtime.CompilerServices;
     using System.Threading;
 
     internal class SaveFileParam
