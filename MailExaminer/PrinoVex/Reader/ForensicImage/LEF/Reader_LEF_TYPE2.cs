@@ -5,7 +5,6 @@ using PrinoVex.Reader.ForensicImage.LEF.Models;
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Runtime.CompilerServices;
 
 namespace PrinoVex.Reader.ForensicImage.LEF
 {
@@ -28,23 +27,18 @@ namespace PrinoVex.Reader.ForensicImage.LEF
         private string m_szFilePath;
         public string FilePath
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return m_szFilePath; }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set { m_szFilePath = value; }
         }
 
         private string m_szReaderID;
         public string ReaderID
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return m_szReaderID; }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set { m_szReaderID = value; }
         }
         
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void GetAllFiles(StorageParams2 p_objStorageParams2)
         {
             try
@@ -63,7 +57,6 @@ namespace PrinoVex.Reader.ForensicImage.LEF
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public SysFile[] GetFiles(FileID[] p_objFileIDs, StorageParams2 p_objStorageParams2)
         {
             if (p_objFileIDs == null)
@@ -100,7 +93,6 @@ namespace PrinoVex.Reader.ForensicImage.LEF
             return arrRetFiles;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool GetFolderFiles(FolderID p_objFolderID, StorageParams2 p_objStorageParams2)
         {
             List<FileID> lstFileIDs = null;
@@ -132,7 +124,6 @@ namespace PrinoVex.Reader.ForensicImage.LEF
             return bRetVal;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool Scan(FSReaderScanParams p_objScanParams)
         {
             bool bRetVal = false;
@@ -188,14 +179,12 @@ namespace PrinoVex.Reader.ForensicImage.LEF
         #region Local Helper Methods
         #region Customs Events
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void file_eFolderFound(SysFolder p_objFolder)
         {
             if (eFolderFound != null)
                 eFolderFound(p_objFolder);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void StartReadingAllFiles(Dictionary<FileID, LefFile> lstFiles, string[] arrSegmentFiles, StorageParams2 p_objStorageParams)
         {
             int iSegmentCounter = 0;
@@ -316,7 +305,6 @@ namespace PrinoVex.Reader.ForensicImage.LEF
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void AdvanceScan(Dictionary<FileID, LefFile> lstFiles, string[] arrSegmentFiles, string TmpStoragePath, Dictionary<string, ReaderDetails> fileToProcess)
         {
             int iSegmentCounter = 0;
@@ -434,7 +422,6 @@ namespace PrinoVex.Reader.ForensicImage.LEF
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private bool GetFilesItemsForSpecFolder(List<FileID> lstFiles, string[] arrSegmentFiles, StorageParams2 p_objStorageParams)
         {
             int iSegmentCounter = 0;
@@ -563,7 +550,6 @@ namespace PrinoVex.Reader.ForensicImage.LEF
             return true;
         }
         
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private SysFile GetSingleFileItem(LefFile p_file, string[] arrSegmentFiles, StorageParams2 p_objStorageParams)
         {
             int iSegmentCounter = 0;
@@ -676,7 +662,6 @@ namespace PrinoVex.Reader.ForensicImage.LEF
             return objFile;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private byte[] ReadFirstChunk(Int64 seekOffset, ref Int64 currentOffset, ref SegmentFile file, ref int segmentFileCounter, string[] arrSegmentFiles)
         {
             //while loop for reading the first chunk
@@ -730,7 +715,6 @@ namespace PrinoVex.Reader.ForensicImage.LEF
             return retData;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private byte[] ReadNextChunk(ref Int64 currentOffset, ref SegmentFile file, ref int segmentFileCounter, string[] SegmentFiles)
         {
             byte[] data = null;
@@ -786,7 +770,6 @@ namespace PrinoVex.Reader.ForensicImage.LEF
 
         #region constructor
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public Reader_LEF_TYPE2()
         {
             CLASS_NAME = "Reader_LEF_TYPE2";
@@ -797,7 +780,6 @@ namespace PrinoVex.Reader.ForensicImage.LEF
         }
         #endregion
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void StopScan()
         {
             bStopScan = true;
@@ -805,73 +787,60 @@ namespace PrinoVex.Reader.ForensicImage.LEF
 
         public TORTEZA.FileSystemItems.SysFile FileToPreview
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { throw new NotImplementedException(); }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set { throw new NotImplementedException(); }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void GetAllFiles()
         {
             throw new NotImplementedException();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public TORTEZA.FileSystemItems.SysFile[] GetFiles(FileID[] p_objFileIDs)
         {
             throw new NotImplementedException();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool GetFolderFiles(FolderID p_objFolderID)
         {
             throw new NotImplementedException();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public PartitionInfo[] GetPartitions()
         {
             throw new NotImplementedException();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void GetRootDirectoryFiles()
         {
             throw new NotImplementedException();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public List<SysFolder> GetSubFolders(FolderID p_objFolderID)
         {
             throw new NotImplementedException();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public int Read(out byte[] p_btBuffer, long p_lngOffset, int p_intSize)
         {
             throw new NotImplementedException();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public int Read(FileID p_objFileID, out byte[] p_btBuffer, long p_lngOffset, int p_intSize)
         {
             throw new NotImplementedException();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void Search(SearchReaderParams p_objSearchParams)
         {
             throw new NotImplementedException();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool Serialize(string p_filePath)
         {
             throw new NotImplementedException();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public List<SysFolder> GetSubFolders(FolderID p_objFolderID, StorageParams2 p_objStorageParams2)
         {
             throw new NotImplementedException();
