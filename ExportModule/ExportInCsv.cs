@@ -37,11 +37,11 @@ namespace ExportModule
 
                 wrt = new StreamWriter(newFilePath, append);
                 int iColCount = dtable.Columns.Count;
-                int iRowCount = 0;
-                for (iRowCount = 0; iRowCount < iColCount; iRowCount++)
+                int iColIndex = 0;
+                for (iColIndex = 0; iColIndex < iColCount; iColIndex++)
                 {
-                    wrt.Write(dtable.Columns[iRowCount]);
-                    if (iRowCount < iColCount - 1)
+                    wrt.Write(dtable.Columns[iColIndex]);
+                    if (iColIndex < iColCount - 1)
                     {
                         wrt.Write(",");
                     }
@@ -49,15 +49,15 @@ namespace ExportModule
                 wrt.Write(wrt.NewLine);
                 foreach (DataRow rec in dtable.Rows)
                 {
-                    for (iRowCount = 0; iRowCount < iColCount; iRowCount++)
+                    for (iColIndex = 0; iColIndex < iColCount; iColIndex++)
                     {
-                        if (!Convert.IsDBNull(rec[iRowCount]))
+                        if (!Convert.IsDBNull(rec[iColIndex]))
                         {
-                            data = rec[iRowCount].ToString();
+                            data = rec[iColIndex].ToString();
                             data = data.Replace(",", "_");
                             wrt.Write(data);
                         }
-                        if (iRowCount < iColCount - 1)
+                        if (iColIndex < iColCount - 1)
                         {
                             wrt.Write(",");
                         }
